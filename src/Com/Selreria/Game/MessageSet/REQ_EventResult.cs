@@ -1,0 +1,17 @@
+using BestHTTP;
+using Com.Selreria.Game.Common;
+
+namespace Com.Selreria.Game.MessageSet
+{
+    public class REQ_EventResult : REQ_BaseMessage
+    {
+        public float usedTime;         // 게임 소요 시간
+        public string quizIdList;      // 푼 문제 아이디 리스트
+
+        public REQ_EventResult()
+        {
+            userId = UserInfo.userId;
+            HTTPMethod = HTTPMethods.Post;
+        }
+    }
+}

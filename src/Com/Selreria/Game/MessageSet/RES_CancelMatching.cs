@@ -1,0 +1,6 @@
+namespace Com.Selreria.Game.MessageSet
+{
+    public class RES_CancelMatching : RES_Socket_BaseMessage
+    {
+    }
+}

@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using UnityEngine;
+namespace Com.Selreria.Game.MessageSet
+{ 
+    public class RES_FreeRewardGet : RES_BaseMessage
+    {
+        public string result;
+
+        public long userGold;
+        public long userGem;
+        public int userVitamin;
+        public long userQuizPoint;
+
+        public long recevieGold;
+        public long recevieGem;
+        public int recevieVitamin;
+        public long recevieQuizPoint;
+
+        public List<FreeReward> rewardList;
+    }
+}

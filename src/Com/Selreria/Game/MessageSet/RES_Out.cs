@@ -1,0 +1,6 @@
+namespace Com.Selreria.Game.MessageSet
+{
+    public class RES_Out : RES_Socket_BaseMessage
+    {
+    }
+}

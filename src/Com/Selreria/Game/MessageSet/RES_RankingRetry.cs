@@ -1,0 +1,7 @@
+namespace Com.Selreria.Game.MessageSet
+{
+    public class RES_RankingRetry : RES_BaseMessage
+    {
+        public string result;          // 재도전 가능 여부(initial-처음입장, success-재도전 성공, cancel-재도전 취소, vitamin-재도전시 비타민 구매 필요, coupon-재도전시 쿠폰 필요, ad-광고 재생, adCancel-광고 재생이 실패하였거나 취소)
+    }
+}

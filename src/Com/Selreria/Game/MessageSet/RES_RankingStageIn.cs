@@ -1,0 +1,8 @@
+using UnityEngine;
+namespace Com.Selreria.Game.MessageSet
+{ 
+    public class RES_RankingStageIn : RES_BaseMessage
+    {
+        public string result;
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class NumberPrefab : MonoBehaviour {
+	public Image NumberImage;
+	public LayoutElement layout;
+}

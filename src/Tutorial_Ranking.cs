@@ -1,0 +1,54 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Com.Selreria.Game;
+using Com.Selreria.Game.Common;
+
+public class Tutorial_Ranking : MonoBehaviour {
+    public GameObject[] PanelList;
+    public Image BG_Image;
+    public Sprite[] BG_SpriteList;
+    public GameObject WeeklyButton;
+    public GameObject EventButton;
+    public GameObject RankingGamePanel;
+    public Button SkipButton;
+
+    private void OnEnable(){
+        BG_Image.gameObject.SetActive(true);
+        BG_Image.sprite = BG_SpriteList[0];
+        RankingGamePanel.SetActive(false);
+        WeeklyButton.SetActive(true);
+        EventButton.SetActive(true);
+        InActiveAllPanel();
+        PanelList[0].SetActive(true);
+        PlayerPrefs.SetString("Tutorial_Ranking", "OK");
+    }
+
+    private void InActiveAllPanel(){
+        foreach(GameObject a in PanelList){
+            a.SetActive(false);
+        }
+    }
+
+    public void NextButton(int num){
+        PanelList[num].SetActive(false);
+        if(num+1 >= PanelList.Length){
+            this.gameObject.SetActive(false);
+        }else{
+            if(num+1 == 4){
+                WeeklyButton.SetActive(false);
+                EventButton.SetActive(false);
+                BG_Image.sprite = BG_SpriteList[1];
+            }else if(num+1 == 7){
+                RankingGamePanel.SetActive(true);
+                BG_Image.gameObject.SetActive(false);
+            }
+            PanelList[num+1].SetActive(true);
+        }
+    }
+
+    public void EndTutorial(){
+        PopupManager.Instance.CustomPopupOpen(I2.Loc.ScriptLocalization.Get("tutorial.skip"), 2, false, POPUP_TYPE.OK_CLOSE, () => { 
+            this.gameObject.SetActive(false);
+        });
+    }
+}
