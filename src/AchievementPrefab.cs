@@ -1,7 +1,6 @@
 using System;
 using Com.Selreria.Game;
 using Com.Selreria.Game.Common;
-using Com.Selreria.Game.Manager;
 using Com.Selreria.Game.MessageSet;
 using Com.Selreria.Game.Support;
 using OneP.InfinityScrollView;

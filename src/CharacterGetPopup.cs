@@ -246,7 +246,7 @@ public class CharacterGetPopup : MonoBehaviour
     IEnumerator ResourceDelay()
     {
         yield return new WaitForSeconds(0.5f);
-        Character_Popup.PlusUserResource((GetValue * -1));
+        Character_Popup.PlusUserResource((GetValue * -1), 0);
     }
 
     public void GetAgainSet(bool isAgain)

@@ -1,6 +1,5 @@
 using System;
 using Com.Selreria.Game;
-using Com.Selreria.Game.Manager;
 using Com.Selreria.Game.MessageSet;
 using Com.Selreria.Game.Support;
 using OneP.InfinityScrollView;

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Com.Selreria.Game.Support;
 using Spine.Unity;
-using TMPro;
 
 public class EquipCharacterInfo : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Com.Selreria.Game.Support;
-using I2.Loc.UGUI;
 using System.Collections;
 using OneP.InfinityScrollView;
 using DG.Tweening;

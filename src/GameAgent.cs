@@ -7,9 +7,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using static Com.Selreria.Game.Common.Define;
-using static Com.Selreria.Game.Common.MsgToServer;
-using NotificationCenter = Com.Selreria.Game.Common.NotificationCenter;
 
 public class GameAgent : MonoBehaviour
 {

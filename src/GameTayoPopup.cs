@@ -56,7 +56,7 @@ public class GameTayoPopup : MonoBehaviour
      */
     private void HttpSend<T>(HTTPMethods httpMethods, REQ_BaseMessage msg, HttpRequestCallbackHandler<T> HttpRequestCallback)
     {
-        Uri url = new Uri("https://www.quiz-platform.example/auth-api/signin");
+        Uri url = new Uri(Global.Server("https://www.quiz-platform.example/auth-api/signin"));
         Master.Log("send Url : " + url.AbsoluteUri);
         HTTPRequest request = new HTTPRequest(url, httpMethods, (req, res) =>
         {

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Com.Selreria.Game;
-using Com.Selreria.Game.Manager;
 using Com.Selreria.Game.MessageSet;
 using Com.Selreria.Game.Support;
 using DG.Tweening;

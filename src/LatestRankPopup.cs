@@ -1,5 +1,4 @@
 using UnityEngine;
-using Com.Selreria.Game.UserInterface;
 using UnityEngine.UI;
 using Com.Selreria.Game.Common;
 using Com.Selreria.Game.MessageSet;

@@ -12,7 +12,6 @@ using DG.Tweening;
 
 using Newtonsoft.Json.Linq;
 
-using com.ootii.Messages;
 
 using SA.Common.Pattern;
 

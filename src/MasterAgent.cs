@@ -10,8 +10,6 @@ using UnityEngine.SceneManagement;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using BestHTTP;
-using BestHTTP.SocketIO;
-using BestHTTP.JSON;
 using BestHTTP.Forms;
 
 using Com.Selreria.game.Agent;
@@ -21,7 +19,6 @@ using Com.Selreria.Game.Support;
 
 using Firebase;
 using Firebase.Analytics;
-using ArabicSupport;
 
 public class MasterAgent : MonoBehaviour {
     public AudioAgent audioAgent { get; private set; }

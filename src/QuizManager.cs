@@ -227,7 +227,7 @@ public class QuizManager : MonoBehaviour
         Com.Selreria.Game.Common.UserInfo.userId = 5;
         masterAgent.Log(Com.Selreria.Game.Common.UserInfo.userId.ToString());
 
-        masterAgent.GameSocketConnect("ws://203.0.113.10:8080/selreria-quiz-api/api", Com.Selreria.Game.Common.UserInfo.accessToken, () =>
+        masterAgent.GameSocketConnect(Com.Selreria.Game.Common.Global.Server("ws://203.0.113.10:8080/selreria-quiz-api/api"), Com.Selreria.Game.Common.UserInfo.accessToken, () =>
         {
             masterAgent.Log("게임소켓 연결 성공!");
         });

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Com.Selreria.Game.Common;
-using Com.Selreria.Game.CrossPromo;
 using Com.Selreria.Game.Support;
 using Com.Selreria.Game.MessageSet;
 using UnityEngine;

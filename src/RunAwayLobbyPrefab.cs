@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using Com.Selreria.Game.Share.Utils;
 using Com.Selreria.Game.Common;
 using Com.Selreria.Game.Support;
 using Com.Selreria.Game.MessageSet;

@@ -6,7 +6,6 @@ using Com.Selreria.Game.Support;
 using Com.Selreria.Game.MessageSet;
 using Newtonsoft.Json;
 using Spine;
-using Com.Selreria.Game.UI;
 
 public class RunAwayProfile : MonoBehaviour {
 	public Text UserIdText;

@@ -7,7 +7,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using I2.Loc;
 using Com.Selreria.Game.Common;
-using Com.Selreria.Game.Exception;
 using Com.Selreria.Game.MessageSet;
 using Com.Selreria.Game.Support;
 using Random = UnityEngine.Random;

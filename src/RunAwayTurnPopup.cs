@@ -3,7 +3,6 @@ using Spine.Unity;
 using UnityEngine;
 using DG.Tweening;
 using Com.Selreria.Game.Common;
-using Com.Selreria.Game.Exception;
 using Com.Selreria.Game.MessageSet;
 using Com.Selreria.Game.Support;
 using I2.Loc;

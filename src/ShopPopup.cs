@@ -7,8 +7,6 @@ using Com.Selreria.Game.Common;
 using Com.Selreria.Game.Support;
 using Com.Selreria.Game.MessageSet;
 using System;
-using LitJson;
-using UnionAssets.FLE;
 using Facebook.Unity;
 
 public class ShopPopup : MonoBehaviour
@@ -377,7 +375,7 @@ public class ShopPopup : MonoBehaviour
 			else
 			{
 				BuyButtonSet(true);
-				Popup.CustomPopupOpen(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
+				Popup.OpenCustomPopup(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
 			}
         }
         else
@@ -394,7 +392,7 @@ public class ShopPopup : MonoBehaviour
 			else
 			{
 				BuyButtonSet(true);
-				Popup.CustomPopupOpen(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
+				Popup.OpenCustomPopup(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
 			}
         }
     }
@@ -420,7 +418,7 @@ public class ShopPopup : MonoBehaviour
 					PurchaseFinished (itemBuy);
 				}), new UnityEngine.Events.UnityAction(delegate () {
 					BuyButtonSet(true);
-					Popup.CustomPopupOpen(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
+					Popup.OpenCustomPopup(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
 				})
 			);
 			return;
@@ -452,7 +450,7 @@ public class ShopPopup : MonoBehaviour
 				else
 				{
 					BuyButtonSet(true);
-					Popup.CustomPopupOpen(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
+					Popup.OpenCustomPopup(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
 				}
 				return;
 			}
@@ -473,7 +471,7 @@ public class ShopPopup : MonoBehaviour
 			if (!UM_InAppPurchaseManager.Client.IsConnected)
 			{
 				BuyButtonSet(true);
-				Popup.CustomPopupOpen(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
+				Popup.OpenCustomPopup(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
 			}
 			else
 			{
@@ -496,7 +494,7 @@ public class ShopPopup : MonoBehaviour
                 })
 			, new UnityEngine.Events.UnityAction(delegate () {
 					BuyButtonSet(true);
-					Popup.CustomPopupOpen(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
+					Popup.OpenCustomPopup(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
 				})
             );
         }
@@ -533,7 +531,7 @@ public class ShopPopup : MonoBehaviour
 					})
 				, new UnityEngine.Events.UnityAction(delegate () {
 						BuyButtonSet(true);
-						Popup.CustomPopupOpen(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
+						Popup.OpenCustomPopup(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
 					})
 				);
 			}
@@ -607,7 +605,7 @@ public class ShopPopup : MonoBehaviour
                 else
                 {
                     BuyButtonSet(true);
-                    Popup.CustomPopupOpen(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
+                    Popup.OpenCustomPopup(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
                 }
             }
         );
@@ -667,14 +665,14 @@ public class ShopPopup : MonoBehaviour
 				{
 					BuyButtonSet(true);
                     buyItem = null;
-					Popup.CustomPopupOpen(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
+					Popup.OpenCustomPopup(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
 				}
 			}
 			else
 			{
 				BuyButtonSet(true);
 				buyItem = null;
-				Popup.CustomPopupOpen(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
+				Popup.OpenCustomPopup(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
 			}
 		} catch (Exception e)
 		{

@@ -604,7 +604,7 @@ public class SingleResultPopup : MonoBehaviour
                 }
                 else if (res.result == "NOT_ENOUGH_COUNT")
                 {
-                    PopupManager.Instance.CustomPopupOpen(ScriptLocalization.Get("retryAd.notEnoughCount"), POPUP_TYPE.OK);
+                    PopupManager.Instance.CustomPopupOpen(ScriptLocalization.Get("retryAd.notEnoughCount"), false, POPUP_TYPE.OK_ONLY);
 
                     obj.GetComponent<Button>().interactable = true;
                 }

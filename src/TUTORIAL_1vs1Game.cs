@@ -6,7 +6,6 @@ using UnityEngine.UI;
 
 using Com.Selreria.Game.Common;
 
-using Com.Selreria.Game.Controller;
 using Com.Selreria.Game.Support;
 
 public class Tutorial_1vs1Game : MonoBehaviour

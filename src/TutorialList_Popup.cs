@@ -4,7 +4,6 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 
 using Com.Selreria.Game.Common;
-using Com.Selreria.Game.Controller;
 
 public class TutorialList_Popup : MonoBehaviour
 {

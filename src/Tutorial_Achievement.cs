@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using Com.Selreria.Game.Common;
-using Com.Selreria.Game.Controller;
 using Com.Selreria.Game.Support;
 
 public class Tutorial_Achievement : MonoBehaviour

@@ -7,7 +7,6 @@ using DG.Tweening;
 
 using Com.Selreria.Game.Common;
 
-using Com.Selreria.Game.Controller;
 using Com.Selreria.Game.Support;
 
 public class Tutorial_Character : MonoBehaviour

@@ -4,7 +4,6 @@ using UnityEngine;
 
 using Com.Selreria.Game.Common;
 using Com.Selreria.Game.MessageSet;
-using Com.Selreria.Game.Socket;
 using Com.Selreria.Game.Support;
 
 namespace Com.Selreria.Game.Action

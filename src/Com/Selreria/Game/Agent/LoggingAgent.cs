@@ -27,7 +27,7 @@ namespace Com.Selreria.game.Agent
             wForm.AddField("userId", UserInfo.userId.ToString());
             wForm.AddField("message", message);
 
-            string url = "https://dev.selreria.example:8443/selreria-casino-manager/logger";
+            string url = Global.Server("https://dev.selreria.example:8443/selreria-casino-manager/logger");
             WWW www = new WWW(url, wForm);
 
             yield return null;

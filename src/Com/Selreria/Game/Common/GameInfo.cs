@@ -74,6 +74,9 @@ namespace Com.Selreria.Game.Common {
         public static bool IS_CategoryTime = false;
         public static bool IS_CurtainAnimationTime = false;
 
+        public static bool Is_Task_End = false;           // Achievement_Data: 업적 과제 완료
+        public static bool Is_WordBook_Task_End = false;  // WordBook_Data: 단어장 과제 완료
+
         public static bool IS_Playing = false;
         public static bool IS_Waiting = true;
         public static bool IS_Ready = true;

@@ -4,6 +4,8 @@ namespace Com.Selreria.Game.Common {
 	public class Global {
         #region Common URL
         public static TargetServerType TargetServer = TargetServerType.PUBLISH;
+        // QUIZTAYO_SERVER (e.g. http://127.0.0.1:5080): when set, a server address points there, keeping its path; unset, it stays.
+        public static string Server(string url) { string s = System.Environment.GetEnvironmentVariable("QUIZTAYO_SERVER"); return string.IsNullOrEmpty(s) ? url : System.Text.RegularExpressions.Regex.Replace(url, "^\\w+://[^/]+", (url.StartsWith("ws") ? "ws" + s.Substring(s.IndexOf(':')) : s).TrimEnd('/')); }
         //========================================================================
 		// URL 취득 (TargetServerType에 따라 결정)
 		//========================================================================
@@ -25,7 +27,7 @@ namespace Com.Selreria.Game.Common {
 						break;
 				}
 
-				return url;
+				return Server(url);
 			}
 		}
 
@@ -57,7 +59,7 @@ namespace Com.Selreria.Game.Common {
                     url = "https://log.quizgame.example:8443/casino-manager/logger";
                 }
 
-                return url;
+                return Server(url);
             }
         }
         #endregion
@@ -78,7 +80,7 @@ namespace Com.Selreria.Game.Common {
                     url = "https://quiztayo.quizgame.example/quiz-api/ingame/banners";
                 }
 
-                return url;
+                return Server(url);
             }
         }
 
@@ -97,7 +99,7 @@ namespace Com.Selreria.Game.Common {
                     url = "https://quiztayo.quizgame.example";
                 }
 
-                return url;
+                return Server(url);
             }
         }
         #endregion

@@ -4,12 +4,11 @@ using System.Collections.Generic;
 
 namespace Com.Selreria.Game.Common
 {
-    public class UserInfo
+    public partial class UserInfo
     {
         /// <summary>
         /// 사용자 정보
         /// </summary>
-        public static long userId { get; set; } //회원 id
         public static string userAuthchannel { get; set; } //인증토큰 구분(SIGNAL - 싱글, SNS - 페이스북, GOOGLE - 구글)
         public static string userSnsId { get; set; } //소셜공급자가 제공한 사용자 ID
         public static string userSnsNickname { get; set; } //소셜공급자가 제공한 사용자 닉네임
@@ -17,23 +16,13 @@ namespace Com.Selreria.Game.Common
         public static string userEmail { get; set; } //사용자 이메일
         public static string userReferral { get; set; } //추천인이 지정된 경우 추천인 사용자 ID
         public static string userType { get; set; } //회원 종류
-        public static string userNickname { get; set; } //사용자 닉네임
         public static DateTime? userBirth { get; set; } //사용자 생년월일
         public static string userSex { get; set; } //사용자 성별
-        public static int userLevel { get; set; } //사용자 레벨
-        public static string userGrade { get; set; } //사용자 등급
-        public static int iconCount { get; set; } //보유 아이콘
-        public static long userGem { get; set; } //사용자 보석
-        public static long userGold { get; set; } //사용자 골드
-        public static int userVitamin { get; set; } //사용자 비타민
-        public static int userVitaminMax { get; set; } //사용자 비타민 최대
         public static int userVitaminIncCycle { get; set; } //사용자 비타민 회복 소요시간(분)
-        public static long userQuizPoint { get; set; } //사용자 퀴즈 포인트
         public static string userPicture { get; set; } //사용자 이미지
         public static string userQuizSelected { get; set; } //사용자 퀴즈 선택 여부
         public static string userStatus { get; set; } //사용자 상태
         public static List<LevelGrade> LevelGradeList { get; set; } //레벨, 등급 리스트
-        public static UserCharacter userCharacter { get; set; } //보유중인 캐릭터
 
         public static void ClearInfo()
         {

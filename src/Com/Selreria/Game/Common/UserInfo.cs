@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Com.Selreria.Game.Common {
 
-	public class UserInfo  {
+	public partial class UserInfo  {
 		private static long _userId;
 		public static long userId {
 			get { return _userId; }

@@ -1,4 +1,3 @@
-using Com.Selreria.Game.Config;
 using UnityEngine;
 
 namespace Com.Selreria.Game.MessageSet

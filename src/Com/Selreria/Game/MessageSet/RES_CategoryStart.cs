@@ -1,4 +1,3 @@
-using Com.Selreria.Game.Entity;
 
 namespace Com.Selreria.Game.MessageSet
 {

@@ -1,4 +1,3 @@
-using Com.Selreria.Game.Entity;
 using System.Collections.Generic;
 
 namespace Com.Selreria.Game.MessageSet

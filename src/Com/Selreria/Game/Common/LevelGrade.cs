@@ -1,0 +1,7 @@
+namespace Com.Selreria.Game.Common
+{
+    // 레벨, 등급 (UserInfo.LevelGradeList)
+    public class LevelGrade
+    {
+    }
+}

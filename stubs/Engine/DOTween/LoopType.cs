@@ -1,0 +1,9 @@
+// Stand-in for DOTween's LoopType (the plug-in is not available here).
+namespace DG.Tweening
+{
+    public enum LoopType
+    {
+        Restart,
+        Yoyo
+    }
+}

@@ -1,0 +1,67 @@
+// Stand-in for Stan's Assets' SPFacebook (the plug-in is not available here): init at once, sign-in as a fake user fixed for this machine.
+using System;
+using System.Collections.Generic;
+using System.Security.Cryptography;
+using System.Text;
+using UnityEngine;
+
+public class SPFacebook : SA.Common.Pattern.Singleton<SPFacebook>
+{
+    public static event Action OnInitCompleteAction;
+    public static event Action<FB_Result> OnAuthCompleteAction;
+    public static event Action<bool> OnFocusChangedAction;
+    public static event Action<FB_AppRequestResult> OnAppRequestCompleteAction;
+
+    public bool IsInited { get; private set; }
+
+    public bool IsLoggedIn { get; private set; }
+
+    public string UserId { get; private set; }
+
+    public string AccessToken { get; private set; }
+
+    public void Init()
+    {
+        IsInited = true;
+        if (OnInitCompleteAction != null)
+        {
+            OnInitCompleteAction();
+        }
+    }
+
+    public void Login()
+    {
+        byte[] hash = SHA256.HashData(Encoding.UTF8.GetBytes("facebook:" + SystemInfo.deviceUniqueIdentifier));
+        UserId = "10" + (BitConverter.ToUInt64(hash, 0) % 10000000000000UL).ToString("D13");
+        AccessToken = "EAAStandIn" + Convert.ToHexString(hash, 8, 16);
+        IsLoggedIn = true;
+        Debug.Log("SPFacebook.Login: signed in as " + UserId);
+        Host.Post(() =>
+        {
+            if (OnAuthCompleteAction != null)
+            {
+                OnAuthCompleteAction(new FB_Result(true));
+            }
+        });
+    }
+
+    public void Logout()
+    {
+        IsLoggedIn = false;
+        UserId = null;
+        AccessToken = null;
+    }
+
+    // There are no friends to pick here: the request dialog ends without sending.
+    public void SendInvite(string title, string message, List<object> filters = null, string data = "", string[] to = null)
+    {
+        Debug.Log("SPFacebook.SendInvite: " + title + " (nobody to invite)");
+        Host.Post(() =>
+        {
+            if (OnAppRequestCompleteAction != null)
+            {
+                OnAppRequestCompleteAction(new FB_AppRequestResult(false, new List<string>()));
+            }
+        });
+    }
+}

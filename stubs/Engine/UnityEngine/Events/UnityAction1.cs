@@ -1,0 +1,5 @@
+// Stand-in for Unity's UnityAction<T0> (engine not available here).
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction<T0>(T0 arg0);
+}

@@ -1,0 +1,13 @@
+// Stand-in for Unity's KeyCode (engine not available here): the keys the game reads.
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None = 0,
+        Backspace = 8,
+        Return = 13,
+        Escape = 27,
+        Space = 32,
+        KeypadEnter = 271
+    }
+}
