@@ -26,7 +26,8 @@ namespace BestHTTP.WebSocket
         private bool closeRequested;
 
         // The game passes (uri, its token, Global.Origin): the token goes out as the Origin header and
-        // Global.Origin as Sec-WebSocket-Protocol, written as a plain header (a URL is not a protocol token).
+        // Global.Origin as Sec-WebSocket-Protocol, written as a plain header (a URL is not a protocol token), so the
+        // server must not echo it (ClientWebSocket refuses a protocol it did not register).
         public WebSocket(Uri uri, string origin, string protocol)
         {
             this.uri = uri;

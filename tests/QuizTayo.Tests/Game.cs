@@ -1,0 +1,117 @@
+// The game as the Player joins it (its scenes and typed touches), against the server stand-in on a loopback port.
+using System;
+using System.IO;
+using QuizServer;
+using QuizTayo.Player;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace QuizTayo.Tests
+{
+    public sealed class Game : IDisposable
+    {
+        static bool registered;
+
+        public readonly QuizServerHost Server;
+        public readonly State State;
+        readonly StringWriter output = new StringWriter();
+        readonly TextWriter console = Console.Out;
+
+        // A first start: a fresh server and a fresh PlayerPrefs folder, the Login scene loaded.
+        public Game(string dataPath = null)
+        {
+            Server = QuizServerHost.Start(0);
+            State = Server.State;
+            Environment.SetEnvironmentVariable("QUIZTAYO_SERVER", Server.Url);
+            Host.Reset();
+            Host.PersistentDataPath = dataPath ?? Directory.CreateTempSubdirectory("quiztayo").FullName;
+            if (!registered)
+            {
+                Scenes.Register();
+                registered = true;
+            }
+            Console.SetOut(output);
+            SceneManager.LoadScene("Login");
+        }
+
+        public string Scene
+        {
+            get { return SceneManager.GetActiveScene().name; }
+        }
+
+        // What the console showed since the last call (the log lines and `screen`).
+        public string Output()
+        {
+            string text = output.ToString();
+            output.GetStringBuilder().Clear();
+            return text;
+        }
+
+        public void Call(string component, string method, params string[] args)
+        {
+            Touches.Call(component, method, args);
+        }
+
+        public void Click(string name)
+        {
+            Touches.Click(name);
+        }
+
+        public void Type(string field, string text)
+        {
+            Touches.Type(field, text);
+        }
+
+        public void Back()
+        {
+            Touches.Back();
+        }
+
+        public void Wait(float seconds)
+        {
+            Host.RunFor(seconds);
+        }
+
+        // Frames until done() holds; fails the test after the given seconds.
+        public void Until(Func<bool> done, float seconds, string what)
+        {
+            Assert.True(Host.RunUntil(done, seconds), "waited " + seconds + " s for " + what + "\n" + Screen());
+        }
+
+        // The Player's `screen`: the scene, the open popups and every active Text.
+        public string Screen()
+        {
+            Touches.Screen();
+            return Output();
+        }
+
+        // The first start as a guest: the gender pick, then the Lobby.
+        public void SignInAsGuest(int gender = 1)
+        {
+            Wait(0.5f);
+            Until(() => Active("ButtonsPanel"), 30, "the sign-in buttons");
+            Call("LoginManager", "StartButtonClick");
+            Until(() => Active("GuestPanel"), 20, "the gender panel");
+            Call("LoginManager", "GenderSelect", gender.ToString());
+            Call("LoginManager", "NickOkButtonClick");
+            Until(() => Scene == "Lobby", 30, "the Lobby");
+            Wait(1);
+        }
+
+        public static bool Active(string name)
+        {
+            GameObject obj = GameObject.Find(name);
+            return obj != null && obj.activeInHierarchy;
+        }
+
+        public void Dispose()
+        {
+            Host.Reset();
+            Console.SetOut(console);
+            Server.Dispose();
+        }
+    }
+}
