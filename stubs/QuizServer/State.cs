@@ -33,6 +33,11 @@ namespace QuizServer
         public bool ShowTutorials = false;
         // true: every request and socket frame is written to the console
         public bool Verbose = false;
+        // set by a test only: every HTTP request is answered 503 with this maintenance end date, or 426 (update the app)
+        public string MaintenanceEnd = null;
+        public bool UpdateRequired = false;
+        // users whose API socket session the server dropped: the socket URL answers 404 until they sign in again
+        public readonly HashSet<long> DroppedSessions = new HashSet<long>();
 
         private long nextUserId = 1001;
         private long nextId = 1;
@@ -103,7 +108,18 @@ namespace QuizServer
             }
             user.Token = Guid.NewGuid().ToString("N");
             user.LastLogin = Now();
+            DroppedSessions.Remove(user.Id);
             return user;
+        }
+
+        // A test's call: the server drops the user's API socket session (the connection is cut).
+        public void DropApiSession(long userId)
+        {
+            lock (Sync)
+            {
+                DroppedSessions.Add(userId);
+                Get(userId).Api?.Socket.Abort();
+            }
         }
 
         public User ByToken(string token)

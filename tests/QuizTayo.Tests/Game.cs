@@ -37,6 +37,14 @@ namespace QuizTayo.Tests
             SceneManager.LoadScene("Login");
         }
 
+        // The program ends (its PlayerPrefs saved) and starts again against the same server.
+        public void Restart()
+        {
+            PlayerPrefs.Save();
+            Host.Reset();
+            SceneManager.LoadScene("Login");
+        }
+
         public string Scene
         {
             get { return SceneManager.GetActiveScene().name; }

@@ -1,19 +1,56 @@
+using Com.Selreria.Game.Common;
 using Xunit;
 
 namespace QuizTayo.Tests
 {
     public class LoginTests
     {
-        // J02, J04: a first start signs in as a guest, picks a gender and shows the user's goods in the Lobby.
+        // J02, J04 then J01: a first start as a guest picks a gender and reaches the Lobby with the user's goods;
+        // the next start signs in by itself with the stored token.
         [Fact]
-        public void GuestFirstStartReachesTheLobby()
+        public void GuestFirstStartThenTheStoredTokenSignsIn()
         {
             using (Game game = new Game())
             {
                 game.SignInAsGuest();
-                string screen = game.Screen();
-                Assert.Contains("scene: Lobby", screen);
-                Assert.Equal("male", game.State.Users[Com.Selreria.Game.Common.UserInfo.userId].Gender);
+                long userId = UserInfo.userId;
+                Assert.Equal("male", game.State.Users[userId].Gender);
+                Assert.Contains("Guest" + userId, game.Screen());
+
+                game.Restart();
+                game.Until(() => game.Scene == "Lobby", 60, "the Lobby without a touch");
+                Assert.Equal(userId, UserInfo.userId);
+            }
+        }
+
+        // J04 refusals on the nickname form (shown to a user signed in to Facebook): no gender, then a taken nickname;
+        // a free one goes on to the Lobby.
+        [Fact]
+        public void NicknameFormRefusesNoGenderAndATakenNickname()
+        {
+            using (Game game = new Game())
+            {
+                game.Wait(0.5f);
+                game.Until(() => Game.Active("ButtonsPanel"), 30, "the sign-in buttons");
+                game.Call("LoginManager", "SigninButtonClick");
+                game.Call("LoginManager", "StartButtonClick");
+                game.Until(() => Game.Active("FacebookPanel"), 20, "the nickname form");
+
+                game.Call("LoginManager", "NickOkButtonClick");
+                Assert.Contains("login.notGender", game.Screen());
+
+                game.Call("LoginManager", "GenderSelect", "2");
+                game.Type("NicknameInputField", "Juan");
+                game.Call("LoginManager", "NickOkButtonClick");
+                game.Wait(1);
+                Assert.Contains("nickname.alreadyNickname", game.Screen());
+                Assert.True(Game.Active("FacebookPanel"));
+
+                game.Type("NicknameInputField", "Pedro");
+                game.Call("LoginManager", "NickOkButtonClick");
+                game.Until(() => game.Scene == "Lobby", 40, "the Lobby");
+                Assert.Equal("Pedro", game.State.Users[UserInfo.userId].Nickname);
+                Assert.Equal("female", game.State.Users[UserInfo.userId].Gender);
             }
         }
     }
