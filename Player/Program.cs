@@ -120,6 +120,9 @@ namespace QuizTayo.Player
                     case "type":
                         Touches.Type(words[1], Rest(line, 2));
                         break;
+                    case "enter":
+                        Touches.Enter(words[1], Rest(line, 2));
+                        break;
                     case "back":
                         Touches.Back();
                         break;

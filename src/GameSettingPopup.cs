@@ -42,8 +42,8 @@ public class GameSettingPopup : MonoBehaviour
                 UserInfo.isFX = !res.isFX;
                 UserInfo.isBGM = !res.isBGM;
 
-                UserInfo.isPush = !res.isPush;
-                UserInfo.isInvite = !res.isInvite;
+                UserInfo.isPush = res.isPush;
+                UserInfo.isInvite = res.isInvite;
                 UserInfo.userLanguage = res.userLanguage;
 
                 // 초기 설정

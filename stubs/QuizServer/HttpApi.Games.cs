@@ -604,7 +604,7 @@ namespace QuizServer
                     endDate = room.EndDate,
                     playTime = 15,
                     userList = new[] { RunAwayUser(room, mine), RunAwayUser(room, 1 - mine) },
-                    stepList = room.StepList,
+                    stepList = room.StepList.Where(s => (string)s["rewardType"] != "None"),   // only the steps with a reward (the board shows one on each)
                     isMyTurn = room.Turn == mine,
                     targetId = other.Id,
                     targetNickname = other.Nickname,

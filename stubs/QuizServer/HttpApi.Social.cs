@@ -10,6 +10,7 @@ namespace QuizServer
     {
         public const int FriendMax = 50;
         public const int DrawGemPrice = 30;
+        public const int QuizLabLevel = 5;
 
         // ---------------------------------------------------------------- shop
 
@@ -566,13 +567,16 @@ namespace QuizServer
 
         // ---------------------------------------------------------------- quiz lab
 
+        private readonly Dictionary<long, long> lastEvaluateQuiz = new Dictionary<long, long>();
+
         private void QuizLabRoutes()
         {
             Get("quizlab/{uid}/{lang}", c => new
             {
-                isOpenQuizLab = true,
-                userGrade = State.Grades[0],
-                iconCount = 1,
+                // closed below QuizLabLevel: the grade and icons then tell the level it opens at
+                isOpenQuizLab = c.Me.Level >= QuizLabLevel,
+                userGrade = new State.User { Level = QuizLabLevel }.Grade,
+                iconCount = new State.User { Level = QuizLabLevel }.IconCount,
                 suggestCount = c.Me.QuizSuggested,
                 evaluateCount = c.Me.QuizEvaluated,
                 evaluableCount = Quizzes.All.Count(q => !c.Me.Evaluated.Contains(q.quizId))
@@ -584,16 +588,26 @@ namespace QuizServer
             });
             Get("quizlab/evaluate/{uid}/{lang}", c =>
             {
-                Func<string, int> count = cat => Quizzes.All.Count(q => q.category == cat && !c.Me.Evaluated.Contains(q.quizId));
-                return new { evaluateEDU = count("EDU"), evaluateENT = count("ENT"), evaluateGNK = count("GNK"), evaluateSOC = count("SOC"), evaluateSPO = count("SPO") };
+                // evaluateXXX: quizzes the user evaluated in that category; xxx: those left to evaluate
+                Func<string, bool, int> count = (cat, done) => Quizzes.All.Count(q => q.category == cat && c.Me.Evaluated.Contains(q.quizId) == done);
+                return new
+                {
+                    evaluateEDU = count("EDU", true), evaluateENT = count("ENT", true), evaluateGNK = count("GNK", true), evaluateSOC = count("SOC", true), evaluateSPO = count("SPO", true),
+                    edu = count("EDU", false), ent = count("ENT", false), gnk = count("GNK", false), soc = count("SOC", false), spo = count("SPO", false)
+                };
             });
             Get("quizlab/evaluate/{uid}/{category}/{lang}", c =>
             {
-                Quizzes.Quiz quiz = Quizzes.All.FirstOrDefault(q => q.category == c.Arg("category") && !c.Me.Evaluated.Contains(q.quizId));
+                // the next one after the quiz last shown (a skipped quiz comes again only after the others)
+                List<Quizzes.Quiz> left = Quizzes.All.Where(q => q.category == c.Arg("category") && !c.Me.Evaluated.Contains(q.quizId)).ToList();
+                long last;
+                lastEvaluateQuiz.TryGetValue(c.Me.Id, out last);
+                Quizzes.Quiz quiz = left.FirstOrDefault(q => q.quizId > last) ?? left.FirstOrDefault();
                 if (quiz == null)
                 {
                     return new JObject { ["result"] = "NOTHING" };
                 }
+                lastEvaluateQuiz[c.Me.Id] = quiz.quizId;
                 return With(Quizzes.Info(quiz), new { result = "OK" });
             });
             Post("quizlab/suggest", c =>

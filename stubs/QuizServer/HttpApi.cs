@@ -143,6 +143,13 @@ namespace QuizServer
             {
                 text = await reader.ReadToEndAsync();
             }
+            // maintenance (503, with its end date) or an app too old (426): every request gets that answer
+            if (state.MaintenanceEnd != null || state.UpdateRequired)
+            {
+                context.Response.StatusCode = state.MaintenanceEnd != null ? 503 : 426;
+                await context.Response.WriteAsync(new JObject(new JProperty("endDate", state.MaintenanceEnd)).ToString(Formatting.None));
+                return;
+            }
             Call call = new Call { State = state, Context = context };
             if (!string.IsNullOrWhiteSpace(text))
             {
@@ -359,7 +366,7 @@ namespace QuizServer
                 c.Me.Gem += fresh.Count;
                 return new { result = already.Count > 0 ? "ALREADY_INVITE" : "OK", socialIdList = already };
             });
-            Get("vitamin/{uid}", c => new { userVitamin = c.Me.Vitamin, userVitaminMax = State.VitaminMax, vitaminRemainTime = State.VitaminElapsed(c.Me) });
+            Get("vitamin/{uid}", c => new { vitaminRemainTime = State.VitaminElapsed(c.Me), userVitamin = c.Me.Vitamin, userVitaminMax = State.VitaminMax });   // the recharge first
             Get("lobby/{uid}", c => LobbyInfo(c.Me));
             Get("lobby/info/{uid}", c => LobbyInfo(c.Me));
             Get("user/{uid}", c => LobbyInfo(c.Me));

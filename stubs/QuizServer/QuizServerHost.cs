@@ -44,15 +44,22 @@ namespace QuizServer
             }
             app.MapGet("/quiz-api/images/{name}", (HttpContext context) => context.Response.Body.WriteAsync(Png, 0, Png.Length).ContinueWith(t => { }));
             app.MapGet("/quiz-api/ingame/banners", () => Results.Content("<html><body><h1>QuizTayo</h1><p>Welcome! (banner page of the local stand-in server)</p></body></html>", "text/html"));
-            // remote logger (LoggingAgent, Global.LOG_URL): a form post, answered and written to the console when verbose
+            // remote logger (LoggingAgent, Global.LOG_URL): a form post, kept in State.Logs, answered and written to the console when verbose
             foreach (string path in new[] { "/casino-manager/logger", "/selreria-casino-manager/logger" })
             {
                 app.MapPost(path, async (HttpContext context) =>
                 {
-                    if (state.Verbose && context.Request.HasFormContentType)
+                    if (context.Request.HasFormContentType)
                     {
                         IFormCollection form = await context.Request.ReadFormAsync();
-                        Console.WriteLine("LOG " + form["userId"] + " " + form["message"]);
+                        lock (state.Sync)
+                        {
+                            state.Logs.Add(form["userId"] + " " + form["message"]);
+                        }
+                        if (state.Verbose)
+                        {
+                            Console.WriteLine("LOG " + form["userId"] + " " + form["message"]);
+                        }
                     }
                     return Results.Text("OK");
                 });

@@ -167,6 +167,11 @@ namespace QuizServer
                 {
                     userId = user.Id;
                 }
+                if (requireUser && state.DroppedSessions.Contains(userId))
+                {
+                    context.Response.StatusCode = 404;
+                    return null;
+                }
             }
             if (userId == 0 && requireUser)
             {

@@ -24,6 +24,7 @@ namespace QuizServer
         public readonly Dictionary<string, GameRoom> Rooms = new Dictionary<string, GameRoom>();
         public readonly List<Suggestion> Suggestions = new List<Suggestion>();
         public readonly List<string> Reports = new List<string>();
+        public readonly List<string> Logs = new List<string>();            // the remote logger's lines: "userId message"
 
         // host:port the client reached this server at (used to build the socket and image URLs)
         public string Host = "127.0.0.1:5080";

@@ -1,0 +1,248 @@
+using System;
+using Com.Selreria.Game.Common;
+using QuizServer;
+using State = QuizServer.State;
+using UnityEngine;
+using Xunit;
+
+namespace QuizTayo.Tests
+{
+    // One guest signed in once; every test starts from the Lobby with no popup open.
+    public sealed class LobbyGame : IDisposable
+    {
+        public readonly Game Game = new Game();
+
+        public LobbyGame()
+        {
+            Game.SignInAsGuest();
+        }
+
+        public void Dispose()
+        {
+            Game.Dispose();
+        }
+    }
+
+    public class LobbyTests : IClassFixture<LobbyGame>
+    {
+        readonly Game game;
+
+        public LobbyTests(LobbyGame lobby)
+        {
+            game = lobby.Game;
+            // a test that ended at the Login scene: the stored token signs in again
+            game.Until(() => game.Scene == "Lobby", 60, "the Lobby");
+            game.Call("PopupManager", "HomeButtonClick");
+            game.Wait(1);
+            game.Output();
+        }
+
+        State.User Me
+        {
+            get { return game.State.Users[UserInfo.userId]; }
+        }
+
+        static LobbyManager Lobby
+        {
+            get { return (LobbyManager)UnityEngine.Object.FindObjectOfType(typeof(LobbyManager)); }
+        }
+
+        static MasterAgent Master
+        {
+            get { return MasterAgent.Instance; }
+        }
+
+        static string Top
+        {
+            get { return Master.PopupStack.Count > 0 ? Master.PopupStack.Peek().name : ""; }
+        }
+
+        // The Player would end at Application.Quit; this shared game goes on.
+        static void ForgetQuit()
+        {
+            typeof(Host).GetProperty("QuitRequested").GetSetMethod(true).Invoke(null, new object[] { false });
+            Assert.False(Host.QuitRequested);
+        }
+
+        // J05: the HUD shows what the server holds; the bottom menu opens and closes its popups on the stack; Home clears them.
+        [Fact]
+        public void HudAndBottomMenu()
+        {
+            lock (game.State.Sync)
+            {
+                Me.Gold = 4321;
+                Me.Gem = 77;
+            }
+            game.Call("PopupManager", "HomeButtonClick");
+            game.Until(() => game.Screen().Contains("GoldText: 4,321"), 5, "the refreshed gold");
+            Assert.Contains("GemText: 77", game.Screen());
+            Assert.Contains("NicknameText: " + Me.Nickname, game.Screen());
+
+            game.Call("PopupManager", "PopupOpen", "Menu_Popup");
+            game.Until(() => Game.Active("Menu_Popup"), 5, "the menu");
+            Assert.Equal("Menu_Popup", Top);
+            game.Call("PopupManager", "PopupOpen", "Menu_Popup");
+            Assert.False(Game.Active("Menu_Popup"));
+            Assert.Empty(Master.PopupStack);
+
+            game.Call("PopupManager", "PopupOpen", "Menu_Popup");
+            game.Until(() => Game.Active("Menu_Popup"), 5, "the menu");
+            game.Call("PopupManager", "PopupOpen", "Shop_Popup");
+            game.Until(() => Top == "Shop_Popup" && Game.Active("Shop_Popup"), 5, "the shop");
+            Assert.False(Game.Active("Menu_Popup"));
+            Assert.Single(Master.PopupStack);
+            game.Call("PopupManager", "HomeButtonClick");
+            game.Wait(1);
+            Assert.False(Game.Active("Shop_Popup"));
+            Assert.Empty(Master.PopupStack);
+        }
+
+        // J05: leaving a game returns to the Lobby where LobbyActionManager.Start routes it: the weekly ranking list again.
+        [Fact]
+        public void ReturnFromAGameReopensItsList()
+        {
+            game.Call("LobbyActionManager", "RankingListShow", "0");
+            game.Until(() => Game.Active("RankingList_Popup"), 5, "the ranking list");
+            game.Call("RankingListPopup", "RankingStartButtonClick");
+            game.Until(() => game.Scene == "RankingGame", 10, "the ranking game");
+            game.Wait(1);
+            game.Back();
+            game.Until(() => game.Screen().Contains("CustomText: room.out"), 5, "the leave popup");
+            game.Click("OkButton");
+            game.Until(() => game.Scene == "Lobby", 10, "the Lobby");
+            game.Until(() => Top == "RankingList_Popup" && Game.Active("RankingList_Popup"), 5, "the ranking list again");
+        }
+
+        // J53: the server's notices: the ticker shows a maintenance notice; message, friend and gift pushes light their badges.
+        [Fact]
+        public void ServerPushes()
+        {
+            lock (game.State.Sync)
+            {
+                Me.Notes.Clear();
+                Me.SystemNotes.Clear();
+                Me.Gifts.Clear();
+                foreach (State.User other in game.State.Users.Values)
+                {
+                    other.RequestsSent.Remove(Me.Id);
+                }
+            }
+            game.Call("PopupManager", "HomeButtonClick");
+            game.Until(() => !Lobby.NewObject[(int)MenuUI.NewGift].activeSelf, 5, "no badges");
+            Assert.False(Lobby.NewObject[(int)MenuUI.NewMessage].activeSelf);
+            Assert.False(Lobby.NewObject[(int)MenuUI.NewFriend].activeSelf);
+
+            Push("SERVERNOTICE", "Maintenance at 02:00 today");
+            game.Until(() => game.Screen().Contains("NoticeText: Maintenance at 02:00 today"), 5, "the notice ticker");
+
+            Push("MESSAGE", "a note");
+            Push("FRIEND_REQUEST", "a request");
+            Push("GIFT", "a gift");
+            game.Until(() => Lobby.NewObject[(int)MenuUI.NewGift].activeSelf, 5, "the gift badge");
+            Assert.True(Lobby.NewObject[(int)MenuUI.NewMessage].activeSelf);
+            Assert.True(Lobby.NewObject[(int)MenuUI.NewFriend].activeSelf);
+        }
+
+        void Push(string type, string description)
+        {
+            Me.Api.Send(Sockets.Push("QNSS0", new { userId = Me.Id, notificationType = type, description = description }));
+        }
+
+        // J54: the timer counts down to the next vitamin, and the refill check adds it.
+        [Fact]
+        public void VitaminRegenerates()
+        {
+            lock (game.State.Sync)
+            {
+                Me.Vitamin = State.VitaminMax - 1;
+                Me.VitaminSince = State.Now() - (State.VitaminSeconds - 3) * 1000L;
+            }
+            game.Call("PopupManager", "HomeButtonClick");
+            game.Until(() => game.Screen().Contains("VitaminTimerText: 0   0"), 5, "the vitamin timer");
+            Assert.Contains("VitaminText: 29/30", game.Screen());
+            game.Until(() => game.Screen().Contains("VitaminText: 30/30"), 10, "the refilled vitamin");
+            Assert.False(Lobby.VitaminTimerObject.activeSelf);
+        }
+
+        // J54: with no vitamin left, a game's entry offers the vitamin shop.
+        [Fact]
+        public void NoVitaminOffersTheShop()
+        {
+            lock (game.State.Sync)
+            {
+                Me.Vitamin = 0;
+                Me.VitaminSince = State.Now();
+            }
+            game.Call("LobbyActionManager", "MultiJoin", "1vs1Game");
+            game.Until(() => game.Screen().Contains("CustomText: common.notEnoughVitaminGoBuy"), 5, "the offer");
+            game.Click("YesButton");
+            game.Until(() => Top == "Shop_Popup" && Game.Active("Shop_Popup"), 5, "the shop");
+            Assert.Equal("Vitamin", Lobby.Shop_Popup.GetPage());
+            Assert.Equal("Lobby", game.Scene);
+            lock (game.State.Sync)
+            {
+                Me.Vitamin = State.VitaminMax;
+            }
+        }
+
+        // J57: the back key closes the top popup; with none open it asks to quit; No stays, Yes ends the program.
+        [Fact]
+        public void BackKey()
+        {
+            game.Call("PopupManager", "PopupOpen", "Menu_Popup");
+            game.Until(() => Game.Active("Menu_Popup"), 5, "the menu");
+            game.Back();
+            game.Wait(0.5f);
+            Assert.False(Game.Active("Menu_Popup"));
+            Assert.Empty(Master.PopupStack);
+
+            game.Back();
+            game.Wait(0.5f);
+            Assert.Contains("CustomText: common.quit", game.Screen());
+            game.Click("NoButton");
+            game.Wait(1);
+            Assert.DoesNotContain("common.quit", game.Screen());
+            Assert.False(Host.QuitRequested);
+
+            game.Back();
+            game.Wait(0.5f);
+            game.Click("YesButton");
+            game.Until(() => Host.QuitRequested, 3, "the quit");
+            Master.isQuitPopup = false;
+            ForgetQuit();
+        }
+
+        // J58: maintenance (503) shows its end date and quits; an old app (426) is sent to the update page and quits.
+        [Fact]
+        public void MaintenanceAndUpdate()
+        {
+            game.State.MaintenanceEnd = "2030-01-01 09:00";
+            game.Call("PopupManager", "HomeButtonClick");
+            game.Until(() => game.Screen().Contains("2030-01-01 09:00"), 5, "the maintenance popup");
+            Assert.Contains("maintenance", game.Screen());
+            game.State.MaintenanceEnd = null;
+            game.Click("OkButton");
+            game.Until(() => Host.QuitRequested, 3, "the quit");
+            ForgetQuit();
+
+            game.State.UpdateRequired = true;
+            game.Call("PopupManager", "HomeButtonClick");
+            game.Until(() => game.Screen().Contains("Press OK to update game."), 5, "the update popup");
+            game.State.UpdateRequired = false;
+            game.Click("OkButton");
+            Assert.Contains("[OpenURL] " + Global.AppUpdateURL, game.Output());
+            game.Until(() => Host.QuitRequested, 3, "the quit");
+            ForgetQuit();
+        }
+
+        // J58: the server drops the API socket: the disconnect popup, then back to Login (which signs in again).
+        [Fact]
+        public void SocketLoss()
+        {
+            game.State.DropApiSession(Me.Id);
+            game.Until(() => game.Screen().Contains("CustomText: common.disconnect"), 10, "the disconnect popup");
+            game.Click("OkButton");
+            game.Until(() => game.Scene == "Login", 10, "the Login scene");
+        }
+    }
+}

@@ -1,0 +1,217 @@
+using System;
+using System.Linq;
+using Com.Selreria.Game.Common;
+using UnityEngine;
+using State = QuizServer.State;
+using Xunit;
+
+namespace QuizTayo.Tests
+{
+    // J44 to J46, J51, J55: quests, achievements and rewards.
+    public class QuestTests : IClassFixture<QuestTests.SignedIn>
+    {
+        // One guest signed in once; every test starts from the Lobby with no popup open.
+        public sealed class SignedIn : IDisposable
+        {
+            public readonly Game Game = new Game();
+
+            public SignedIn()
+            {
+                Game.SignInAsGuest();
+            }
+
+            public void Dispose()
+            {
+                Game.Dispose();
+            }
+        }
+
+        readonly Game game;
+
+        public QuestTests(SignedIn signedIn)
+        {
+            game = signedIn.Game;
+            game.Until(() => game.Scene == "Lobby", 60, "the Lobby");
+            game.Call("PopupManager", "HomeButtonClick");
+            game.Wait(1);
+            game.Output();
+        }
+
+        State.User Me
+        {
+            get { return game.State.Users[UserInfo.userId]; }
+        }
+
+        void Open(string popup)
+        {
+            game.Call("PopupManager", "PopupOpen", popup);
+            game.Wait(1);
+        }
+
+        // J44: the daily list; a finished quest claimed; the daily total claimed; the quest alarm's shortcut;
+        // the accumulated list; a quest already claimed elsewhere is refused.
+        [Fact]
+        public void QuestsClaimedAndAlarmShortcut()
+        {
+            lock (game.State.Sync)
+            {
+                // three dailies done (3 stages, a 1vs1, a bingo), the bingo one already claimed
+                for (int i = 1; i <= 3; i++)
+                {
+                    Me.Stages["1-" + i] = new State.Stage { Stars = 3 };
+                }
+                Me.VsTotal = 1;
+                Me.BingoTotal = 1;
+                Me.QuestsRewarded.Add(4);
+            }
+            long gold = Me.Gold;
+            long gem = Me.Gem;
+            Open("Quest_Popup");
+            string screen = game.Screen();
+            Assert.Contains("titleText: Play 1vs1", screen);
+            Assert.Contains("gaugeText: <color=#FFD40C>1</color> / 1", screen);
+
+            game.Call("QuestPrefab@Play 1vs1", "Reward");
+            game.Wait(1);
+            Assert.Equal(gold + 100, Me.Gold);
+            Assert.Contains(3, Me.QuestsRewarded);
+
+            game.Call("QuestPopup", "DailyReward");
+            game.Wait(1);
+            Assert.Equal(gem + 5, Me.Gem);
+            Assert.Contains(1, Me.QuestsRewarded);
+
+            // the refreshed list queues the unclaimed quests and the alarm shows the first: its shortcut opens the stage map
+            game.Until(() => Game.Active("Quest_Alarm"), 5, "the quest alarm");
+            Assert.Contains("titleText: Play single stages", game.Screen());
+            game.Call("QuestAlarm", "QuestClick");
+            game.Wait(0.5f);
+            Assert.True(Game.Active("SingleList_Popup"));
+
+            game.Call("PopupManager", "HomeButtonClick");
+            Open("Quest_Popup");
+            game.Call("QuestPopup", "ListTap", "1");
+            game.Wait(1);
+            Assert.Contains("titleText: Clear single stages", game.Screen());
+            game.Call("QuestPopup", "ListTap", "0");
+            game.Wait(1);
+            lock (game.State.Sync)
+            {
+                Me.QuestsRewarded.Add(2);
+            }
+            game.Call("QuestPrefab@Play single stages", "Reward");
+            game.Wait(1);
+            Assert.Contains("CustomText: quest.alreadyReward", game.Screen());
+            game.Wait(0.2f);
+            game.Click("OkButton");
+        }
+
+        // J45: the achievement list; a finished one claimed.
+        [Fact]
+        public void AchievementClaimed()
+        {
+            lock (game.State.Sync)
+            {
+                foreach (long id in new long[] { 11, 12, 13 })
+                {
+                    Me.Friends.Add(id);
+                    game.State.Users[id].Friends.Add(Me.Id);
+                }
+                Me.AchievementsRewarded.Remove(3);
+            }
+            int vitamin = Me.Vitamin;
+            Open("Achievement_Popup");
+            string screen = game.Screen();
+            Assert.Contains("titleText: Make 3 friends", screen);
+            Assert.Contains("titleText: First 1vs1 win", screen);
+
+            game.Call("AchievementPrefab@Make 3 friends", "Reward");
+            game.Wait(1);
+            Assert.Contains(3, Me.AchievementsRewarded);
+            Assert.Equal(vitamin + 3, Me.Vitamin);
+        }
+
+        // J46: a video watched (the ad stand-in) and a page visited, each claimed; a claim past its count is refused.
+        [Fact]
+        public void FreeRewardsClaimedAndRefused()
+        {
+            lock (game.State.Sync)
+            {
+                Me.FreeRewardsTaken.Clear();
+            }
+            long gold = Me.Gold;
+            long gem = Me.Gem;
+            Open("FreeReward_Popup");
+            string screen = game.Screen();
+            Assert.Contains("WatchContentText: Watch a video", screen);
+            Assert.Contains("EarnTitleText: Visit our page", screen);
+
+            game.Call("FreeRewardPrefab@Watch a video", "Reward");
+            game.Wait(2.5f);
+            Assert.Contains("Advertisement shown: rewardedVideo", game.Output());
+            Assert.Equal(gold + 50, Me.Gold);
+            Assert.Equal(1, Me.FreeRewardsTaken[1]);
+
+            game.Call("FreeRewardPrefab@Visit our page", "Reward");
+            game.Wait(1);
+            screen = game.Screen();
+            Assert.Contains("[OpenURL]", screen);
+            Assert.Contains("CustomText: freeReward.earnOK", screen);
+            Assert.Equal(gem + 5, Me.Gem);
+            game.Wait(0.2f);
+            game.Click("OkButton");
+
+            // the list still offers the vitamin video, but its count was used up meanwhile
+            game.Call("PopupManager", "HomeButtonClick");
+            Open("FreeReward_Popup");
+            lock (game.State.Sync)
+            {
+                Me.FreeRewardsTaken[3] = 3;
+            }
+            int vitamin = Me.Vitamin;
+            game.Call("FreeRewardPrefab@Watch for vitamins", "Reward");
+            game.Wait(1);
+            Assert.Contains("CustomText: quest.alreadyReward", game.Screen());
+            Assert.Equal(vitamin, Me.Vitamin);
+            game.Wait(0.2f);
+            game.Click("OkButton");
+        }
+
+        // J51: a guest has no Facebook session: the invite asks to sign in first, and gives nothing.
+        [Fact]
+        public void FacebookInviteAsksGuestToSignIn()
+        {
+            long gem = Me.Gem;
+            game.Call("LobbyActionManager", "FacebookInvite");
+            game.Wait(0.5f);
+            Assert.Contains("CustomText: facebook.notLogin", game.Screen());
+            game.Click("NoButton");
+            game.Wait(0.5f);
+            Assert.Equal(gem, Me.Gem);
+            Assert.Empty(Me.FacebookInvited);
+        }
+
+        // J55: "later" gives nothing and is remembered; "OK" opens the store page and gives the reward once.
+        [Fact]
+        public void AppReviewRewarded()
+        {
+            long gem = Me.Gem;
+            game.Call("LobbyActionManager", "ReviewSelect", "LATER");
+            game.Wait(1);
+            Assert.Equal(gem, Me.Gem);
+            Assert.Equal(1, PlayerPrefs.GetInt("SingleReview"));
+
+            game.Call("LobbyActionManager", "ReviewSelect", "OK");
+            game.Wait(1);
+            string screen = game.Screen();
+            Assert.Contains("[OpenURL]", screen);
+            Assert.Contains("ReviewOkPopup", screen);
+            Assert.Equal(gem + 10, Me.Gem);
+
+            game.Call("LobbyActionManager", "ReviewOk");
+            game.Wait(2);
+            Assert.DoesNotContain("ReviewOkPopup", game.Screen());
+            Assert.Contains("GemText: " + (gem + 10), game.Screen());
+        }
+    }
+}

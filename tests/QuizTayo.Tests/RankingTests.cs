@@ -1,0 +1,107 @@
+using System;
+using System.Linq;
+using Com.Selreria.Game.Common;
+using QuizServer;
+using State = QuizServer.State;
+using UnityEngine;
+using Xunit;
+
+namespace QuizTayo.Tests
+{
+    // One guest signed in once; every test starts from the Lobby with no popup open.
+    public sealed class RankingGame : IDisposable
+    {
+        public readonly Game Game = new Game();
+
+        public RankingGame()
+        {
+            Game.SignInAsGuest();
+        }
+
+        public void Dispose()
+        {
+            Game.Dispose();
+        }
+    }
+
+    public class RankingTests : IClassFixture<RankingGame>
+    {
+        readonly Game game;
+
+        public RankingTests(RankingGame ranking)
+        {
+            game = ranking.Game;
+            if (game.Scene != "Lobby")
+            {
+                game.Call(game.Scene == "EventGame" ? "EventRoomManager" : "RankingRoomManager", "ExitButton", "Canvas");   // after a failed test
+            }
+            game.Until(() => game.Scene == "Lobby", 30, "the Lobby");
+            game.Call("PopupManager", "HomeButtonClick");
+            game.Wait(1);
+            game.Output();
+        }
+
+        State.User Me
+        {
+            get { return game.State.Users[UserInfo.userId]; }
+        }
+
+        static GameAgent Agent
+        {
+            get { return (GameAgent)UnityEngine.Object.FindObjectOfType(typeof(GameAgent)); }
+        }
+
+        static bool Playing
+        {
+            get { return Agent != null && Agent.GetType().GetField("GameState").GetValue(Agent).ToString() == "PLAY"; }
+        }
+
+        // A touch on one of the four answers, the right one or a wrong one.
+        void Answer(string roomManager, bool right)
+        {
+            GameObject pick = Agent.ExampleList.First(e => Quizzes.IsRight(GameInfo.quizId, int.Parse(e.tag.Substring("Example_".Length))) == right);
+            game.Call(roomManager, "SelectExample", "RoomManager/" + pick.name);
+        }
+
+        // The list, its start button, two right answers and a wrong one: the result; retry starts again; exit goes back to the list.
+        void PlayUntilWrong(int mode, string scene, string roomManager)
+        {
+            game.Call("LobbyActionManager", "RankingListShow", mode.ToString());
+            game.Until(() => game.Screen().Contains("StartCountText: 5"), 10, "the ranking list");
+            game.Call("RankingListPopup", "RankingStartButtonClick");
+            game.Until(() => game.Scene == scene && Playing, 20, "the first quiz, after the count-down");
+
+            for (int i = 0; i < 2; i++)
+            {
+                string quiz = Agent.QuizText.text;
+                Answer(roomManager, true);
+                game.Until(() => Agent.QuizText.text != quiz, 10, "the next quiz");
+            }
+            Answer(roomManager, false);
+            game.Until(() => game.Screen().Contains("QuizPointText: 2<"), 10, "the result: two quizzes");
+            Assert.Contains("RetryCount: 4", game.Screen());
+            Assert.Equal(2, mode == 0 ? Me.WeeklyBest : Me.EventBest);
+
+            game.Call(roomManager, "RetryButton", "Canvas");
+            game.Until(() => !game.Screen().Contains("ResultPopup") && Playing, 20, "a new game");
+            Assert.Equal(3, mode == 0 ? Me.WeeklyCount : Me.EventCount);
+
+            game.Call(roomManager, "ExitButton", "Canvas");
+            game.Until(() => game.Scene == "Lobby" && game.Screen().Contains("RankingList_Popup"), 15, "the list again");
+        }
+
+        // J25 + J26: the weekly list (my rank, the plays left), the weekly game to the first wrong answer, retry, back.
+        [Fact]
+        public void WeeklyRankingGame()
+        {
+            PlayUntilWrong(0, "RankingGame", "RankingRoomManager");
+        }
+
+        // J27: the event game, the same way.
+        [Fact]
+        public void EventGame()
+        {
+            PlayUntilWrong(1, "EventGame", "EventRoomManager");
+        }
+    }
+}
