@@ -86,7 +86,10 @@ namespace QuizTayo.Tests
         // Frames until done() holds; fails the test after the given seconds.
         public void Until(Func<bool> done, float seconds, string what)
         {
-            Assert.True(Host.RunUntil(done, seconds), "waited " + seconds + " s for " + what + "\n" + Screen());
+            if (!Host.RunUntil(done, seconds))
+            {
+                Assert.Fail("waited " + seconds + " s for " + what + "\n" + Screen());
+            }
         }
 
         // The Player's `screen`: the scene, the open popups and every active Text.
