@@ -1,5 +1,8 @@
 using System;
+using System.Linq;
 using Com.Selreria.Game.Common;
+using I2.Loc;
+using QuizServer;
 using Xunit;
 
 namespace QuizTayo.Tests
@@ -19,7 +22,7 @@ namespace QuizTayo.Tests
             return game.Screen().Contains(text);
         }
 
-        // J15 to J17: enter, match the bot, pick cells and answer their quizzes (a lost cell is retried for gold), the result, leave.
+        // J15 to J17: enter, match the bot, pick cells and answer their quizzes (a lost cell is retried for gold), the result, a rematch, leave.
         [Fact]
         public void PlaysABingoAgainstTheBot()
         {
@@ -47,9 +50,89 @@ namespace QuizTayo.Tests
             game.Until(() => Game.Active("RoomManager/ResultPopup"), 5, "the result");
             Assert.Equal(1, me.BingoTotal);
 
+            // J17: the bot takes the rematch; a new board comes
+            game.Call("MultiBingoRoomManager", "RequestRematch");
+            game.Until(() => !Game.Active("RoomManager/ResultPopup") && GameInfo.IS_Playing, 10, "the rematch");
+            game.Until(() => Shows("BingoText_L:"), 20, "the new board");
+            LeaveGame();
+        }
+
+        // J16: a lost cell may be tried again for gold; short of gold the server refuses and the game says so.
+        [Fact]
+        public void RetryIsRefusedWithoutGold()
+        {
+            QuizServer.State.User me = game.State.Users[UserInfo.userId];
+            EnterAndMatch();
+            long gold = me.Gold;
+            lock (game.State.Sync)
+            {
+                me.Gold = GameRoom.BingoRetryGold - 1;
+            }
+            // a free cell, its quiz answered wrong
+            string cell = null;
+            for (int i = 1; i <= 9 && cell == null; i++)
+            {
+                game.Call("MultiBingoRoomManager", "SelectCategoryButton", "Category_" + i);
+                if (UnityEngine.Host.RunUntil(() => Game.Active("RoomManager/QuizPanel"), 1.5f))
+                {
+                    cell = "Category_" + i;
+                }
+            }
+            Assert.NotNull(cell);
+            int answer;
+            lock (game.State.Sync)
+            {
+                answer = game.State.Rooms.Values.Single().Seats.Single(s => s.UserId == me.Id).Quiz.answer;
+            }
+            string wrong = Enumerable.Range(0, 4).Select(i => "ExampleList" + i).First(b => UnityEngine.GameObject.Find(b).tag != "Example_" + answer);
+            game.Call("MultiBingoRoomManager", "SelectAnswerButton", wrong);
+            game.Until(() => !Game.Active("RoomManager/QuizPanel"), 5, "the wrong answer");
+
+            game.Call("MultiBingoRoomManager", "SelectCategoryButton", cell);
+            game.Until(() => TopText() == ScriptLocalization.Get("common.notEnoughGold"), 5, "the not-enough-gold popup");
+            Assert.Equal(GameRoom.BingoRetryGold - 1, me.Gold);
+            Click("OkButton");
+            LeaveGame();
+            lock (game.State.Sync)
+            {
+                me.Gold = gold;
+            }
+        }
+
+        void EnterAndMatch()
+        {
+            game.Call("LobbyActionManager", "MultiJoin", "MultiBingoGame");
+            game.Until(() => game.Scene == "MultiBingoGame", 10, "the bingo waiting room");
+            game.Wait(0.5f);
+            game.Call("MultiBingoRoomManager", "StartButton_WaitingRoom");
+            game.Until(() => Shows("UserNickname_R: QuizBot"), 15, "the bot in the waiting room");
+            game.Until(() => Shows("BingoText_L:"), 20, "the board");
+        }
+
+        // Leaves a game under way (the game asks first).
+        void LeaveGame()
+        {
             game.Call("MultiBingoRoomManager", "LobbyButtonWithPopup", "Out_Button");
+            game.Until(() => TopText() == ScriptLocalization.Get("room.out"), 5, "the leave question");
+            Click("OkButton");
             game.Until(() => game.Scene == "Lobby", 15, "the Lobby");
             game.Wait(1);
+        }
+
+        static string TopText()
+        {
+            if (MasterAgent.Instance.PopupStack.Count == 0)
+            {
+                return "";
+            }
+            CustomPopup popup = MasterAgent.Instance.PopupStack.Peek().GetComponent<CustomPopup>();
+            return popup != null ? popup.CustomText.text : MasterAgent.Instance.PopupStack.Peek().name;
+        }
+
+        // A button of the top popup (other popups' buttons share its names).
+        static void Click(string button)
+        {
+            MasterAgent.Instance.PopupStack.Peek().transform.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Com.Selreria.Game.Common;
+using I2.Loc;
 using QuizServer;
 using Xunit;
 
@@ -82,6 +83,161 @@ namespace QuizTayo.Tests
             game.Call("OneVsOneRoomManager", "LobbyButtonWithPopup", "Out_Button");
             game.Until(() => game.Scene == "Lobby", 15, "the Lobby");
             game.Wait(1);
+        }
+
+        // The top popup's text ("" if none).
+        static string TopText()
+        {
+            if (MasterAgent.Instance.PopupStack.Count == 0)
+            {
+                return "";
+            }
+            CustomPopup popup = MasterAgent.Instance.PopupStack.Peek().GetComponent<CustomPopup>();
+            return popup != null ? popup.CustomText.text : MasterAgent.Instance.PopupStack.Peek().name;
+        }
+
+        // Leaves a game under way (the game asks first).
+        void LeaveGame()
+        {
+            game.Call("OneVsOneRoomManager", "LobbyButtonWithPopup", "Out_Button");
+            game.Until(() => TopText() == ScriptLocalization.Get("room.out"), 5, "the leave question");
+            Click("OkButton");
+            game.Until(() => game.Scene == "Lobby", 15, "the Lobby");
+            game.Wait(1);
+        }
+
+        // A button of the top popup (other popups' buttons share its names).
+        static void Click(string button)
+        {
+            MasterAgent.Instance.PopupStack.Peek().transform.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        }
+
+        // J10: the first entry shows the 1vs1 tutorial; its pages go on, skipping it enters the waiting room.
+        [Fact]
+        public void FirstEntryShowsTheTutorial()
+        {
+            game.State.ShowTutorials = true;
+            try
+            {
+                game.Call("LobbyActionManager", "MultiJoin", "1vs1Game");
+                game.Until(() => Game.Active("Tuto_1vs1Game"), 10, "the 1vs1 tutorial");
+                Assert.Equal("OK", UnityEngine.PlayerPrefs.GetString("Tutorial_1vs1"));
+                game.Call("Tutorial_1vs1Game", "NextButton", "0");
+                game.Call("Tutorial_1vs1Game", "NextButton", "1");
+                game.Until(() => Shows("PlayerNickname: QuizTayo"), 5, "the tutorial's opponent");
+                game.Call("Tutorial_1vs1Game", "EndTutorial");
+                game.Until(() => TopText() == ScriptLocalization.Get("tutorial.skip"), 5, "the skip question");
+                Click("OkButton");
+                game.Until(() => game.Scene == "1vs1Game", 10, "the 1vs1 waiting room");
+            }
+            finally
+            {
+                game.State.ShowTutorials = false;
+            }
+            game.Wait(0.5f);
+            Leave();
+        }
+
+        // J11: no opponent comes (the server seats no bot): cancel after the cancel button shows; then the game's own 60 s time-out.
+        [Fact]
+        public void MatchingIsCancelledOrTimesOut()
+        {
+            EnterWaitingRoom();
+            GameRoom.BotMatchDelay = 1000;
+            try
+            {
+                game.Call("OneVsOneRoomManager", "StartButton_WaitingRoom");
+                game.Until(() => Game.Active("CancelButton"), 10, "the cancel button");
+                game.Call("OneVsOneRoomManager", "CancelButton_WaitingRoom", "CancelButton");
+                game.Until(() => Game.Active("StartButton_ON"), 10, "the start button again");
+
+                game.Call("OneVsOneRoomManager", "StartButton_WaitingRoom");
+                game.Until(() => TopText() == ScriptLocalization.Get("common.timeOutMatching"), 65, "the time-out popup");
+                game.Until(() => Game.Active("StartButton_ON"), 10, "the start button again");
+                Click("OkButton");
+            }
+            finally
+            {
+                GameRoom.BotMatchDelay = 1;
+            }
+            Leave();
+        }
+
+        // J18: a phrase and an emoticon go to the room and show as my bubbles; the opponent's show on its side.
+        [Fact]
+        public void ChatsInTheRoom()
+        {
+            EnterWaitingRoom();
+            Match();
+            game.Call("OneVsOneRoomManager", "ChatPopupON");
+            game.Wait(0.5f);
+            game.Call("ChatPopup", "SendChat", "Hello");
+            game.Until(() => Shows("Chat_Text_L: Hello"), 5, "my phrase");
+            game.Until(() => !Game.Active("CoolTimeCover"), 10, "the chat's cool-down");
+            game.Call("ChatPopup", "SendChat", "emo_03");
+            game.Until(() => Game.Active("EmoticonChat_L"), 5, "my emoticon");
+            lock (game.State.Sync)
+            {
+                // the bot does not chat: its message as the server would pass it on
+                GameRoom room = game.State.Rooms.Values.Single();
+                room.Seats.Single(s => s.UserId == Me.Id).Conn.Send(Sockets.Push("QCHS0", new { roomId = room.RoomId, userId = GameRoom.BotId, chatType = "Thanks" }));
+            }
+            game.Until(() => Shows("Chat_Text_R: Thanks"), 5, "the opponent's phrase");
+            LeaveGame();
+        }
+
+        // J24: the run-away "your turn" push in the waiting room opens its popup; Go leaves for the Lobby.
+        [Fact]
+        public void YourTurnPushInTheWaitingRoom()
+        {
+            EnterWaitingRoom();
+            lock (game.State.Sync)
+            {
+                Me.Api.Send(Sockets.Push("QRSS0", new { userId = Me.Id, popupType = "TURN", content = "Ana has moved. It is your turn!" }));
+            }
+            game.Until(() => Game.Active("RunAwayTurnPopup"), 10, "the your-turn popup");
+            Assert.Contains("ContentText: Ana has moved. It is your turn!", game.Screen());
+            game.Call("RunAwayTurnPopup", "GoClick");
+            game.Until(() => game.Scene == "Lobby", 15, "the Lobby");
+            game.Wait(1);
+        }
+
+        // J19: the invite list shows my friends; inviting one on line holds a room for us; the friend comes and the game starts.
+        [Fact]
+        public void InvitesAFriend()
+        {
+            EnterWaitingRoom();
+            QuizServer.State.User friend = game.State.Users[Me.Friends.First()];
+            game.Call("WaitRoomProfile", "InviteButtonAct");
+            game.Until(() => Shows("UserNickname: " + friend.Nickname), 10, "the invite list");
+            Assert.Contains("OnlineText: Online", game.Screen());
+            // the row's invite button (the waiting room has one of that name too)
+            UnityEngine.Object.FindObjectsOfType(typeof(FriendItem)).Cast<FriendItem>().Single(r => r.UserId == friend.Id).InviteButton_ON.onClick.Invoke();
+            game.Until(() => Shows("UserNickname_R: " + friend.Nickname), 15, "the friend in the room");
+            GameRoom room = game.State.Rooms.Values.Single();
+            Assert.Equal(Me.Id, room.Inviter);
+            Assert.Equal(friend.Id, room.Invitee);
+            game.Until(() => Game.Active("WaitRoomCategory"), 10, "the category pick");
+            LeaveGame();
+        }
+
+        // J20: a friend's invite reaches me in the Lobby; Go joins the friend's room and the game starts.
+        [Fact]
+        public void AcceptsAnInvite()
+        {
+            QuizServer.State.User friend = game.State.Users[Me.Friends.First()];
+            lock (game.State.Sync)
+            {
+                // the friend (seeded, not on line) plays as the bot does once I am in
+                GameRoom.Invite(game.State, friend, Me, "VS").Seats.Single().IsBot = true;
+            }
+            game.Until(() => Game.Active("Invite_Popup"), 10, "the invite popup");
+            Assert.Contains("InviteNickname: " + friend.Nickname, game.Screen());
+            game.Call("InvitePopup", "InviteGo", "InviteUserId");
+            game.Until(() => game.Scene == "1vs1Game", 15, "the friend's room");
+            game.Until(() => Shows("UserNickname_R: " + friend.Nickname), 15, "the friend in the room");
+            game.Until(() => Game.Active("WaitRoomCategory"), 10, "the category pick");
+            LeaveGame();
         }
 
         // J10 to J14: enter, match the bot, pick a category, answer ten quizzes, the result and gold, a rematch, back to the waiting room, leave.
