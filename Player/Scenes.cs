@@ -72,6 +72,12 @@ namespace QuizTayo.Player
             LobbyShell();
             SocialPopups(lobby);
             SettingPopups();
+            Host.Post(delegate
+            {
+                // the ranking list's weekly and event lists: their row carries the rank row script
+                Row<RankingListPrefab>(action.RankingList_Popup.verticleScroll[0]);
+                Row<RankingListPrefab>(action.RankingList_Popup.verticleScroll[1]);
+            });
             Tutorials(GameObject.Find("TutorialManager").GetComponent<TutorialManager>());
 
             GameObject popups = new GameObject("Popups");
@@ -151,6 +157,7 @@ namespace QuizTayo.Player
             send.SendButton = sendButton.AddComponent<ButtonPress>();   // its own: a placeholder would share one ButtonPress among all popups
             send.SendButton.button = sendClick;                         // as its Awake sets it (the popup's OnEnable uses it first)
             Popup<MessageReceivePopup>("MessageReceive_Popup", canvas);     // opened in the message popup's place
+            Popup<ProfilePopup>("Profile_Popup", canvas);   // the Lobby's own (PopupManager names it): my avatar opens it, H.ProfileShow finds it
             // after the scene is built: the lists are placeholders, wired once all roots exist; each tab's list lies in its page
             Host.Post(delegate
             {
@@ -263,6 +270,7 @@ namespace QuizTayo.Player
             result.transform.SetParent(GameObject.Find("UI").transform);
             result.AddComponent<SingleResultPopup>();
             GameObject.Find("RoomManager").GetComponent<SingleRoomManager>().ResultPopup = result;
+            Digits(2);   // the quiz counter has two digits (see OneVsOneGame)
         }
 
         // The waiting room's and the game's profiles are open parts of their panels; the chat panel carries the chat popup;
@@ -397,6 +405,7 @@ namespace QuizTayo.Player
             report.AddComponent<ReportQuizPopup>();
             report.SetActive(false);
             GameObject.Find("RoomManager").GetComponent<EvaluateRoomManager>().ReportQuizPopup = report;
+            Digits(5);   // five digits here (GameAgent.TakeCountAnimation)
         }
 
         // The Quiz Lab popup (LobbyActionManager holds it as a GameObject, so it carries its script here), its category
@@ -443,6 +452,15 @@ namespace QuizTayo.Player
                 item.Items[i] = Child("Character" + i, row).AddComponent<CharacterListPrefab>();
             }
             lobby.Character_Popup.verticleScroll.prefab = row;
+            // the sort choices' arrows have a sprite from the start (SortDropSelect compares it): the first choice sorts ascending
+            CharacterPopup popup = lobby.Character_Popup;
+            Host.Post(delegate
+            {
+                foreach (Image arrow in popup.SortStandardImage)
+                {
+                    arrow.sprite = popup.DescSprite;
+                }
+            });
         }
 
         static InputField LabField(string name, QuizLabPopup lab)
@@ -467,6 +485,7 @@ namespace QuizTayo.Player
             new GameObject("GameAgent").AddComponent<TAgent>();
             new GameObject("PopupManager").AddComponent<PopupManager>();
             Roots("Canvas", "UI");
+            Child("QuizReportButton", GameObject.Find("UI")).AddComponent<Button>();   // the report button hands itself to QuizReport
             // SettingPopupON's prefab carries its script and its two switches (FX, BGM)
             GameSettingPopup setting = Resources.Load<GameObject>("Prefabs/Popup/Setting_Popup").GetComponent<GameSettingPopup>();
             Host.Post(delegate

@@ -10,29 +10,14 @@ using Xunit;
 namespace QuizTayo.Tests
 {
     // J38 to J43, J47: friends, messages, gifts and profiles.
-    public class FriendTests : IClassFixture<FriendTests.SignedIn>
+    public class FriendTests : IClassFixture<SignedInGame>
     {
         const long Juan = 11, Maria = 12, Jose = 13, Ana = 14, Bot = 99;
 
-        // One guest signed in once; every test starts from the Lobby with no popup open.
-        public sealed class SignedIn : IDisposable
-        {
-            public readonly Game Game = new Game();
-
-            public SignedIn()
-            {
-                Game.SignInAsGuest();
-            }
-
-            public void Dispose()
-            {
-                Game.Dispose();
-            }
-        }
 
         readonly Game game;
 
-        public FriendTests(SignedIn signedIn)
+        public FriendTests(SignedInGame signedIn)
         {
             game = signedIn.Game;
             game.Until(() => game.Scene == "Lobby", 60, "the Lobby");
@@ -343,6 +328,20 @@ namespace QuizTayo.Tests
             Assert.Contains("CustomText: friend.requestSuccess", Screen());
             Assert.Contains(Maria, Me.RequestsSent);
             game.Click("OkButton");
+        }
+
+        // J47: my own profile, as the Lobby's avatar opens it: my name and goods, no friend buttons.
+        [Fact]
+        public void MyProfileShowsMyGoods()
+        {
+            Open("Profile_Popup");
+            game.Call("ProfilePopup", "MyProfileShow");
+            game.Wait(1);
+            string screen = Screen();
+            Assert.Contains("UserNameText: " + Me.Nickname, screen);
+            Assert.Contains("VitaminText: " + Me.Vitamin + " / ", screen);
+            Assert.False(Game.Active("FriendObjects"));
+            game.Call("ProfilePopup", "ProfileClose");
         }
     }
 }

@@ -125,4 +125,20 @@ namespace QuizTayo.Tests
             Server.Dispose();
         }
     }
+
+    // One guest signed in once, shared by the tests of a class; each test starts from where the last one left the game.
+    public sealed class SignedInGame : IDisposable
+    {
+        public readonly Game Game = new Game();
+
+        public SignedInGame()
+        {
+            Game.SignInAsGuest();
+        }
+
+        public void Dispose()
+        {
+            Game.Dispose();
+        }
+    }
 }

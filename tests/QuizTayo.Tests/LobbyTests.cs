@@ -7,27 +7,11 @@ using Xunit;
 
 namespace QuizTayo.Tests
 {
-    // One guest signed in once; every test starts from the Lobby with no popup open.
-    public sealed class LobbyGame : IDisposable
-    {
-        public readonly Game Game = new Game();
-
-        public LobbyGame()
-        {
-            Game.SignInAsGuest();
-        }
-
-        public void Dispose()
-        {
-            Game.Dispose();
-        }
-    }
-
-    public class LobbyTests : IClassFixture<LobbyGame>
+    public class LobbyTests : IClassFixture<SignedInGame>
     {
         readonly Game game;
 
-        public LobbyTests(LobbyGame lobby)
+        public LobbyTests(SignedInGame lobby)
         {
             game = lobby.Game;
             // a test that ended at the Login scene: the stored token signs in again

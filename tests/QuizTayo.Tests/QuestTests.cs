@@ -8,27 +8,12 @@ using Xunit;
 namespace QuizTayo.Tests
 {
     // J44 to J46, J51, J55: quests, achievements and rewards.
-    public class QuestTests : IClassFixture<QuestTests.SignedIn>
+    public class QuestTests : IClassFixture<SignedInGame>
     {
-        // One guest signed in once; every test starts from the Lobby with no popup open.
-        public sealed class SignedIn : IDisposable
-        {
-            public readonly Game Game = new Game();
-
-            public SignedIn()
-            {
-                Game.SignInAsGuest();
-            }
-
-            public void Dispose()
-            {
-                Game.Dispose();
-            }
-        }
 
         readonly Game game;
 
-        public QuestTests(SignedIn signedIn)
+        public QuestTests(SignedInGame signedIn)
         {
             game = signedIn.Game;
             game.Until(() => game.Scene == "Lobby", 60, "the Lobby");

@@ -7,27 +7,12 @@ using Xunit;
 
 namespace QuizTayo.Tests
 {
-    public class QuizLabTests : IClassFixture<QuizLabTests.SignedIn>
+    public class QuizLabTests : IClassFixture<SignedInGame>
     {
-        // One guest signed in once; every test starts from the Lobby with no popup open.
-        public sealed class SignedIn : IDisposable
-        {
-            public readonly Game Game = new Game();
-
-            public SignedIn()
-            {
-                Game.SignInAsGuest();
-            }
-
-            public void Dispose()
-            {
-                Game.Dispose();
-            }
-        }
 
         readonly Game game;
 
-        public QuizLabTests(SignedIn signedIn)
+        public QuizLabTests(SignedInGame signedIn)
         {
             game = signedIn.Game;
             game.Until(() => game.Scene == "Lobby", 60, "the Lobby");

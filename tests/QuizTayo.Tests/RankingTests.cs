@@ -8,27 +8,11 @@ using Xunit;
 
 namespace QuizTayo.Tests
 {
-    // One guest signed in once; every test starts from the Lobby with no popup open.
-    public sealed class RankingGame : IDisposable
-    {
-        public readonly Game Game = new Game();
-
-        public RankingGame()
-        {
-            Game.SignInAsGuest();
-        }
-
-        public void Dispose()
-        {
-            Game.Dispose();
-        }
-    }
-
-    public class RankingTests : IClassFixture<RankingGame>
+    public class RankingTests : IClassFixture<SignedInGame>
     {
         readonly Game game;
 
-        public RankingTests(RankingGame ranking)
+        public RankingTests(SignedInGame ranking)
         {
             game = ranking.Game;
             if (game.Scene != "Lobby")
@@ -68,6 +52,8 @@ namespace QuizTayo.Tests
         {
             game.Call("LobbyActionManager", "RankingListShow", mode.ToString());
             game.Until(() => game.Screen().Contains("StartCountText: 5"), 10, "the ranking list");
+            game.Until(() => game.Screen().Contains("UserNicknameText: Juan"), 5, "the ranks' rows");
+            Assert.Contains("UserNicknameText: Ana", game.Screen());
             game.Call("RankingListPopup", "RankingStartButtonClick");
             game.Until(() => game.Scene == scene && Playing, 20, "the first quiz, after the count-down");
 

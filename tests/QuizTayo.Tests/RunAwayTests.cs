@@ -8,28 +8,12 @@ using Xunit;
 
 namespace QuizTayo.Tests
 {
-    // One guest signed in once; every test starts from the Lobby with no popup open.
-    public sealed class RunAwayGame : IDisposable
-    {
-        public readonly Game Game = new Game();
-
-        public RunAwayGame()
-        {
-            Game.SignInAsGuest();
-        }
-
-        public void Dispose()
-        {
-            Game.Dispose();
-        }
-    }
-
-    public class RunAwayTests : IClassFixture<RunAwayGame>
+    public class RunAwayTests : IClassFixture<SignedInGame>
     {
         readonly Game game;
         string roomId;      // the room last entered
 
-        public RunAwayTests(RunAwayGame runAway)
+        public RunAwayTests(SignedInGame runAway)
         {
             game = runAway.Game;
             if (game.Scene == "RunAwayGame")

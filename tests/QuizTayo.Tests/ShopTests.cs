@@ -7,27 +7,12 @@ using Xunit;
 
 namespace QuizTayo.Tests
 {
-    public class ShopTests : IClassFixture<ShopTests.SignedIn>
+    public class ShopTests : IClassFixture<SignedInGame>
     {
-        // One guest signed in once; every test starts from the Lobby with no popup open.
-        public sealed class SignedIn : IDisposable
-        {
-            public readonly Game Game = new Game();
-
-            public SignedIn()
-            {
-                Game.SignInAsGuest();
-            }
-
-            public void Dispose()
-            {
-                Game.Dispose();
-            }
-        }
 
         readonly Game game;
 
-        public ShopTests(SignedIn signedIn)
+        public ShopTests(SignedInGame signedIn)
         {
             game = signedIn.Game;
             game.Until(() => game.Scene == "Lobby", 60, "the Lobby");
@@ -183,6 +168,35 @@ namespace QuizTayo.Tests
             game.Until(() => !Me.Characters.Contains(food), 10, "the character fed");
             Assert.Equal(50, target.Exp);
             Assert.Equal(900, Me.Gold);
+        }
+
+        // J33: the sort by name: the list (after the equipped character) in order, then the same choice again in reverse.
+        [Fact]
+        public void SortTheCharactersByName()
+        {
+            Give("Singer-Ryan");
+            Give("Dino-Ryan");
+            State.Character last = Give("Doctor-Ryan");
+            OpenCharacters();
+            game.Until(() => UnityEngine.Object.FindObjectsOfType<CharacterListPrefab>().Any(r => r.name == last.Id.ToString()), 10, "the list with the new characters");
+            game.Call("CharacterPopup", "SortDropdownClick");
+            game.Call("CharacterPopup", "SortDropSelect", "2");
+            game.Wait(0.5f);
+            string[] names = ShownNames();
+            Assert.True(names.Length >= 4);
+            Assert.Equal(names.Skip(1).OrderBy(n => n, StringComparer.CurrentCultureIgnoreCase), names.Skip(1));
+
+            game.Call("CharacterPopup", "SortDropdownClick");
+            game.Call("CharacterPopup", "SortDropSelect", "2");
+            game.Wait(0.5f);
+            Assert.Equal(names.Take(1).Concat(names.Skip(1).Reverse()), ShownNames());
+        }
+
+        // The names on the character list's rows, in the order shown.
+        static string[] ShownNames()
+        {
+            return UnityEngine.Object.FindObjectsOfType<CharacterListItem>().SelectMany(row => row.Items).Where(r => r.gameObject.activeInHierarchy)
+                .OrderBy(r => r.index).Select(r => r.CharacterNameText.text).ToArray();
         }
 
         // J36: the free character, then one for gems; a second free one within 24 hours is not offered.

@@ -8,22 +8,6 @@ using Xunit;
 
 namespace QuizTayo.Tests
 {
-    public sealed class SignedInGame : IDisposable
-    {
-        public readonly Game Game;
-
-        public SignedInGame()
-        {
-            Game = new Game();
-            Game.SignInAsGuest();
-        }
-
-        public void Dispose()
-        {
-            Game.Dispose();
-        }
-    }
-
     public class SingleGameTests : IClassFixture<SignedInGame>
     {
         readonly Game game;
@@ -183,6 +167,20 @@ namespace QuizTayo.Tests
             {
                 Me.Vitamin = vitamins;
             }
+        }
+
+        // J31: the report button during a quiz: the server keeps the report of that quiz and the popup says so.
+        [Fact]
+        public void ReportingAQuizIsKeptAndConfirmed()
+        {
+            EnterFirstStage();
+            long quizId = GameInfo.quizId;
+            game.Call("SingleRoomManager", "QuizReport", "QuizReportButton");
+            game.Until(() => Game.Active("Custom_Popup(Clone)"), 5, "the report's popup");
+            Assert.Contains("CustomText: room.reportSuccess", game.Screen());
+            Assert.Contains(UserInfo.userId + " " + quizId + " REPORT", game.State.Reports);
+            game.Click("OkButton");
+            game.Until(() => !Game.Active("Custom_Popup(Clone)"), 5, "the popup to close");
         }
 
         void ToLobby()
