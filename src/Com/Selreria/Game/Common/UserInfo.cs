@@ -63,7 +63,7 @@ namespace Com.Selreria.Game.Common {
 					}
 				}
 
-				return _gameServerUrl; }
+				return Global.Server(_gameServerUrl); }
 			set { _gameServerUrl = value;}
 		}
 
