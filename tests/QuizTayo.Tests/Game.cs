@@ -99,6 +99,15 @@ namespace QuizTayo.Tests
             return Output();
         }
 
+        // Back to the Lobby's home screen with no popup open (after a sign-in again, where a test ended at Login).
+        public void Home(float seconds)
+        {
+            Until(() => Scene == "Lobby", seconds, "the Lobby");
+            Call("PopupManager", "HomeButtonClick");
+            Wait(1);
+            Output();
+        }
+
         // The first start as a guest: the gender pick, then the Lobby.
         public void SignInAsGuest(int gender = 1)
         {

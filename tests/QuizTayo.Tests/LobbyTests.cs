@@ -15,10 +15,7 @@ namespace QuizTayo.Tests
         {
             game = lobby.Game;
             // a test that ended at the Login scene: the stored token signs in again
-            game.Until(() => game.Scene == "Lobby", 60, "the Lobby");
-            game.Call("PopupManager", "HomeButtonClick");
-            game.Wait(1);
-            game.Output();
+            game.Home(60);
         }
 
         State.User Me

@@ -16,10 +16,7 @@ namespace QuizTayo.Tests
         public QuestTests(SignedInGame signedIn)
         {
             game = signedIn.Game;
-            game.Until(() => game.Scene == "Lobby", 60, "the Lobby");
-            game.Call("PopupManager", "HomeButtonClick");
-            game.Wait(1);
-            game.Output();
+            game.Home(60);
         }
 
         State.User Me

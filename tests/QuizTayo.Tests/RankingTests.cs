@@ -19,10 +19,7 @@ namespace QuizTayo.Tests
             {
                 game.Call(game.Scene == "EventGame" ? "EventRoomManager" : "RankingRoomManager", "ExitButton", "Canvas");   // after a failed test
             }
-            game.Until(() => game.Scene == "Lobby", 30, "the Lobby");
-            game.Call("PopupManager", "HomeButtonClick");
-            game.Wait(1);
-            game.Output();
+            game.Home(30);
         }
 
         State.User Me

@@ -20,10 +20,7 @@ namespace QuizTayo.Tests
             {
                 game.Call("RunAwayRoomManager", "GoToLobby");   // after a failed test
             }
-            game.Until(() => game.Scene == "Lobby", 30, "the Lobby");
-            game.Call("PopupManager", "HomeButtonClick");
-            game.Wait(1);
-            game.Output();
+            game.Home(30);
         }
 
         State.User Me

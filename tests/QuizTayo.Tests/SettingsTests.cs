@@ -34,10 +34,7 @@ namespace QuizTayo.Tests
         {
             game = signedIn.Game;
             firstLobby = signedIn.FirstLobby;
-            game.Until(() => game.Scene == "Lobby", 60, "the Lobby");
-            game.Call("PopupManager", "HomeButtonClick");
-            game.Wait(1);
-            game.Output();
+            game.Home(60);
         }
 
         State.User Me
