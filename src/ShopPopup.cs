@@ -375,7 +375,7 @@ public class ShopPopup : MonoBehaviour
 			else
 			{
 				BuyButtonSet(true);
-				Popup.OpenCustomPopup(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
+				Popup.CustomPopupOpen(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"), false);
 			}
         }
         else
@@ -392,7 +392,7 @@ public class ShopPopup : MonoBehaviour
 			else
 			{
 				BuyButtonSet(true);
-				Popup.OpenCustomPopup(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
+				Popup.CustomPopupOpen(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"), false);
 			}
         }
     }
@@ -418,7 +418,7 @@ public class ShopPopup : MonoBehaviour
 					PurchaseFinished (itemBuy);
 				}), new UnityEngine.Events.UnityAction(delegate () {
 					BuyButtonSet(true);
-					Popup.OpenCustomPopup(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
+					Popup.CustomPopupOpen(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"), false);
 				})
 			);
 			return;
@@ -450,7 +450,7 @@ public class ShopPopup : MonoBehaviour
 				else
 				{
 					BuyButtonSet(true);
-					Popup.OpenCustomPopup(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
+					Popup.CustomPopupOpen(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"), false);
 				}
 				return;
 			}
@@ -471,7 +471,7 @@ public class ShopPopup : MonoBehaviour
 			if (!UM_InAppPurchaseManager.Client.IsConnected)
 			{
 				BuyButtonSet(true);
-				Popup.OpenCustomPopup(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
+				Popup.CustomPopupOpen(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"), false);
 			}
 			else
 			{
@@ -494,7 +494,7 @@ public class ShopPopup : MonoBehaviour
                 })
 			, new UnityEngine.Events.UnityAction(delegate () {
 					BuyButtonSet(true);
-					Popup.OpenCustomPopup(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
+					Popup.CustomPopupOpen(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"), false);
 				})
             );
         }
@@ -531,7 +531,7 @@ public class ShopPopup : MonoBehaviour
 					})
 				, new UnityEngine.Events.UnityAction(delegate () {
 						BuyButtonSet(true);
-						Popup.OpenCustomPopup(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
+						Popup.CustomPopupOpen(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"), false);
 					})
 				);
 			}
@@ -605,7 +605,7 @@ public class ShopPopup : MonoBehaviour
                 else
                 {
                     BuyButtonSet(true);
-                    Popup.OpenCustomPopup(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
+                    Popup.CustomPopupOpen(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"), false);
                 }
             }
         );
@@ -665,14 +665,14 @@ public class ShopPopup : MonoBehaviour
 				{
 					BuyButtonSet(true);
                     buyItem = null;
-					Popup.OpenCustomPopup(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
+					Popup.CustomPopupOpen(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"), false);
 				}
 			}
 			else
 			{
 				BuyButtonSet(true);
 				buyItem = null;
-				Popup.OpenCustomPopup(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"));
+				Popup.CustomPopupOpen(I2.Loc.ScriptLocalization.Get("shop.purchaseFailed"), false);
 			}
 		} catch (Exception e)
 		{

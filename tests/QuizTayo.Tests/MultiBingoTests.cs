@@ -53,6 +53,8 @@ namespace QuizTayo.Tests
             // J17: the bot takes the rematch; a new board comes
             game.Call("MultiBingoRoomManager", "RequestRematch");
             game.Until(() => !Game.Active("RoomManager/ResultPopup") && GameInfo.IS_Playing, 10, "the rematch");
+            // the rematch countdown, left running, would send the player to Login in the middle of the new game
+            Assert.False(MultiBingoGameAgent.Instance.IsInvoking("NumberAnimation"));
             game.Until(() => Shows("BingoText_L:"), 20, "the new board");
             LeaveGame();
         }

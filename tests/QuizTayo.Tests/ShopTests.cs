@@ -85,11 +85,13 @@ namespace QuizTayo.Tests
             game.Call("ShopPopup", "ItemBuy", "0");
             Popup("shop.purchaseFailed");
             game.Click("OkButton");
+            Assert.True(Game.Active("Shop_Popup"), "the shop stays open after a failed purchase");
 
             OpenTab("Gem");
             game.Call("ShopPopup", "LimitItemBuy", "0");
             Popup("shop.purchaseFailed");
             game.Click("OkButton");
+            Assert.True(Game.Active("Shop_Popup"), "the shop stays open after a failed purchase");
 
             Assert.Equal(10, Me.Gem);
             Assert.Equal(1000, Me.Gold);

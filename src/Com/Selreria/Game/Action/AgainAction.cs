@@ -104,6 +104,7 @@ namespace Com.Selreria.Game.Action
                     }
                     else if (resAgain.retryType == RETRY_TYPE.OK)
                     {
+                        multiBingoGameAgent.CancelInvoke("NumberAnimation");
                         multiBingoGameAgent.GameStateChage(GAME_STATE.PLAY);
                         multiBingoGameAgent.InitGame();
                         multiBingoGameAgent.Show_WaitingRoom();
