@@ -1,11 +1,16 @@
-// Stand-in for Unity's Application (engine not available here): a Linux player, online, quitting through Host.
+// Stand-in for Unity's Application (engine not available here): the Android player, or the platform the setting
+// QUIZTAYO_PLATFORM names (e.g. WindowsPlayer, IPhonePlayer); online, quitting through Host.
 namespace UnityEngine
 {
     public sealed class Application
     {
         public static RuntimePlatform platform
         {
-            get { return RuntimePlatform.LinuxPlayer; }
+            get
+            {
+                RuntimePlatform chosen;
+                return System.Enum.TryParse(System.Environment.GetEnvironmentVariable("QUIZTAYO_PLATFORM"), out chosen) ? chosen : RuntimePlatform.Android;
+            }
         }
 
         public static bool isEditor
