@@ -1,3 +1,4 @@
+using Com.Selreria.Game.Common;
 using UnityEngine;
 
 /**
@@ -17,6 +18,8 @@ public class WebView : MonoBehaviour
         }
 
         PopupManager.Instance.PopupOpen(Notice_Popup, false);
+        webViewObject.LoadURL(Global.WEBVIEW_URL);
+        webViewObject.SetVisibility(true);
     }
 
     // 공지 닫기 (PopupManager.PopupClose 에서 이미 스택에서 빠진 경우에도 닫힘)
@@ -24,5 +27,6 @@ public class WebView : MonoBehaviour
     {
         PopupManager.Instance.PopupClose(Notice_Popup);
         Notice_Popup.SetActive(false);
+        webViewObject.SetVisibility(false);
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for Stan's Assets' GoogleMobileAd (the plug-in is not available here): no ad is ever loaded or shown.
+// Stand-in for Stan's Assets' GoogleMobileAd (the plug-in is not available here): an interstitial asked for is loaded
+// on the next frame, and one shown opens and closes at once; the banner is plain.
 using System;
 using UnityEngine;
 
@@ -8,9 +9,11 @@ public static class GoogleMobileAd
     public static event Action OnInterstitialOpened;
     public static event Action OnInterstitialClosed;
 
+    private static bool interstitialReady;
+
     public static bool IsInterstitialReady
     {
-        get { return false; }
+        get { return interstitialReady; }
     }
 
     public static void Init()
@@ -24,9 +27,31 @@ public static class GoogleMobileAd
 
     public static void LoadInterstitialAd()
     {
+        Host.Post(() =>
+        {
+            interstitialReady = true;
+            if (OnInterstitialLoaded != null)
+            {
+                OnInterstitialLoaded();
+            }
+        });
     }
 
     public static void ShowInterstitialAd()
     {
+        if (!interstitialReady)
+        {
+            return;
+        }
+        interstitialReady = false;
+        Debug.Log("GoogleMobileAd: interstitial shown");
+        if (OnInterstitialOpened != null)
+        {
+            OnInterstitialOpened();
+        }
+        if (OnInterstitialClosed != null)
+        {
+            OnInterstitialClosed();
+        }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for Stan's Assets' SPFacebook (the plug-in is not available here): init at once, sign-in as a fake user fixed for this machine.
+// Stand-in for Stan's Assets' SPFacebook (the plug-in is not available here): init at once, sign-in as a fake user fixed for this machine,
+// an invite is sent to the friends named, else to that user's friends (made for this machine too).
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
@@ -52,16 +53,28 @@ public class SPFacebook : SA.Common.Pattern.Singleton<SPFacebook>
         AccessToken = null;
     }
 
-    // There are no friends to pick here: the request dialog ends without sending.
     public void SendInvite(string title, string message, List<object> filters = null, string data = "", string[] to = null)
     {
-        Debug.Log("SPFacebook.SendInvite: " + title + " (nobody to invite)");
+        List<string> recipients = new List<string>(to ?? Friends());
+        Debug.Log("SPFacebook.SendInvite: " + title + " to " + string.Join(",", recipients));
         Host.Post(() =>
         {
             if (OnAppRequestCompleteAction != null)
             {
-                OnAppRequestCompleteAction(new FB_AppRequestResult(false, new List<string>()));
+                OnAppRequestCompleteAction(new FB_AppRequestResult(recipients.Count > 0, recipients));
             }
         });
+    }
+
+    // The signed-in user's friends: three ids made from this machine.
+    private string[] Friends()
+    {
+        string[] friends = new string[3];
+        for (int i = 0; i < friends.Length; i++)
+        {
+            byte[] hash = SHA256.HashData(Encoding.UTF8.GetBytes("facebook friend " + i + ":" + SystemInfo.deviceUniqueIdentifier));
+            friends[i] = "10" + (BitConverter.ToUInt64(hash, 0) % 10000000000000UL).ToString("D13");
+        }
+        return friends;
     }
 }
