@@ -23,17 +23,16 @@ namespace QuizTayo.Tests
             }
         }
 
-        // J04 refusals on the nickname form (shown to a user signed in to Facebook): no gender, then a taken nickname;
-        // a free one goes on to the Lobby.
+        // J03, J04: a first Facebook sign-in opens the nickname form, which refuses no gender, then a taken nickname;
+        // a free one goes on to the Lobby as that Facebook user.
         [Fact]
-        public void NicknameFormRefusesNoGenderAndATakenNickname()
+        public void FacebookSignInNicknameFormRefusesNoGenderAndATakenNickname()
         {
             using (Game game = new Game())
             {
                 game.Wait(0.5f);
                 game.Until(() => Game.Active("ButtonsPanel"), 30, "the sign-in buttons");
                 game.Call("LoginManager", "SigninButtonClick");
-                game.Call("LoginManager", "StartButtonClick");
                 game.Until(() => Game.Active("FacebookPanel"), 20, "the nickname form");
 
                 game.Call("LoginManager", "NickOkButtonClick");
@@ -51,6 +50,8 @@ namespace QuizTayo.Tests
                 game.Until(() => game.Scene == "Lobby", 40, "the Lobby");
                 Assert.Equal("Pedro", game.State.Users[UserInfo.userId].Nickname);
                 Assert.Equal("female", game.State.Users[UserInfo.userId].Gender);
+                Assert.Equal(UserInfo.socialId, game.State.Users[UserInfo.userId].SocialId);
+                Assert.True(UserInfo.socialLogin);
             }
         }
     }

@@ -159,18 +159,32 @@ namespace QuizTayo.Tests
             game.Click("OkButton");
         }
 
-        // J51: a guest has no Facebook session: the invite asks to sign in first, and gives nothing.
+        // J51: a guest is asked to sign in to Facebook first (linking the account); then the friends invited give a gem each,
+        // once: inviting them again gives nothing.
         [Fact]
-        public void FacebookInviteAsksGuestToSignIn()
+        public void FacebookInviteRewardedOnce()
         {
             long gem = Me.Gem;
             game.Call("LobbyActionManager", "FacebookInvite");
             game.Wait(0.5f);
             Assert.Contains("CustomText: facebook.notLogin", game.Screen());
-            game.Click("NoButton");
-            game.Wait(0.5f);
-            Assert.Equal(gem, Me.Gem);
-            Assert.Empty(Me.FacebookInvited);
+            game.Click("YesButton");
+            game.Until(() => MasterAgent.Instance.PopupStack.Count > 0 && MasterAgent.Instance.PopupStack.Peek().name == "FacebookPopup", 10, "the Facebook nickname popup");
+            game.Type("NicknameInputField", "Inviter" + UserInfo.userId);
+            game.Call("LobbyActionManager", "NickNameOkClick");
+            game.Until(() => game.Scene == "Login", 20, "the Login scene");
+            game.Home(60);
+
+            game.Call("LobbyActionManager", "FacebookInvite");
+            game.Until(() => game.Screen().Contains("CustomText: facebook.inviteOK"), 10, "the invite reward");
+            Assert.Equal(3, Me.FacebookInvited.Count);
+            Assert.Equal(gem + 3, Me.Gem);
+            game.Click("OkButton");
+            game.Call("LobbyActionManager", "FacebookInvite");
+            game.Until(() => game.Screen().Contains("CustomText: facebook.alreadyInviteAll"), 10, "the invite refused");
+            Assert.Equal(gem + 3, Me.Gem);
+            game.Click("OkButton");
+            game.Call("LobbyActionManager", "FacebookSignOut", "false");   // ends that session (the other tests start signed out of Facebook)
         }
 
         // J55: "later" gives nothing and is remembered; "OK" opens the store page and gives the reward once.

@@ -96,6 +96,20 @@ namespace QuizTayo.Tests
             Assert.Contains("[OpenURL] mailto:support@quizhelp.example?subject=", game.Output());
         }
 
+        // J48: the Google sign-in from the settings, then the sign-out.
+        [Fact]
+        public void GoogleSignInAndOut()
+        {
+            OpenSettings();
+            Assert.Contains("GoogleText: SIGN IN", game.Screen());
+            game.Call("LobbyActionManager", "GoogleButtonClick");
+            game.Until(() => game.Screen().Contains("GoogleText: SIGN OUT"), 5, "the Google sign-in");
+            Assert.True(UserInfo.playLogin);
+            game.Call("LobbyActionManager", "GoogleButtonClick");
+            game.Until(() => game.Screen().Contains("GoogleText: SIGN IN"), 5, "the Google sign-out");
+            Assert.False(UserInfo.playLogin);
+        }
+
         // J49: the game room's settings popup: BGM off is saved, the switches it does not show are kept.
         [Fact]
         public void GameSettingsInAGameRoom()
@@ -126,9 +140,8 @@ namespace QuizTayo.Tests
             game.Until(() => game.Scene == "Lobby", 20, "the Lobby");
         }
 
-        // J50, J48: a guest links to Facebook with a new nickname (the Login scene signs in again as that account), then signs out.
-        // The engine stand-in's platform is LinuxPlayer: the Login scene's own Facebook sign-in accepts only Android/iOS or Windows/OSX,
-        // so after signing out only a guest start is left there.
+        // J50, J48: a guest links to Facebook with a new nickname (the Login scene signs in again as that account), then signs out;
+        // the Login scene's Facebook sign-in brings that account back.
         [Fact]
         public void GuestLinksToFacebookAndSignsOut()
         {
@@ -150,17 +163,8 @@ namespace QuizTayo.Tests
             game.Until(() => game.Scene == "Login" && Game.Active("ButtonsPanel"), 40, "the sign-in buttons");
             Assert.Equal("", UserInfo.accessToken);
             game.Call("LoginManager", "SigninButtonClick");
-            Confirm("facebook.signInFail");
-
-            // a guest start; the Facebook session of the failed sign-in stands, so the panel asks for a nickname too
-            game.Call("LoginManager", "StartButtonClick");
-            game.Until(() => Game.Active("FacebookPanel"), 20, "the gender and nickname panel");
-            game.Call("LoginManager", "GenderSelect", "2");
-            game.Type("NicknameInputField", "Again" + guest);
-            game.Call("LoginManager", "NickOkButtonClick");
-            game.Until(() => game.Scene == "Lobby", 60, "the Lobby as a new guest");
-            Assert.NotEqual(guest, UserInfo.userId);
-            Assert.Equal("Again" + guest, Me.Nickname);
+            game.Until(() => game.Scene == "Lobby", 60, "the Lobby as the linked account");
+            Assert.Equal(guest, UserInfo.userId);
             game.Call("LobbyActionManager", "FacebookSignOut", "false");   // ends that session (the other tests start signed out of Facebook)
         }
 
@@ -259,7 +263,7 @@ namespace QuizTayo.Tests
         }
 
         // J59, J61: the game's log lines reach the server's logger and its screens log analytics events;
-        // the push token is registered only on Android/iOS, so not on this platform.
+        // the push token the sign-in asked for reached the server.
         [Fact]
         public void LogsReachTheLogger()
         {
@@ -267,20 +271,22 @@ namespace QuizTayo.Tests
             Assert.Contains("FirebaseAnalytics.LogEvent Menu_Join", game.Output());
             string line = UserInfo.userId + " send Url : " + game.Server.Url + "/quiz-api/quizlab/" + UserInfo.userId;
             game.Until(() => { lock (game.State.Sync) { return game.State.Logs.Any(l => l.StartsWith(line)); } }, 10, "the log line at the logger");
-            Assert.Null(Me.DeviceId);
+            Assert.False(string.IsNullOrEmpty(Me.DeviceId));
         }
 
-        // J60: the first Lobby entry of the day opens the notice (the PC path; the day is stored); no ad is ever ready, so the lobby ad asks for one; the Naver notice.
+        // J60: the first Lobby entry of the day runs the Naver notice (the phone path; the day is stored); the lobby ad is shown
+        // at once, and the next one, not loaded yet, as soon as it is.
         [Fact]
         public void NoticesAndAds()
         {
-            Assert.Contains("popup stack: Notice_Popup, Custom_Popup(Clone)", firstLobby);
+            Assert.Contains("GLink.executeHome", firstLobby);
             Assert.Equal(DateTime.Now.Day, PlayerPrefs.GetInt("notice"));
-            MasterAgent.Instance.isAdmobLoad = false;
+            game.Call("LobbyActionManager", "AdMobShow");
+            Assert.Contains("GoogleMobileAd: interstitial shown", game.Output());
             game.Call("LobbyActionManager", "AdMobShow");
             Assert.True(MasterAgent.Instance.isAdmobLoad);
-            game.Call("LobbyActionManager", "NaverNotice");
-            Assert.Contains("GLink.executeHome", game.Output());
+            game.Until(() => game.Output().Contains("GoogleMobileAd: interstitial shown"), 5, "the ad shown once loaded");
+            Assert.False(MasterAgent.Instance.isAdmobLoad);
         }
     }
 }

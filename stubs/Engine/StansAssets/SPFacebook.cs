@@ -21,8 +21,13 @@ public class SPFacebook : SA.Common.Pattern.Singleton<SPFacebook>
 
     public string AccessToken { get; private set; }
 
+    // Init completes once; the SDK is then initialised for the rest of the run.
     public void Init()
     {
+        if (IsInited)
+        {
+            return;
+        }
         IsInited = true;
         if (OnInitCompleteAction != null)
         {
