@@ -356,6 +356,7 @@ namespace QuizTayo.Player
             {
                 cells[i].gameObject.name = "Category_" + (i + 1);
                 cells[i].gameObject.SetActive(true);
+                System.Array.Resize(ref cells[i].ImageList, 9);   // the nine stars that run round a cell of a bingo line (StarEffectStartPos)
             }
             Lines(lines);
         }

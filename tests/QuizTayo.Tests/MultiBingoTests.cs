@@ -99,6 +99,39 @@ namespace QuizTayo.Tests
             }
         }
 
+        // J16: with a bingo line made, each right answer runs the line's stars round its cells, and the answered cell opens again.
+        [Fact]
+        public void RightAnswersAfterABingoLine()
+        {
+            QuizServer.State.User me = game.State.Users[UserInfo.userId];
+            double thinkMin = GameRoom.BotThinkMin;
+            double thinkMax = GameRoom.BotThinkMax;
+            GameRoom.BotThinkMin = GameRoom.BotThinkMax = 1000;   // the bot picks no cell in this game: the top row is mine
+            EnterAndMatch();
+            GameRoom.BotThinkMin = thinkMin;
+            GameRoom.BotThinkMax = thinkMax;
+            game.Until(() => MultiBingoGameAgent.Instance.GameState == GAME_STATE.PLAY, 10, "the cells open");
+            foreach (int cell in new[] { 1, 2, 3, 5 })
+            {
+                game.Call("MultiBingoRoomManager", "SelectCategoryButton", "Category_" + cell);
+                game.Until(() => Game.Active("RoomManager/QuizPanel"), 5, "the quiz of cell " + cell);
+                int answer;
+                lock (game.State.Sync)
+                {
+                    answer = game.State.Rooms.Values.Single().Seats.Single(s => s.UserId == me.Id).Quiz.answer;
+                }
+                string right = Enumerable.Range(0, 4).Select(i => "ExampleList" + i).First(b => UnityEngine.GameObject.Find(b).tag == "Example_" + answer);
+                game.Call("MultiBingoRoomManager", "SelectAnswerButton", right);
+                game.Until(() => !Game.Active("RoomManager/QuizPanel"), 5, "the right answer");
+                CategoryItem item = MultiBingoGameAgent.Instance.CategoryList[cell - 1];
+                Assert.False(item.CoverPanel.activeSelf);
+                Assert.True(item.CategoryButton.interactable);
+            }
+            Assert.DoesNotContain("Exception", game.Output());
+            Assert.Contains("1</color> BINGO", game.Screen());
+            LeaveGame();
+        }
+
         void EnterAndMatch()
         {
             game.Call("LobbyActionManager", "MultiJoin", "MultiBingoGame");

@@ -113,15 +113,21 @@ namespace UnityEngine
             Type elem = ElementType(ft);
             if (elem != null)
             {
-                if (value != null && ((ICollection)value).Count > 0)
+                bool objects = typeof(Object).IsAssignableFrom(elem);
+                // an array the script gives a length (new GameObject[10]) keeps it; its empty entries are filled
+                IList given = value as IList;
+                if (given != null && given.Count > 0 && (!objects || !ft.IsArray || Array.IndexOf((Array)given, null) < 0))
                 {
                     return;
                 }
-                bool objects = typeof(Object).IsAssignableFrom(elem);
                 int n;
                 if (!objects)
                 {
                     n = 0;
+                }
+                else if (given != null && given.Count > 0)
+                {
+                    n = given.Count;
                 }
                 else if (!Lengths.TryGetValue(f.Name, out n))
                 {
@@ -130,7 +136,7 @@ namespace UnityEngine
                 IList list = ft.IsArray ? (IList)Array.CreateInstance(elem, n) : (IList)Activator.CreateInstance(ft);
                 for (int i = 0; i < n; i++)
                 {
-                    object item = Make(elem, f.Name + i, owner, false);
+                    object item = given != null && i < given.Count && given[i] != null ? given[i] : Make(elem, f.Name + i, owner, false);
                     if (ft.IsArray)
                     {
                         list[i] = item;
