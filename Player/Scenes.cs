@@ -77,6 +77,9 @@ namespace QuizTayo.Player
                 // the ranking list's weekly and event lists: their row carries the rank row script
                 Row<RankingListPrefab>(action.RankingList_Popup.verticleScroll[0]);
                 Row<RankingListPrefab>(action.RankingList_Popup.verticleScroll[1]);
+                // my own rank, pinned in each page: a row of its own, open with its page
+                action.RankingList_Popup.WeeklyMyRankingPrefab = Child("WeeklyMyRankingPrefab", action.RankingList_Popup.WeeklyPagePanel).AddComponent<RankingListPrefab>();
+                action.RankingList_Popup.EventMyRankingPrefab = Child("EventMyRankingPrefab", action.RankingList_Popup.EventPagePanel).AddComponent<RankingListPrefab>();
             });
             Tutorials(GameObject.Find("TutorialManager").GetComponent<TutorialManager>());
 
