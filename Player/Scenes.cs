@@ -419,6 +419,8 @@ namespace QuizTayo.Player
         {
             QuizLabPopup lab = Popup<QuizLabPopup>("QuizLab_Popup", GameObject.Find("Canvas").transform);
             action.QuizLabPopup = lab.gameObject;
+            action.QuizLabNoticePopup = Child("QuizLabNotice_Popup", GameObject.Find("Canvas"));   // PopupManager.PopupOpen knows it by this name
+            action.QuizLabNoticePopup.SetActive(false);
             lab.SuggestCategoryPanel = Child("SuggestCategoryPanel", lab.gameObject);
             lab.EvaluateCategoryPanel = Child("EvaluateCategoryPanel", lab.gameObject);
             lab.SuggestQuizPanel = Child("SuggestQuizPanel", lab.gameObject);
