@@ -460,6 +460,14 @@ namespace QuizTayo.Player
             lobby.Character_Popup.verticleScroll.prefab = row;
             // the sort choices' arrows have a sprite from the start (SortDropSelect compares it): the first choice sorts ascending
             CharacterPopup popup = lobby.Character_Popup;
+            // its level-up and sell panels and the picked character's info are popups of their own, known by name to the back key (MasterAgent)
+            popup.LevelUpPopup = Popup<CharacterModePopup>("ModeLevelUp", popup.transform);
+            popup.SellPopup = Popup<CharacterModePopup>("ModeSell", popup.transform);
+            popup.OtherCharacter_Info = Popup<CharacterInfo>("OtherCharacterInfo", popup.transform);
+            // the equipped character's info and its ability panel are open parts of it; the picked character's info has an ability panel of its own
+            popup.EquipCharacter_Info = Child("EquipCharacter_Info", popup.gameObject).AddComponent<EquipCharacterInfo>();
+            popup.EquipCharacter_Info.EquipAbilityLeft = Child("EquipAbilityLeft", popup.EquipCharacter_Info.gameObject).AddComponent<CharacterAbilityObject>();
+            popup.OtherCharacter_Info.CharacterAbility_Object = Child("CharacterAbility_Object", popup.OtherCharacter_Info.gameObject).AddComponent<CharacterAbilityObject>();
             Host.Post(delegate
             {
                 foreach (Image arrow in popup.SortStandardImage)

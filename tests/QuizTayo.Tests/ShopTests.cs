@@ -126,7 +126,7 @@ namespace QuizTayo.Tests
             OpenCharacters();
             game.Until(() => UnityEngine.Object.FindObjectsOfType<CharacterListPrefab>().Any(r => r.name == ryan.Id.ToString()), 10, "Ryan's row");
             Row(ryan.Id).CharacterSelect();
-            game.Until(() => Game.Active("OtherCharacter_Info"), 10, "the character's info");
+            game.Until(() => Game.Active("OtherCharacterInfo"), 10, "the character's info");
             game.Call("CharacterInfo", "EquipClick");
             game.Until(() => Me.Equip == ryan.Id.ToString(), 10, "Ryan equipped");
         }
