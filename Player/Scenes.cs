@@ -88,8 +88,14 @@ namespace QuizTayo.Player
             top.transform.SetParent(popups.transform);
             GameObject quest = new GameObject("Quest_Popup");
             quest.transform.SetParent(top.transform);
-            quest.AddComponent<QuestPopup>();
+            QuestPopup quests = quest.AddComponent<QuestPopup>();
             quest.SetActive(false);
+            // each tab's list lies in its page
+            Host.Post(delegate
+            {
+                quests.ListPanel[0].transform.SetParent(quests.DailyPage.transform);
+                quests.ListPanel[1].transform.SetParent(quests.AccruePage.transform);
+            });
         }
 
         // The bottom menu's Menu_Popup (opened by the scene's button, no script field holds it) and the server notice ticker's script on its prefab.
