@@ -178,6 +178,7 @@ namespace QuizTayo.Player
                 Row<MessagePrefab>(message.verticleScroll[2], message.SystemPage, message.SystemNotListText);
                 Row<GiftPrefab>(gift.verticleScroll);
                 gift.ItemInfo_Prefab.gameObject.SetActive(true);   // prefabs: their copies come out active
+                gift.RecevieAllPanel.transform.SetParent(gift.RecevieAll_Popup.transform);   // the received-all rows show in their popup
                 free.FreeReward_Prefab.gameObject.SetActive(true);
                 Row<AchievementPrefab>(achievement.verticleScroll);
             });

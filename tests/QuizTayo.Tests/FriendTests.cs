@@ -290,6 +290,7 @@ namespace QuizTayo.Tests
             game.Wait(2.5f);
             screen = Screen();
             Assert.DoesNotContain("RecevieAll_Popup", screen);
+            Assert.DoesNotContain("ItemText: X7", screen);
             Assert.Contains("NotListText: gift.notGiftList", screen);
         }
 
