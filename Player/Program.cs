@@ -126,6 +126,9 @@ namespace QuizTayo.Player
                     case "back":
                         Touches.Back();
                         break;
+                    case "pause":
+                        Touches.Pause(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+                        break;
                     case "wait":
                         waitUntil = now + double.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture);
                         break;

@@ -78,6 +78,11 @@ namespace QuizTayo.Tests
             Touches.Back();
         }
 
+        public void Pause(float seconds)
+        {
+            Touches.Pause(seconds);
+        }
+
         public void Wait(float seconds)
         {
             Host.RunFor(seconds);

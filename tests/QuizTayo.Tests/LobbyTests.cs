@@ -216,6 +216,20 @@ namespace QuizTayo.Tests
             ForgetQuit();
         }
 
+        // J58: the home button and back a little later: the Lobby asks again for the resources, which changed meanwhile.
+        [Fact]
+        public void BackFromTheBackground()
+        {
+            lock (game.State.Sync)
+            {
+                Me.Gold += 1234;
+            }
+            string gold = "GoldText: " + Com.Selreria.Game.Support.Helper.FormatComma(Me.Gold, 0);
+            Assert.DoesNotContain(gold, game.Screen());
+            game.Pause(2);
+            game.Until(() => game.Screen().Contains(gold), 5, "the renewed gold");
+        }
+
         // J58: the server drops the API socket: the disconnect popup, then back to Login (which signs in again).
         [Fact]
         public void SocketLoss()
