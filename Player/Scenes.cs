@@ -465,7 +465,6 @@ namespace QuizTayo.Player
                 item.Items[i] = Child("Character" + i, row).AddComponent<CharacterListPrefab>();
             }
             lobby.Character_Popup.verticleScroll.prefab = row;
-            // the sort choices' arrows have a sprite from the start (SortDropSelect compares it): the first choice sorts ascending
             CharacterPopup popup = lobby.Character_Popup;
             // its level-up and sell panels and the picked character's info are popups of their own, known by name to the back key (MasterAgent)
             popup.LevelUpPopup = Popup<CharacterModePopup>("ModeLevelUp", popup.transform);
@@ -475,6 +474,7 @@ namespace QuizTayo.Player
             popup.EquipCharacter_Info = Child("EquipCharacter_Info", popup.gameObject).AddComponent<EquipCharacterInfo>();
             popup.EquipCharacter_Info.EquipAbilityLeft = Child("EquipAbilityLeft", popup.EquipCharacter_Info.gameObject).AddComponent<CharacterAbilityObject>();
             popup.OtherCharacter_Info.CharacterAbility_Object = Child("CharacterAbility_Object", popup.OtherCharacter_Info.gameObject).AddComponent<CharacterAbilityObject>();
+            // the sort choices' arrows have a sprite from the start (SortDropSelect compares it): the first choice sorts ascending
             Host.Post(delegate
             {
                 foreach (Image arrow in popup.SortStandardImage)
