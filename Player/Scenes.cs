@@ -77,6 +77,9 @@ namespace QuizTayo.Player
                 // the ranking list's weekly and event lists: their row carries the rank row script
                 Row<RankingListPrefab>(action.RankingList_Popup.verticleScroll[0]);
                 Row<RankingListPrefab>(action.RankingList_Popup.verticleScroll[1]);
+                // my own rank, pinned in each page: a row of its own, open with its page
+                action.RankingList_Popup.WeeklyMyRankingPrefab = Child("WeeklyMyRankingPrefab", action.RankingList_Popup.WeeklyPagePanel).AddComponent<RankingListPrefab>();
+                action.RankingList_Popup.EventMyRankingPrefab = Child("EventMyRankingPrefab", action.RankingList_Popup.EventPagePanel).AddComponent<RankingListPrefab>();
             });
             Tutorials(GameObject.Find("TutorialManager").GetComponent<TutorialManager>());
 
@@ -85,8 +88,14 @@ namespace QuizTayo.Player
             top.transform.SetParent(popups.transform);
             GameObject quest = new GameObject("Quest_Popup");
             quest.transform.SetParent(top.transform);
-            quest.AddComponent<QuestPopup>();
+            QuestPopup quests = quest.AddComponent<QuestPopup>();
             quest.SetActive(false);
+            // each tab's list lies in its page
+            Host.Post(delegate
+            {
+                quests.ListPanel[0].transform.SetParent(quests.DailyPage.transform);
+                quests.ListPanel[1].transform.SetParent(quests.AccruePage.transform);
+            });
         }
 
         // The bottom menu's Menu_Popup (opened by the scene's button, no script field holds it) and the server notice ticker's script on its prefab.
@@ -169,6 +178,7 @@ namespace QuizTayo.Player
                 Row<MessagePrefab>(message.verticleScroll[2], message.SystemPage, message.SystemNotListText);
                 Row<GiftPrefab>(gift.verticleScroll);
                 gift.ItemInfo_Prefab.gameObject.SetActive(true);   // prefabs: their copies come out active
+                gift.RecevieAllPanel.transform.SetParent(gift.RecevieAll_Popup.transform);   // the received-all rows show in their popup
                 free.FreeReward_Prefab.gameObject.SetActive(true);
                 Row<AchievementPrefab>(achievement.verticleScroll);
             });
@@ -356,6 +366,7 @@ namespace QuizTayo.Player
             {
                 cells[i].gameObject.name = "Category_" + (i + 1);
                 cells[i].gameObject.SetActive(true);
+                System.Array.Resize(ref cells[i].ImageList, 9);   // the nine stars that run round a cell of a bingo line (StarEffectStartPos)
             }
             Lines(lines);
         }
@@ -415,6 +426,8 @@ namespace QuizTayo.Player
         {
             QuizLabPopup lab = Popup<QuizLabPopup>("QuizLab_Popup", GameObject.Find("Canvas").transform);
             action.QuizLabPopup = lab.gameObject;
+            action.QuizLabNoticePopup = Child("QuizLabNotice_Popup", GameObject.Find("Canvas"));   // PopupManager.PopupOpen knows it by this name
+            action.QuizLabNoticePopup.SetActive(false);
             lab.SuggestCategoryPanel = Child("SuggestCategoryPanel", lab.gameObject);
             lab.EvaluateCategoryPanel = Child("EvaluateCategoryPanel", lab.gameObject);
             lab.SuggestQuizPanel = Child("SuggestQuizPanel", lab.gameObject);
@@ -452,8 +465,16 @@ namespace QuizTayo.Player
                 item.Items[i] = Child("Character" + i, row).AddComponent<CharacterListPrefab>();
             }
             lobby.Character_Popup.verticleScroll.prefab = row;
-            // the sort choices' arrows have a sprite from the start (SortDropSelect compares it): the first choice sorts ascending
             CharacterPopup popup = lobby.Character_Popup;
+            // its level-up and sell panels and the picked character's info are popups of their own, known by name to the back key (MasterAgent)
+            popup.LevelUpPopup = Popup<CharacterModePopup>("ModeLevelUp", popup.transform);
+            popup.SellPopup = Popup<CharacterModePopup>("ModeSell", popup.transform);
+            popup.OtherCharacter_Info = Popup<CharacterInfo>("OtherCharacterInfo", popup.transform);
+            // the equipped character's info and its ability panel are open parts of it; the picked character's info has an ability panel of its own
+            popup.EquipCharacter_Info = Child("EquipCharacter_Info", popup.gameObject).AddComponent<EquipCharacterInfo>();
+            popup.EquipCharacter_Info.EquipAbilityLeft = Child("EquipAbilityLeft", popup.EquipCharacter_Info.gameObject).AddComponent<CharacterAbilityObject>();
+            popup.OtherCharacter_Info.CharacterAbility_Object = Child("CharacterAbility_Object", popup.OtherCharacter_Info.gameObject).AddComponent<CharacterAbilityObject>();
+            // the sort choices' arrows have a sprite from the start (SortDropSelect compares it): the first choice sorts ascending
             Host.Post(delegate
             {
                 foreach (Image arrow in popup.SortStandardImage)
