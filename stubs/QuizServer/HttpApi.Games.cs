@@ -17,8 +17,8 @@ namespace QuizServer
         public const int ItemPrice = 100;
         public const int RunAwaySteps = 30;
 
-        private readonly long weekEnd = State.Now() + 3 * 86400000L;
-        private readonly long eventEnd = State.Now() + 5 * 86400000L;
+        private long weekEnd = State.Now() + 3 * 86400000L;
+        private long eventEnd = State.Now() + 5 * 86400000L;
 
         // ---------------------------------------------------------------- single game
 
@@ -305,14 +305,17 @@ namespace QuizServer
                 isTutorial = true,
                 weeklyCount = c.Me.WeeklyCount,
                 weeklyRank = Ranks(c.Me, "Weekly").FindIndex(r => r.user == c.Me) + 1,
-                weeklyRemainDate = weekEnd,
+                weeklyRemainDate = PeriodEnd("Weekly"),
                 eventCount = c.Me.EventCount,
                 eventRank = Ranks(c.Me, "Event").FindIndex(r => r.user == c.Me) + 1,
-                eventRemainDate = eventEnd
+                eventRemainDate = PeriodEnd("Event")
             });
             Get("eventRankingGame/{uid}/{mode}", c =>
             {
                 string mode = c.Arg("mode") == "Event" ? "Event" : "Weekly";
+                long end = PeriodEnd(mode);
+                JObject before;
+                c.Me.ClosedRanks.Remove(mode, out before);     // my rank in the period that closed, answered once
                 List<(State.User user, int quiz, float time)> ranks = Ranks(c.Me, mode);
                 Func<int, (State.User user, int quiz, float time), JObject> entry = (rank, r) => JObject.FromObject(new
                 {
@@ -335,11 +338,11 @@ namespace QuizServer
                 {
                     list.Add(entry(i + 1, ranks[i]));
                 }
-                return new
+                return With(before ?? new JObject(), new
                 {
                     result = "OK",
-                    isRemainNew = false,
-                    remainDate = mode == "Event" ? eventEnd : weekEnd,
+                    isRemainNew = before != null,
+                    remainDate = end,
                     eventRewardUrl = state.ImageUrl(mode.ToLowerInvariant()),
                     userNickname = c.Me.Nickname,
                     userLevel = c.Me.Level,
@@ -347,7 +350,7 @@ namespace QuizServer
                     iconCount = c.Me.IconCount,
                     userCharacter = state.CharacterJson(c.Me),
                     ranks = list
-                };
+                });
             });
             Get("eventRankingGame/in/{uid}/{mode}", c => new { result = UsePlay(c.Me, c.Arg("mode") == "Event") ? "OK" : "NotEnoughCount" });
             foreach (string mode in new[] { "ranking", "event" })
@@ -387,6 +390,44 @@ namespace QuizServer
                 });
                 Get(mode + "/retry/{uid}", c => new { result = UsePlay(c.Me, isEvent) ? "OK" : "NotEnoughCount" });
             }
+        }
+
+        // The end of the mode's period, at most RankingPeriod seconds away. A period that has ended closes: each player's rank
+        // and reward in it are kept (and given) for the next list, the records start again, and the next period begins.
+        private long PeriodEnd(string mode)
+        {
+            bool isEvent = mode == "Event";
+            long end = Math.Min(isEvent ? eventEnd : weekEnd, State.Now() + (long)(state.RankingPeriod * 1000));
+            if (State.Now() >= end)
+            {
+                List<(State.User user, int quiz, float time)> ranks = Ranks(null, mode);
+                for (int i = 0; i < ranks.Count; i++)
+                {
+                    int rank = i + 1;
+                    string type = rank <= 3 ? "Gem" : "Gold";
+                    int value = rank <= 3 ? 30 - rank * 5 : 100;
+                    State.Reward(ranks[i].user, type, value);
+                    ranks[i].user.ClosedRanks[mode] = JObject.FromObject(new { beforeRank = rank, beforeRewardType = type, beforeRewardVale = value });
+                    if (isEvent)
+                    {
+                        ranks[i].user.EventBest = -1;
+                    }
+                    else
+                    {
+                        ranks[i].user.WeeklyBest = -1;
+                    }
+                }
+                end = State.Now() + (long)(state.RankingPeriod * 1000);
+            }
+            if (isEvent)
+            {
+                eventEnd = end;
+            }
+            else
+            {
+                weekEnd = end;
+            }
+            return end;
         }
 
         private static bool UsePlay(State.User user, bool isEvent)
@@ -537,20 +578,31 @@ namespace QuizServer
             });
         }
 
-        // My turn is over: the other player moves at once (one to three steps), then it is my turn again.
+        // My turn is over: the other player moves RunAwayDelay seconds later (one to three steps; at once when 0), then it is my
+        // turn again and I am told so wherever I am.
         private void EndTurn(State.RunAwayRoom room, State.User me)
         {
             int mine = room.IndexOf(me.Id);
             int other = 1 - mine;
             room.Turn = other;
-            room.Steps[other] = Math.Min(RunAwaySteps, room.Steps[other] + state.Random.Next(0, 4));
-            if (room.Steps[other] >= RunAwaySteps)
+            Task.Delay(TimeSpan.FromSeconds(state.RunAwayDelay)).ContinueWith(t =>
             {
-                room.Winner = room.Players[other];
-                return;
-            }
-            room.Turn = mine;
-            me.Api?.Send(Sockets.Push("QRSS0", new { userId = me.Id, popupType = "TURN", content = state.Get(room.Players[other]).Nickname + " has moved. It is your turn!" }));
+                lock (state.Sync)
+                {
+                    if (room.Winner != 0 || room.Turn != other)
+                    {
+                        return;
+                    }
+                    room.Steps[other] = Math.Min(RunAwaySteps, room.Steps[other] + state.Random.Next(0, 4));
+                    if (room.Steps[other] >= RunAwaySteps)
+                    {
+                        room.Winner = room.Players[other];
+                        return;
+                    }
+                    room.Turn = mine;
+                    me.Api?.Send(Sockets.Push("QRSS0", new { userId = me.Id, popupType = "TURN", content = state.Get(room.Players[other]).Nickname + " has moved. It is your turn!" }));
+                }
+            }, TaskContinuationOptions.ExecuteSynchronously);
         }
 
         private void RunAwayRoutes()

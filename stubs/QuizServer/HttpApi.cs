@@ -143,10 +143,12 @@ namespace QuizServer
             {
                 text = await reader.ReadToEndAsync();
             }
-            // maintenance (503, with its end date) or an app too old (426): every request gets that answer
-            if (state.MaintenanceEnd != null || state.UpdateRequired)
+            // maintenance (503, with its end date, until that date) or an app too old (426): every request gets that answer
+            DateTime end;
+            bool maintenance = state.MaintenanceEnd != null && !(DateTime.TryParse(state.MaintenanceEnd, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out end) && end <= DateTime.Now);
+            if (maintenance || state.UpdateRequired)
             {
-                context.Response.StatusCode = state.MaintenanceEnd != null ? 503 : 426;
+                context.Response.StatusCode = maintenance ? 503 : 426;
                 await context.Response.WriteAsync(new JObject(new JProperty("endDate", state.MaintenanceEnd)).ToString(Formatting.None));
                 return;
             }
@@ -367,7 +369,16 @@ namespace QuizServer
                 return new { result = already.Count > 0 ? "ALREADY_INVITE" : "OK", socialIdList = already };
             });
             Get("vitamin/{uid}", c => new { vitaminRemainTime = State.VitaminElapsed(c.Me), userVitamin = c.Me.Vitamin, userVitaminMax = State.VitaminMax });   // the recharge first
-            Get("lobby/{uid}", c => LobbyInfo(c.Me));
+            Get("lobby/{uid}", c =>
+            {
+                // the notice, a short time after sign-in: once per API socket, when its user reaches the Lobby
+                if (state.Notice != null && c.Me.Api != null && c.Me.Api != c.Me.Noticed)
+                {
+                    Connection api = c.Me.Noticed = c.Me.Api;
+                    Task.Delay(2000).ContinueWith(t => api.Send(Sockets.Push("QNSS0", new { userId = api.UserId, notificationType = "SERVERNOTICE", description = state.Notice })));
+                }
+                return LobbyInfo(c.Me);
+            });
             Get("lobby/info/{uid}", c => LobbyInfo(c.Me));
             Get("user/{uid}", c => LobbyInfo(c.Me));
             Post("review/get", c =>

@@ -20,6 +20,7 @@ namespace QuizServer
         public volatile bool Closed;
         private readonly Channel<string> outbox = Channel.CreateUnbounded<string>();
         private readonly bool verbose;
+        private int closeStatus;
 
         public Connection(WebSocket socket, bool verbose)
         {
@@ -37,6 +38,17 @@ namespace QuizServer
                     Console.WriteLine("WS< " + UserId + " " + text);
                 }
                 outbox.Writer.TryWrite(text);
+            }
+        }
+
+        // The server closes the socket with this status, after the frames already queued (4001: signed in elsewhere).
+        public void Close(int status)
+        {
+            if (!Closed)
+            {
+                Closed = true;
+                closeStatus = status;
+                outbox.Writer.TryComplete();
             }
         }
 
@@ -115,6 +127,10 @@ namespace QuizServer
                         await Socket.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes(text)), WebSocketMessageType.Text, true, CancellationToken.None);
                     }
                 }
+                if (closeStatus != 0 && Socket.State == WebSocketState.Open)
+                {
+                    await Socket.CloseOutputAsync((WebSocketCloseStatus)closeStatus, "", CancellationToken.None);
+                }
             }
             catch (Exception)
             {
@@ -192,6 +208,8 @@ namespace QuizServer
             }
             lock (state.Sync)
             {
+                // a second sign-in of the user: the earlier socket is told so (4001) and closed
+                state.Get(connection.UserId).Api?.Close(4001);
                 state.Get(connection.UserId).Api = connection;
             }
             await connection.Run(message =>

@@ -34,9 +34,14 @@ namespace QuizServer
         public bool ShowTutorials = false;
         // true: every request and socket frame is written to the console
         public bool Verbose = false;
-        // set by a test only: every HTTP request is answered 503 with this maintenance end date, or 426 (update the app)
+        // every HTTP request is answered 503 with this maintenance end date (until that date), or 426 (update the app)
         public string MaintenanceEnd = null;
         public bool UpdateRequired = false;
+        // a notice pushed (QNSS0 SERVERNOTICE) to each user a short time after sign-in (its first Lobby on that API socket)
+        public string Notice = null;
+        // seconds: a ranking period's longest length (weekly and event); the run-away opponent's move after my turn ends
+        public double RankingPeriod = 7 * 86400;
+        public double RunAwayDelay = 5;
         // users whose API socket session the server dropped: the socket URL answers 404 until they sign in again
         public readonly HashSet<long> DroppedSessions = new HashSet<long>();
 
@@ -298,6 +303,7 @@ namespace QuizServer
             public float WeeklyBestTime;
             public int EventBest = -1;
             public float EventBestTime;
+            public Dictionary<string, JObject> ClosedRanks = new Dictionary<string, JObject>();    // "Weekly"/"Event": my rank in the closed period
             public Session Play = new Session();
 
             public int VsTotal;
@@ -313,6 +319,7 @@ namespace QuizServer
             public HashSet<long> Evaluated = new HashSet<long>();
 
             public Connection Api;                      // the API websocket, when open
+            public Connection Noticed;                  // the API websocket the server's notice went on
 
             public string Grade
             {
