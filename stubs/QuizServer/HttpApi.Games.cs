@@ -398,7 +398,8 @@ namespace QuizServer
         {
             bool isEvent = mode == "Event";
             long end = Math.Min(isEvent ? eventEnd : weekEnd, State.Now() + (long)(state.RankingPeriod * 1000));
-            if (State.Now() >= end)
+            // the list counts down whole seconds and asks again at 0: less than a second left counts as ended
+            if (State.Now() + 1000 > end)
             {
                 List<(State.User user, int quiz, float time)> ranks = Ranks(null, mode);
                 for (int i = 0; i < ranks.Count; i++)

@@ -80,6 +80,27 @@ namespace QuizTayo.Tests
             PlayUntilWrong(0, "RankingGame", "RankingRoomManager");
         }
 
+        // J25: the weekly period ends while the list is open: the list asks again and shows my rank and reward in it, once.
+        [Fact]
+        public void ClosedPeriodShowsMyLastRankOnce()
+        {
+            lock (game.State.Sync)
+            {
+                Me.WeeklyBest = 10;                 // second, after Juan's 16
+                game.State.RankingPeriod = 2;
+            }
+            game.Call("LobbyActionManager", "RankingListShow", "0");
+            game.Until(() => Game.Active("LatestRank_Popup"), 15, "my rank in the closed period");
+            game.State.RankingPeriod = 7 * 86400;
+            Assert.Contains("RewardText: 20", game.Screen());
+            Assert.Equal(-1, Me.WeeklyBest);
+
+            game.Call("PopupManager", "HomeButtonClick");
+            game.Call("LobbyActionManager", "RankingListShow", "0");
+            game.Until(() => game.Screen().Contains("UserNicknameText: Juan"), 10, "the list again");
+            Assert.False(Game.Active("LatestRank_Popup"));
+        }
+
         // J27: the event game, the same way.
         [Fact]
         public void EventGame()
