@@ -1,5 +1,10 @@
 using System;
+using System.Net.Http;
+using System.Net.WebSockets;
+using System.Text;
+using System.Threading;
 using Com.Selreria.Game.Common;
+using Newtonsoft.Json.Linq;
 using QuizServer;
 using State = QuizServer.State;
 using UnityEngine;
@@ -214,6 +219,23 @@ namespace QuizTayo.Tests
             Assert.Contains("[OpenURL] " + Global.AppUpdateURL, game.Output());
             game.Until(() => Host.QuitRequested, 3, "the quit");
             ForgetQuit();
+        }
+
+        // J58: the same user signs in on another device: this one is told it is signed in elsewhere, and quits.
+        [Fact]
+        public void SignedInElsewhere()
+        {
+            using (HttpClient http = new HttpClient())
+            using (ClientWebSocket other = new ClientWebSocket())
+            {
+                StringContent body = new StringContent(new JObject { ["socialId"] = Me.SocialId }.ToString(), Encoding.UTF8, "application/json");
+                JObject signin = JObject.Parse(http.PostAsync(game.Server.Url + HttpApi.Prefix + "signin", body).Result.Content.ReadAsStringAsync().Result);
+                other.ConnectAsync(new Uri((string)signin["webSocketUrl"]), CancellationToken.None).Wait();
+                game.Until(() => game.Screen().Contains("CustomText: common.alreadyLogin"), 10, "the signed-in-elsewhere popup");
+                game.Click("OkButton");
+                game.Until(() => Host.QuitRequested, 3, "the quit");
+            }
+            game.Restart();     // the next start signs in again
         }
 
         // J58: the server drops the API socket: the disconnect popup, then back to Login (which signs in again).
