@@ -41,6 +41,7 @@ namespace QuizTayo.Tests
         public void Restart()
         {
             PlayerPrefs.Save();
+            MasterAgent.Instance.ApiSocketClose();      // its connection ends with it
             Host.Reset();
             SceneManager.LoadScene("Login");
         }
