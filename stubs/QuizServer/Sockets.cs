@@ -174,6 +174,8 @@ namespace QuizServer
             {
                 state.Host = context.Request.Host.ToString();
                 State.User user = state.ByToken(context.Request.Headers["Origin"].ToString()) ?? state.ByToken(context.Request.Query["token"].ToString());
+                // a token a later sign-in replaced (the user signed in elsewhere): its session is gone, as a dropped one's
+                bool replaced = user == null && context.Request.Headers["Origin"].ToString() != "";
                 long queryId;
                 if (user == null && long.TryParse(context.Request.Query["userId"].ToString(), out queryId))
                 {
@@ -183,7 +185,7 @@ namespace QuizServer
                 {
                     userId = user.Id;
                 }
-                if (requireUser && state.DroppedSessions.Contains(userId))
+                if (requireUser && (state.DroppedSessions.Contains(userId) || replaced))
                 {
                     context.Response.StatusCode = 404;
                     return null;
