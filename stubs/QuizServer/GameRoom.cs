@@ -39,7 +39,7 @@ namespace QuizServer
         private readonly string[] cells = new string[10];
         private readonly long[] owner = new long[10];
         private readonly long[] lockedBy = new long[10];
-        private readonly bool[] failed = new bool[10];
+        private readonly HashSet<long>[] failed = new HashSet<long>[10];   // bingo: who lost each cell
 
         // users waiting for a match, by game type
         private static readonly Dictionary<State, Dictionary<string, List<long>>> waiting = new Dictionary<State, Dictionary<string, List<long>>>();
@@ -56,6 +56,7 @@ namespace QuizServer
             public int MaxCombo;
             public float UsedTime;
             public Quizzes.Quiz Quiz;                  // bingo: the quiz this seat is answering
+            public string Category;                    // 1vs1: the category picked for this game
             public int Cell;
         }
 
@@ -319,6 +320,7 @@ namespace QuizServer
             switch (status)
             {
                 case "QCCC0":
+                    seat.Category = (string)request["category"];
                     Broadcast(request, seat, "QCCS0", new { roomId = RoomId, userId = seat.UserId, category = (string)request["category"] });
                     break;
                 case "QOAC0":
@@ -404,6 +406,7 @@ namespace QuizServer
                 s.MaxCombo = 0;
                 s.UsedTime = 0;
                 s.Quiz = null;
+                s.Category = null;
             }
             if (GameType == "VS")
             {
@@ -411,7 +414,11 @@ namespace QuizServer
                 foreach (Seat bot in Seats.Where(s => s.IsBot))
                 {
                     Seat b = bot;
-                    After(2, () => SendAll(Sockets.Push("QCCS0", new { roomId = RoomId, userId = b.UserId, category = Quizzes.Categories[state.Random.Next(5)] })));
+                    After(2, () =>
+                    {
+                        b.Category = Quizzes.Categories[state.Random.Next(5)];
+                        SendAll(Sockets.Push("QCCS0", new { roomId = RoomId, userId = b.UserId, category = b.Category }));
+                    });
                 }
                 After(CategoryWait, NextQuestion);
             }
@@ -422,7 +429,7 @@ namespace QuizServer
                     cells[i] = Quizzes.Categories[state.Random.Next(5)];
                     owner[i] = 0;
                     lockedBy[i] = 0;
-                    failed[i] = false;
+                    failed[i] = new HashSet<long>();
                 }
                 SendAll(Sockets.Push("QMSS0", new
                 {
@@ -451,7 +458,9 @@ namespace QuizServer
                 FinishVs();
                 return;
             }
-            current = Quizzes.Pick(state.Random, served);
+            // the picked categories in turn (any, if nobody picked one)
+            List<string> picked = Seats.Where(s => s.Category != null).Select(s => s.Category).ToList();
+            current = Quizzes.Pick(state.Random, served, picked.Count > 0 ? picked[quizNo % picked.Count] : null);
             questionSent = State.Now();
             foreach (Seat s in Seats)
             {
@@ -599,7 +608,7 @@ namespace QuizServer
             {
                 fail = "QMQS2";
             }
-            else if (failed[index] && user.Gold < BingoRetryGold)
+            else if (failed[index].Contains(seat.UserId) && user.Gold < BingoRetryGold)
             {
                 fail = "QMQS3";
             }
@@ -614,7 +623,7 @@ namespace QuizServer
         private void Pick(Seat seat, int index, JObject request)
         {
             State.User user = state.Get(seat.UserId);
-            bool retry = failed[index];
+            bool retry = failed[index].Contains(seat.UserId);
             if (retry && !seat.IsBot)
             {
                 user.Gold -= BingoRetryGold;
@@ -657,7 +666,7 @@ namespace QuizServer
             }
             else
             {
-                failed[index] = true;
+                failed[index].Add(seat.UserId);
             }
             Broadcast(request, seat, "QMAS0", new { roomId = RoomId, userId = seat.UserId, categoryIndex = index, isRight = right, isGoldTime = false, userList = BingoUsers() });
             if (Enumerable.Range(1, 9).All(i => owner[i] != 0))
@@ -770,8 +779,24 @@ namespace QuizServer
             }
             Seats.Remove(seat);
             seq++;
+            bool stays = Seats.Any(s => !s.IsBot && s.Conn != null);
+            if (playing && stays)
+            {
+                // the game under way ends: the one who stays wins it
+                if (GameType == "VS")
+                {
+                    FinishVs();
+                }
+                else
+                {
+                    FinishBingo();
+                }
+            }
             playing = false;
-            state.Rooms.Remove(RoomId);
+            if (!stays)
+            {
+                state.Rooms.Remove(RoomId);
+            }
         }
     }
 }
