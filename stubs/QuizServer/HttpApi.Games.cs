@@ -69,8 +69,8 @@ namespace QuizServer
             {
                 (int farChapter, int farStage) = Farthest(c.Me);
                 List<State.User> others = state.Users.Values.Where(u => !u.IsBot && u != c.Me).OrderBy(u => u.Level).ToList();
-                State.User previous = others.LastOrDefault(u => u.Level <= c.Me.Level) ?? others.First();
-                State.User next = others.FirstOrDefault(u => u.Level > c.Me.Level) ?? others.Last();
+                State.User previous = others.LastOrDefault(u => u.Level <= c.Me.Level);
+                State.User next = others.FirstOrDefault(u => u.Level > c.Me.Level);
                 return new
                 {
                     isTutorial = state.Tutorial(c.Me, "Single"),
@@ -79,21 +79,21 @@ namespace QuizServer
                     isStage3Ad = c.Me.StageAdsTaken.Contains(3),
                     isStage4Ad = c.Me.StageAdsTaken.Contains(4),
                     isStage5Ad = c.Me.StageAdsTaken.Contains(5),
-                    isReview = c.Me.ReviewDone,
+                    isReview = !c.Me.ReviewDone,
                     lastChapter = c.Me.LastChapter,
                     lastStage = c.Me.LastStage,
                     farChapter = farChapter,
                     farStage = farStage,
-                    previousCharacter = state.CharacterJson(previous),
-                    previousNickname = previous.Nickname,
-                    previousLevel = previous.Level,
-                    previousGrade = previous.Grade,
-                    previcousIconCount = previous.IconCount,
-                    nextCharacter = state.CharacterJson(next),
-                    nextNickname = next.Nickname,
-                    nextLevel = next.Level,
-                    nextGrade = next.Grade,
-                    nextIconCount = next.IconCount,
+                    previousCharacter = previous != null ? state.CharacterJson(previous) : null,
+                    previousNickname = previous?.Nickname,
+                    previousLevel = previous?.Level ?? 0,
+                    previousGrade = previous?.Grade,
+                    previcousIconCount = previous?.IconCount ?? 0,
+                    nextCharacter = next != null ? state.CharacterJson(next) : null,
+                    nextNickname = next?.Nickname,
+                    nextLevel = next?.Level ?? 0,
+                    nextGrade = next?.Grade,
+                    nextIconCount = next?.IconCount ?? 0,
                     chapterInfos = Enumerable.Range(1, State.Chapters).Select(ch => new
                     {
                         chapterNumber = ch,
@@ -146,6 +146,11 @@ namespace QuizServer
                 {
                     c.Me.LastChapter = chapter;
                     c.Me.LastStage = stage;
+                    if (!item && c.Me.SingleItem)
+                    {
+                        // bought in the stage popup and not used: given back
+                        c.Me.Gold += ItemPrice;
+                    }
                     c.Me.SingleItem = item && c.Me.SingleItem;
                 }
                 return With(Goods(c.Me), new { result = result, chapterNumber = chapter, stageNumber = stage });
@@ -241,6 +246,7 @@ namespace QuizServer
             float usedTime = (State.Now() - me.Play.Started) / 1000f;
             List<(State.User user, long score, float time)> before = StageRanking(me, chapter, stage);
             State.Stage s = me.StageOf(chapter, stage);
+            s.Plays++;
             if (stars > 0 && s.Stars == 0)
             {
                 me.SingleClears++;
@@ -292,7 +298,7 @@ namespace QuizServer
                 rankList = after.Take(10).Select(r => new { userId = r.user.Id, nickName = r.user.Nickname, scorePoint = r.score, userCharacter = state.CharacterJson(r.user) }),
                 isPass = passed.Count > 0,
                 passUserId = passed.Select(r => r.user.Id),
-                passList = passed.Select(r => new { userId = r.user.Id, nickName = r.user.Nickname, userLevel = r.user.Level, userGrade = r.user.Grade, iconCount = r.user.IconCount, rank = after.FindIndex(x => x.user == r.user) + 1, scorePoint = r.score, userCharacter = state.CharacterJson(r.user) })
+                passList = after.Where(r => r.user == me && passed.Count > 0).Concat(passed).Select(r => new { userId = r.user.Id, nickName = r.user.Nickname, userLevel = r.user.Level, userGrade = r.user.Grade, iconCount = r.user.IconCount, rank = after.FindIndex(x => x.user == r.user) + 1, scorePoint = r.score, userCharacter = state.CharacterJson(r.user) })
             });
         }
 

@@ -401,7 +401,7 @@ namespace QuizServer
                 case 1:
                     return QuestTable.Count(q => q.daily && q.id != 1 && QuestValue(user, q.id) >= q.total);
                 case 2:
-                    return user.Stages.Count;
+                    return user.Stages.Values.Count(s => s.Plays > 0);
                 case 3:
                     return user.VsTotal;
                 case 4:

@@ -364,6 +364,7 @@ namespace QuizServer
             public int Stars;
             public long Score;
             public float UsedTime;
+            public int Plays;
         }
 
         public class Character
