@@ -568,6 +568,7 @@ namespace QuizServer
         // ---------------------------------------------------------------- quiz lab
 
         private readonly Dictionary<long, long> lastEvaluateQuiz = new Dictionary<long, long>();
+        public const long SuggestedQuizId = 100000;
 
         private void QuizLabRoutes()
         {
@@ -579,7 +580,7 @@ namespace QuizServer
                 iconCount = new State.User { Level = QuizLabLevel }.IconCount,
                 suggestCount = c.Me.QuizSuggested,
                 evaluateCount = c.Me.QuizEvaluated,
-                evaluableCount = Quizzes.All.Count(q => !c.Me.Evaluated.Contains(q.quizId))
+                evaluableCount = Evaluable(c.Me).Count(q => !c.Me.Evaluated.Contains(q.quizId))
             });
             Get("quizlab/suggest/{uid}/{lang}", c =>
             {
@@ -589,7 +590,7 @@ namespace QuizServer
             Get("quizlab/evaluate/{uid}/{lang}", c =>
             {
                 // evaluateXXX: quizzes the user evaluated in that category; xxx: those left to evaluate
-                Func<string, bool, int> count = (cat, done) => Quizzes.All.Count(q => q.category == cat && c.Me.Evaluated.Contains(q.quizId) == done);
+                Func<string, bool, int> count = (cat, done) => Evaluable(c.Me).Count(q => q.category == cat && c.Me.Evaluated.Contains(q.quizId) == done);
                 return new
                 {
                     evaluateEDU = count("EDU", true), evaluateENT = count("ENT", true), evaluateGNK = count("GNK", true), evaluateSOC = count("SOC", true), evaluateSPO = count("SPO", true),
@@ -599,7 +600,7 @@ namespace QuizServer
             Get("quizlab/evaluate/{uid}/{category}/{lang}", c =>
             {
                 // the next one after the quiz last shown (a skipped quiz comes again only after the others)
-                List<Quizzes.Quiz> left = Quizzes.All.Where(q => q.category == c.Arg("category") && !c.Me.Evaluated.Contains(q.quizId)).ToList();
+                List<Quizzes.Quiz> left = Evaluable(c.Me).Where(q => q.category == c.Arg("category") && !c.Me.Evaluated.Contains(q.quizId)).ToList();
                 long last;
                 lastEvaluateQuiz.TryGetValue(c.Me.Id, out last);
                 Quizzes.Quiz quiz = left.FirstOrDefault(q => q.quizId > last) ?? left.FirstOrDefault();
@@ -639,6 +640,15 @@ namespace QuizServer
                 state.Reports.Add(c.Me.Id + " " + c.Text("quizId") + " REPORT");
                 return new { result = "OK" };
             });
+        }
+
+        // the quizzes a user may evaluate: the shipped ones, then those the other users suggested (ids from SuggestedQuizId, in order)
+        private List<Quizzes.Quiz> Evaluable(State.User user)
+        {
+            IEnumerable<Quizzes.Quiz> suggested = state.Suggestions
+                .Select((s, i) => s.UserId == user.Id ? null : new Quizzes.Quiz { quizId = SuggestedQuizId + i, category = s.Category, quiz = s.Quiz, examples = s.Examples, answer = 1 })
+                .Where(q => q != null);
+            return Quizzes.All.Concat(suggested).ToList();
         }
 
         // CATEGORY sent by name or by number (EDU, ENT, GNK, SOC, SPO in that order)
