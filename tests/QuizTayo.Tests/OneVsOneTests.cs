@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Net.WebSockets;
+using System.Text;
+using System.Threading;
 using Com.Selreria.Game.Common;
 using I2.Loc;
 using QuizServer;
@@ -66,16 +70,19 @@ namespace QuizTayo.Tests
             game.Until(() => Shows("UserNickname_R: QuizBot"), 15, "the bot in the waiting room");
         }
 
-        // Answers the first button of each quiz until the result shows.
-        void PlayToResult()
+        // Answers the first button of each quiz until the result shows; the quizzes shown.
+        HashSet<long> PlayToResult()
         {
+            HashSet<long> quizzes = new HashSet<long>();
             DateTime end = DateTime.Now.AddSeconds(120);
             while (!Game.Active("RoomManager/ResultPopup") && DateTime.Now < end)
             {
+                quizzes.Add(GameInfo.quizId);
                 game.Call("OneVsOneRoomManager", "SelectExample", "ExampleList0");
                 game.Wait(0.3f);
             }
             game.Until(() => Game.Active("RoomManager/ResultPopup"), 5, "the result");
+            return quizzes;
         }
 
         void Leave()
@@ -221,30 +228,50 @@ namespace QuizTayo.Tests
             LeaveGame();
         }
 
-        // J20: a friend's invite reaches me in the Lobby; Go joins the friend's room and the game starts.
+        // J20, J14: a friend's invite reaches me in the Lobby; Go joins the friend's room and the game starts; the friend
+        // leaves during the game: I win it and can leave.
         [Fact]
         public void AcceptsAnInvite()
         {
             QuizServer.State.User friend = game.State.Users[Me.Friends.First()];
+            GameRoom room;
             lock (game.State.Sync)
             {
-                // the friend (seeded, not on line) plays as the bot does once I am in
-                GameRoom.Invite(game.State, friend, Me, "VS").Seats.Single().IsBot = true;
+                room = GameRoom.Invite(game.State, friend, Me, "VS");
             }
+            // the friend in the room on its own game socket
+            using ClientWebSocket socket = new ClientWebSocket();
+            socket.ConnectAsync(new Uri(room.SocketUrl + "&userId=" + friend.Id), CancellationToken.None).Wait();
+            Send(socket, new { clientStatus = "QJOC0", roomId = room.RoomId, userId = friend.Id });
+            game.Until(() => { lock (game.State.Sync) { return room.Seats.Single().Conn != null; } }, 5, "the friend in the room");
             game.Until(() => Game.Active("Invite_Popup"), 10, "the invite popup");
             Assert.Contains("InviteNickname: " + friend.Nickname, game.Screen());
             game.Call("InvitePopup", "InviteGo", "InviteUserId");
             game.Until(() => game.Scene == "1vs1Game", 15, "the friend's room");
             game.Until(() => Shows("UserNickname_R: " + friend.Nickname), 15, "the friend in the room");
             game.Until(() => Game.Active("WaitRoomCategory"), 10, "the category pick");
-            LeaveGame();
+            game.Until(() => Shows("QuizText:"), 25, "the first quiz");
+            int wins = Me.VsWin;
+            Send(socket, new { clientStatus = "QOTC0", roomId = room.RoomId, userId = friend.Id });
+            game.Until(() => Game.Active("RoomManager/ResultPopup"), 10, "the result");
+            Assert.Equal(wins + 1, Me.VsWin);
+            Leave();
         }
 
-        // J10 to J14: enter, match the bot, pick a category, answer ten quizzes, the result and gold, a rematch, back to the waiting room, leave.
+        // A frame on a game socket of the test's own.
+        static void Send(ClientWebSocket socket, object message)
+        {
+            byte[] bytes = Encoding.UTF8.GetBytes(Newtonsoft.Json.JsonConvert.SerializeObject(message));
+            socket.SendAsync(new ArraySegment<byte>(bytes), WebSocketMessageType.Text, true, CancellationToken.None).Wait();
+        }
+
+        // J10 to J14: enter, match the bot, pick a category, answer ten quizzes of the two categories picked, the result and
+        // gold, a rematch, back to the waiting room, leave.
         [Fact]
         public void PlaysAGameAgainstTheBot()
         {
             long gold = Me.Gold;
+            int games = Me.VsTotal;
             EnterWaitingRoom();
             Assert.Contains("UserNickname_R: ?", game.Screen());
             Match();
@@ -253,10 +280,11 @@ namespace QuizTayo.Tests
             game.Call("WaitRoomCategory", "SelectCategory", "EDU");
             game.Until(() => GameInfo.myChoiceCategory == "EDU", 5, "my category");
             game.Until(() => Shows("QuizText:"), 20, "the first quiz after the curtain");
+            string[] picked = { "EDU", GameInfo.userChoiceCategory };
 
-            PlayToResult();
+            Assert.All(PlayToResult(), id => Assert.Contains(Quizzes.Find(id).category, picked));
             game.Until(() => Shows("Score_R:"), 10, "both scores on the result");
-            Assert.Equal(1, Me.VsTotal);
+            Assert.Equal(games + 1, Me.VsTotal);
             Assert.True(Me.Gold == gold + 20 || Me.Gold == gold + 100, "gold " + Me.Gold);
 
             // the bot takes the rematch: the next game starts from its category pick
@@ -264,7 +292,7 @@ namespace QuizTayo.Tests
             game.Until(() => !Game.Active("RoomManager/ResultPopup") && GameInfo.IS_Playing, 10, "the rematch");
             game.Until(() => Shows("QuizText:"), 25, "the rematch's first quiz");
             PlayToResult();
-            Assert.Equal(2, Me.VsTotal);
+            Assert.Equal(games + 2, Me.VsTotal);
 
             game.Call("OneVsOneRoomManager", "GoToWaitingRoom");
             game.Until(() => Shows("UserNickname_R: ?"), 10, "the waiting room again");

@@ -30,17 +30,23 @@ namespace QuizTayo.Tests
             game.Wait(1);
         }
 
-        // J44: the daily list; a finished quest claimed; the daily total claimed; the quest alarm's shortcut;
-        // the accumulated list; a quest already claimed elsewhere is refused.
+        // J44: the daily list (the stages the map lists are not stages played); a finished quest claimed; the daily total
+        // claimed; the quest alarm's shortcut; the accumulated list; a quest already claimed elsewhere is refused.
         [Fact]
         public void QuestsClaimedAndAlarmShortcut()
         {
+            Open("SingleList_Popup");
+            game.Call("PopupManager", "HomeButtonClick");
+            Open("Quest_Popup");
+            QuestPrefab played = UnityEngine.Object.FindObjectsOfType<QuestPrefab>().Single(q => q.titleText.text == "Play single stages");
+            Assert.Equal("<color=#FFD40C>0</color> / 3", played.gaugeText.text);
+            game.Call("PopupManager", "HomeButtonClick");
             lock (game.State.Sync)
             {
-                // three dailies done (3 stages, a 1vs1, a bingo), the bingo one already claimed
+                // three dailies done (3 stages played, a 1vs1, a bingo), the bingo one already claimed
                 for (int i = 1; i <= 3; i++)
                 {
-                    Me.Stages["1-" + i] = new State.Stage { Stars = 3 };
+                    Me.Stages["1-" + i] = new State.Stage { Stars = 3, Plays = 1 };
                 }
                 Me.VsTotal = 1;
                 Me.BingoTotal = 1;

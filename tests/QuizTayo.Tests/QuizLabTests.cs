@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Com.Selreria.Game.Common;
 using QuizServer;
@@ -113,10 +114,20 @@ namespace QuizTayo.Tests
             Assert.Equal(before, game.State.Suggestions.Count);
         }
 
-        // J30: in the EvaluateQuiz scene: answer, like and send; answer, report a problem and send; skip; stop, back to the lab.
+        // J30: in the EvaluateQuiz scene: answer, like and send; answer, report a problem and send; skip; the quiz another
+        // player suggested comes next; stop, back to the lab.
         [Fact]
         public void EvaluateQuizzes()
         {
+            lock (game.State.Sync)
+            {
+                // three shipped quizzes left in the category, and one that Juan suggested
+                foreach (Quizzes.Quiz q in Quizzes.All.Where(q => q.category == "GNK").Skip(3))
+                {
+                    Me.Evaluated.Add(q.quizId);
+                }
+                game.State.Suggestions.Add(new State.Suggestion { UserId = 11, Category = "GNK", Locale = "Tagalog", Quiz = "Which fruit is yellow and curved?", Examples = new List<string> { "Banana", "Apple", "Grape", "Mango" } });
+            }
             OpenQuizLab();
             game.Call("QuizLabPopup", "EvaluateQuizButton");
             game.Until(() => Game.Active("EvaluateCategoryPanel"), 10, "the categories");
@@ -137,6 +148,7 @@ namespace QuizTayo.Tests
             string quiz = QuizText();
             game.Call("EvaluateRoomManager", "SkipQuiz_Button");
             game.Until(() => QuizText() != quiz, 10, "another quiz");
+            Assert.Equal("Which fruit is yellow and curved?", QuizText());
 
             game.Call("EvaluateRoomManager", "StopEvaluate");
             game.Until(() => game.Screen().Contains("CustomText: quizlab.stop"), 10, "the stop popup");

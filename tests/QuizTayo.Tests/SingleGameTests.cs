@@ -23,11 +23,15 @@ namespace QuizTayo.Tests
             get { return game.State.Users[UserInfo.userId]; }
         }
 
-        // J06: the map shows the five chapters of ten stages and the first chapter's stars; a chapter's ad gives its reward once.
+        // J06: the map shows the five chapters of ten stages, the first chapter's stars and only the rankers at or below and
+        // above my level; a chapter's ad gives its reward once; past the first chapter the review is asked for, until given.
         [Fact]
         public void StageMapShowsTheStagesAndTheChapterAdRewards()
         {
+            int level = Me.Level;
+            Me.Level = 1;
             OpenMap();
+            Me.Level = level;
             string screen = game.Screen();
             Assert.Contains("stageNameText: Chapter 1", screen);
             int stars = 0;
@@ -38,6 +42,9 @@ namespace QuizTayo.Tests
             Assert.Contains("stageStarText: " + stars + "/30", screen);
             Assert.Contains("StageText: 1 - 1", screen);
             Assert.Contains("StageText: 5 - 10", screen);
+            SingleListPopup map = UnityEngine.Object.FindObjectOfType<SingleListPopup>();
+            Assert.Equal(-1, map.previousLevel);
+            Assert.Equal("Ana", map.nextNickname);
 
             long gems = Me.Gem;
             Assert.True(Game.Active("AdButtonObjects0"));
@@ -45,9 +52,18 @@ namespace QuizTayo.Tests
             game.Until(() => !Game.Active("AdButtonObjects0"), 5, "the ad button to go");
             Assert.Equal(gems + 3, Me.Gem);
             Assert.Contains(1, Me.StageAdsTaken);
+
+            game.Call("PopupManager", "HomeButtonClick");
+            Me.LastChapter = 2;
+            OpenMap();
+            Me.LastChapter = 1;
+            game.Until(() => Game.Active("ReviewPopup"), 5, "the review prompt");
+            game.Call("LobbyActionManager", "ReviewSelect", "NO");
+            game.Until(() => Me.ReviewDone && !Game.Active("ReviewPopup"), 5, "the review prompt to close");
         }
 
-        // J07: the stage's detail, the X2 item bought with gold, then entering spends a vitamin and opens the game.
+        // J07: the stage's detail, the X2 item bought with gold; entering without it (the popup closed and opened again)
+        // gives the gold back; entering with it spends it; entering spends a vitamin and opens the game.
         [Fact]
         public void EnteringAStageWithTheX2ItemSpendsGoldAndAVitamin()
         {
@@ -55,14 +71,25 @@ namespace QuizTayo.Tests
             int vitamins = Me.Vitamin;
             SelectFirstStage();
             Assert.Contains("ItemPriceText: 100", game.Screen());
-
             game.Call("SingleSelectPopup", "ItemClick");
             game.Until(() => Game.Active("ItemCheckObject"), 5, "the X2 item");
             Assert.Equal(gold - 100, Me.Gold);
-
+            game.Call("SingleSelectPopup", "CloseClick");
+            SelectFirstStage();
+            Assert.False(Game.Active("ItemCheckObject"));
             game.Call("SingleSelectPopup", "StartClick");
             WaitForQuiz(1);
-            Assert.Equal(vitamins - 1, Me.Vitamin);
+            Assert.False(GameInfo.useItem);
+            Assert.Equal(gold, Me.Gold);
+            ToLobby();
+
+            SelectFirstStage();
+            game.Call("SingleSelectPopup", "ItemClick");
+            game.Until(() => Game.Active("ItemCheckObject"), 5, "the X2 item");
+            Assert.Equal(gold - 100, Me.Gold);
+            game.Call("SingleSelectPopup", "StartClick");
+            WaitForQuiz(1);
+            Assert.Equal(vitamins - 2, Me.Vitamin);
             Assert.True(GameInfo.useItem);
             Assert.Equal(1, GameInfo.chapterNumber);
             Assert.Equal(1, GameInfo.stageNumber);
@@ -107,13 +134,14 @@ namespace QuizTayo.Tests
             WaitForQuiz(3);
         }
 
-        // J09: ten right answers: three stars, the points and the stage's rank list with me in it; the ranking push is sent;
+        // J09: ten right answers to ten different quizzes: three stars, the points and the stage's rank list with me in it;
+        // the players I passed and I in the ranking push, which is sent;
         // a retry spends a vitamin and starts again; after the next result the next stage's detail opens from the map.
         [Fact]
         public void ResultShowsStarsAndRanksThenRetryAndNextStage()
         {
             EnterFirstStage();
-            PlayToResult(true);
+            Assert.Equal(10, PlayToResult(true));
             string screen = game.Screen();
             Assert.Contains("COMPLETED", screen);
             Assert.Contains("UserName: " + UserInfo.userNickname, screen);
@@ -122,6 +150,7 @@ namespace QuizTayo.Tests
             game.Until(() => GameObject.Find("PointScoreText").GetComponent<Text>().text == points, 10, "the points " + points);
 
             game.Until(() => Game.Active("changeRankingPopup"), 5, "the ranking push");
+            Assert.Contains("Prev_Name: " + UserInfo.userNickname, game.Screen());
             game.Call("ChangeRankingPopup", "YES_ButtonAct");
             game.Until(() => !Game.Active("changeRankingPopup"), 5, "the push to be sent");
 
@@ -239,15 +268,19 @@ namespace QuizTayo.Tests
             }
         }
 
-        void PlayToResult(bool right)
+        // Plays the ten quizzes; the number of different quizzes among them.
+        int PlayToResult(bool right)
         {
+            System.Collections.Generic.HashSet<long> quizzes = new System.Collections.Generic.HashSet<long>();
             for (int quiz = 1; quiz <= 10; quiz++)
             {
                 WaitForQuiz(quiz);
+                quizzes.Add(GameInfo.quizId);
                 Answer(right);
             }
             game.Until(() => Game.Active("UI/ResultPopup") && Game.Active("PointScoreText"), 20, "the result");
             game.Wait(2);
+            return quizzes.Count;
         }
     }
 }
