@@ -1,5 +1,6 @@
 // J06 to J09: the single game, from the stage map through the ten quizzes to the result, on one signed-in guest.
 using System;
+using System.Linq;
 using Com.Selreria.Game.Common;
 using QuizServer;
 using UnityEngine;
@@ -57,9 +58,9 @@ namespace QuizTayo.Tests
             Me.LastChapter = 2;
             OpenMap();
             Me.LastChapter = 1;
-            game.Until(() => Game.Active("ReviewPopup"), 5, "the review prompt");
+            game.Until(() => ReviewAsked(), 5, "the review prompt");
             game.Call("LobbyActionManager", "ReviewSelect", "NO");
-            game.Until(() => Me.ReviewDone && !Game.Active("ReviewPopup"), 5, "the review prompt to close");
+            game.Until(() => Me.ReviewDone && !ReviewAsked(), 5, "the review prompt to close");
         }
 
         // J07: the stage's detail, the X2 item bought with gold; entering without it (the popup closed and opened again)
@@ -210,6 +211,11 @@ namespace QuizTayo.Tests
             Assert.Contains(UserInfo.userId + " " + quizId + " REPORT", game.State.Reports);
             game.Click("OkButton");
             game.Until(() => !Game.Active("Custom_Popup(Clone)"), 5, "the popup to close");
+        }
+
+        static bool ReviewAsked()
+        {
+            return MasterAgent.Instance.PopupStack.Any(p => p != null && p.name == "ReviewPopup");
         }
 
         void ToLobby()
