@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Com.Selreria.Game.Common;
 using I2.Loc;
+using Newtonsoft.Json.Linq;
 using QuizServer;
 using Xunit;
 
@@ -57,7 +58,8 @@ namespace QuizTayo.Tests
             LeaveGame();
         }
 
-        // J16: a lost cell may be tried again for gold; short of gold the server refuses and the game says so.
+        // J16: a lost cell may be tried again for gold; short of gold the server refuses and the game says so; a cell only
+        // the bot lost is not mine to pay for.
         [Fact]
         public void RetryIsRefusedWithoutGold()
         {
@@ -92,11 +94,38 @@ namespace QuizTayo.Tests
             game.Until(() => TopText() == ScriptLocalization.Get("common.notEnoughGold"), 5, "the not-enough-gold popup");
             Assert.Equal(GameRoom.BingoRetryGold - 1, me.Gold);
             Click("OkButton");
+
+            int lost = 0;
+            string log = "";
+            game.Until(() =>
+            {
+                log += game.Output();
+                lost = BotLostCell(log, cell);
+                return lost > 0;
+            }, 60, "a cell the bot lost");
+            game.Call("MultiBingoRoomManager", "SelectCategoryButton", "Category_" + lost);
+            game.Until(() => Game.Active("RoomManager/QuizPanel"), 5, "the quiz of the cell the bot lost");
+            Assert.Equal(GameRoom.BingoRetryGold - 1, me.Gold);
             LeaveGame();
             lock (game.State.Sync)
             {
                 me.Gold = gold;
             }
+        }
+
+        // The last cell the bot answered wrong other than `mine` (0 if none), from the game's log of its socket.
+        static int BotLostCell(string log, string mine)
+        {
+            int cell = 0;
+            foreach (string line in log.Split('\n').Where(l => l.Contains("\"QMAS0\"")))
+            {
+                JObject answer = JObject.Parse(line.Substring(line.IndexOf('{')));
+                if ((long)answer["userId"] == GameRoom.BotId && !(bool)answer["isRight"] && "Category_" + answer["categoryIndex"] != mine)
+                {
+                    cell = (int)answer["categoryIndex"];
+                }
+            }
+            return cell;
         }
 
         void EnterAndMatch()
