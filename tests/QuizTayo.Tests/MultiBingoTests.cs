@@ -113,21 +113,6 @@ namespace QuizTayo.Tests
             }
         }
 
-        // The last cell the bot answered wrong other than `mine` (0 if none), from the game's log of its socket.
-        static int BotLostCell(string log, string mine)
-        {
-            int cell = 0;
-            foreach (string line in log.Split('\n').Where(l => l.Contains("\"QMAS0\"")))
-            {
-                JObject answer = JObject.Parse(line.Substring(line.IndexOf('{')));
-                if ((long)answer["userId"] == GameRoom.BotId && !(bool)answer["isRight"] && "Category_" + answer["categoryIndex"] != mine)
-                {
-                    cell = (int)answer["categoryIndex"];
-                }
-            }
-            return cell;
-        }
-
         void EnterAndMatch()
         {
             game.Call("LobbyActionManager", "MultiJoin", "MultiBingoGame");
@@ -162,6 +147,21 @@ namespace QuizTayo.Tests
         static void Click(string button)
         {
             MasterAgent.Instance.PopupStack.Peek().transform.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        }
+
+        // The last cell the bot answered wrong other than `mine` (0 if none), from the game's log of its socket.
+        static int BotLostCell(string log, string mine)
+        {
+            int cell = 0;
+            foreach (string line in log.Split('\n').Where(l => l.Contains("\"QMAS0\"")))
+            {
+                JObject answer = JObject.Parse(line.Substring(line.IndexOf('{')));
+                if ((long)answer["userId"] == GameRoom.BotId && !(bool)answer["isRight"] && "Category_" + answer["categoryIndex"] != mine)
+                {
+                    cell = (int)answer["categoryIndex"];
+                }
+            }
+            return cell;
         }
     }
 }
