@@ -642,7 +642,8 @@ namespace QuizServer
             });
         }
 
-        // the quizzes a user may evaluate: the shipped ones, then those the other users suggested (ids from SuggestedQuizId, in order)
+        // the quizzes a user may evaluate: the shipped ones, then those the other users suggested (ids from SuggestedQuizId, in
+        // order; the first answer typed is the right one)
         private List<Quizzes.Quiz> Evaluable(State.User user)
         {
             IEnumerable<Quizzes.Quiz> suggested = state.Suggestions
