@@ -371,6 +371,7 @@ namespace QuizServer
             public int Stars;
             public long Score;
             public float UsedTime;
+            public int Plays;
         }
 
         public class Character
