@@ -590,7 +590,8 @@ namespace QuizServer
             Get("quizlab/evaluate/{uid}/{lang}", c =>
             {
                 // evaluateXXX: quizzes the user evaluated in that category; xxx: those left to evaluate
-                Func<string, bool, int> count = (cat, done) => Evaluable(c.Me).Count(q => q.category == cat && c.Me.Evaluated.Contains(q.quizId) == done);
+                List<Quizzes.Quiz> evaluable = Evaluable(c.Me);
+                Func<string, bool, int> count = (cat, done) => evaluable.Count(q => q.category == cat && c.Me.Evaluated.Contains(q.quizId) == done);
                 return new
                 {
                     evaluateEDU = count("EDU", true), evaluateENT = count("ENT", true), evaluateGNK = count("GNK", true), evaluateSOC = count("SOC", true), evaluateSPO = count("SPO", true),

@@ -1,6 +1,7 @@
 // The game as the Player joins it (its scenes and typed touches), against the server stand-in on a loopback port.
 using System;
 using System.IO;
+using I2.Loc;
 using QuizServer;
 using QuizTayo.Player;
 using UnityEngine;
@@ -124,6 +125,33 @@ namespace QuizTayo.Tests
             Call("LoginManager", "GenderSelect", gender.ToString());
             Call("LoginManager", "NickOkButtonClick");
             Until(() => Scene == "Lobby", 30, "the Lobby");
+            Wait(1);
+        }
+
+        // The top popup's text, or its name ("" if none).
+        public static string TopText()
+        {
+            if (MasterAgent.Instance.PopupStack.Count == 0)
+            {
+                return "";
+            }
+            CustomPopup popup = MasterAgent.Instance.PopupStack.Peek().GetComponent<CustomPopup>();
+            return popup != null ? popup.CustomText.text : MasterAgent.Instance.PopupStack.Peek().name;
+        }
+
+        // A button of the top popup (other popups' buttons share its names).
+        public static void ClickOnTop(string button)
+        {
+            MasterAgent.Instance.PopupStack.Peek().transform.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        }
+
+        // Leaves a 1vs1 or bingo game under way (the game asks first).
+        public void LeaveGame(string roomManager)
+        {
+            Call(roomManager, "LobbyButtonWithPopup", "Out_Button");
+            Until(() => TopText() == ScriptLocalization.Get("room.out"), 5, "the leave question");
+            ClickOnTop("OkButton");
+            Until(() => Scene == "Lobby", 15, "the Lobby");
             Wait(1);
         }
 

@@ -57,7 +57,7 @@ namespace QuizTayo.Tests
             // the rematch countdown, left running, would send the player to Login in the middle of the new game
             Assert.False(MultiBingoGameAgent.Instance.IsInvoking("NumberAnimation"));
             game.Until(() => Shows("BingoText_L:"), 20, "the new board");
-            LeaveGame();
+            game.LeaveGame("MultiBingoRoomManager");
         }
 
         // J16: a lost cell may be tried again for gold; short of gold the server refuses and the game says so; a cell only
@@ -93,9 +93,9 @@ namespace QuizTayo.Tests
             game.Until(() => !Game.Active("RoomManager/QuizPanel"), 5, "the wrong answer");
 
             game.Call("MultiBingoRoomManager", "SelectCategoryButton", cell);
-            game.Until(() => TopText() == ScriptLocalization.Get("common.notEnoughGold"), 5, "the not-enough-gold popup");
+            game.Until(() => Game.TopText() == ScriptLocalization.Get("common.notEnoughGold"), 5, "the not-enough-gold popup");
             Assert.Equal(GameRoom.BingoRetryGold - 1, me.Gold);
-            Click("OkButton");
+            Game.ClickOnTop("OkButton");
 
             int lost = 0;
             string log = "";
@@ -108,7 +108,7 @@ namespace QuizTayo.Tests
             game.Call("MultiBingoRoomManager", "SelectCategoryButton", "Category_" + lost);
             game.Until(() => Game.Active("RoomManager/QuizPanel"), 5, "the quiz of the cell the bot lost");
             Assert.Equal(GameRoom.BingoRetryGold - 1, me.Gold);
-            LeaveGame();
+            game.LeaveGame("MultiBingoRoomManager");
             lock (game.State.Sync)
             {
                 me.Gold = gold;
@@ -145,7 +145,7 @@ namespace QuizTayo.Tests
             }
             Assert.DoesNotContain("Exception", game.Output());
             Assert.Contains("1</color> BINGO", game.Screen());
-            LeaveGame();
+            game.LeaveGame("MultiBingoRoomManager");
         }
 
         void EnterAndMatch()
@@ -156,32 +156,6 @@ namespace QuizTayo.Tests
             game.Call("MultiBingoRoomManager", "StartButton_WaitingRoom");
             game.Until(() => Shows("UserNickname_R: QuizBot"), 15, "the bot in the waiting room");
             game.Until(() => Shows("BingoText_L:"), 20, "the board");
-        }
-
-        // Leaves a game under way (the game asks first).
-        void LeaveGame()
-        {
-            game.Call("MultiBingoRoomManager", "LobbyButtonWithPopup", "Out_Button");
-            game.Until(() => TopText() == ScriptLocalization.Get("room.out"), 5, "the leave question");
-            Click("OkButton");
-            game.Until(() => game.Scene == "Lobby", 15, "the Lobby");
-            game.Wait(1);
-        }
-
-        static string TopText()
-        {
-            if (MasterAgent.Instance.PopupStack.Count == 0)
-            {
-                return "";
-            }
-            CustomPopup popup = MasterAgent.Instance.PopupStack.Peek().GetComponent<CustomPopup>();
-            return popup != null ? popup.CustomText.text : MasterAgent.Instance.PopupStack.Peek().name;
-        }
-
-        // A button of the top popup (other popups' buttons share its names).
-        static void Click(string button)
-        {
-            MasterAgent.Instance.PopupStack.Peek().transform.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         }
 
         // The last cell the bot answered wrong other than `mine` (0 if none), from the game's log of its socket.

@@ -92,33 +92,6 @@ namespace QuizTayo.Tests
             game.Wait(1);
         }
 
-        // The top popup's text ("" if none).
-        static string TopText()
-        {
-            if (MasterAgent.Instance.PopupStack.Count == 0)
-            {
-                return "";
-            }
-            CustomPopup popup = MasterAgent.Instance.PopupStack.Peek().GetComponent<CustomPopup>();
-            return popup != null ? popup.CustomText.text : MasterAgent.Instance.PopupStack.Peek().name;
-        }
-
-        // Leaves a game under way (the game asks first).
-        void LeaveGame()
-        {
-            game.Call("OneVsOneRoomManager", "LobbyButtonWithPopup", "Out_Button");
-            game.Until(() => TopText() == ScriptLocalization.Get("room.out"), 5, "the leave question");
-            Click("OkButton");
-            game.Until(() => game.Scene == "Lobby", 15, "the Lobby");
-            game.Wait(1);
-        }
-
-        // A button of the top popup (other popups' buttons share its names).
-        static void Click(string button)
-        {
-            MasterAgent.Instance.PopupStack.Peek().transform.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-        }
-
         // J10: the first entry shows the 1vs1 tutorial; its pages go on, skipping it enters the waiting room.
         [Fact]
         public void FirstEntryShowsTheTutorial()
@@ -133,8 +106,8 @@ namespace QuizTayo.Tests
                 game.Call("Tutorial_1vs1Game", "NextButton", "1");
                 game.Until(() => Shows("PlayerNickname: QuizTayo"), 5, "the tutorial's opponent");
                 game.Call("Tutorial_1vs1Game", "EndTutorial");
-                game.Until(() => TopText() == ScriptLocalization.Get("tutorial.skip"), 5, "the skip question");
-                Click("OkButton");
+                game.Until(() => Game.TopText() == ScriptLocalization.Get("tutorial.skip"), 5, "the skip question");
+                Game.ClickOnTop("OkButton");
                 game.Until(() => game.Scene == "1vs1Game", 10, "the 1vs1 waiting room");
             }
             finally
@@ -159,9 +132,9 @@ namespace QuizTayo.Tests
                 game.Until(() => Game.Active("StartButton_ON"), 10, "the start button again");
 
                 game.Call("OneVsOneRoomManager", "StartButton_WaitingRoom");
-                game.Until(() => TopText() == ScriptLocalization.Get("common.timeOutMatching"), 65, "the time-out popup");
+                game.Until(() => Game.TopText() == ScriptLocalization.Get("common.timeOutMatching"), 65, "the time-out popup");
                 game.Until(() => Game.Active("StartButton_ON"), 10, "the start button again");
-                Click("OkButton");
+                Game.ClickOnTop("OkButton");
             }
             finally
             {
@@ -190,7 +163,7 @@ namespace QuizTayo.Tests
                 room.Seats.Single(s => s.UserId == Me.Id).Conn.Send(Sockets.Push("QCHS0", new { roomId = room.RoomId, userId = GameRoom.BotId, chatType = "Thanks" }));
             }
             game.Until(() => Shows("Chat_Text_R: Thanks"), 5, "the opponent's phrase");
-            LeaveGame();
+            game.LeaveGame("OneVsOneRoomManager");
         }
 
         // J24: the run-away "your turn" push in the waiting room opens its popup; Go leaves for the Lobby.
@@ -225,7 +198,7 @@ namespace QuizTayo.Tests
             Assert.Equal(Me.Id, room.Inviter);
             Assert.Equal(friend.Id, room.Invitee);
             game.Until(() => Game.Active("WaitRoomCategory"), 10, "the category pick");
-            LeaveGame();
+            game.LeaveGame("OneVsOneRoomManager");
         }
 
         // J20, J14: a friend's invite reaches me in the Lobby; Go joins the friend's room and the game starts; the friend

@@ -58,7 +58,7 @@ namespace QuizTayo.Tests
         void Confirm(string text, string button = "OkButton")
         {
             game.Until(() => Top == "Custom_Popup(Clone)" && MasterAgent.Instance.PopupStack.Peek().GetComponent<CustomPopup>().CustomText.text == text, 10, text);
-            MasterAgent.Instance.PopupStack.Peek().transform.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Game.ClickOnTop(button);
         }
 
         // J48: the switches and the language are saved to the server on close and read back on the next open; the back key saves too; the support mail.
