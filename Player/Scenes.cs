@@ -90,11 +90,17 @@ namespace QuizTayo.Player
             quest.transform.SetParent(top.transform);
             QuestPopup quests = quest.AddComponent<QuestPopup>();
             quest.SetActive(false);
-            // each tab's list lies in its page
+            // each tab's list lies in its page, and the daily header in the daily page
             Host.Post(delegate
             {
                 quests.ListPanel[0].transform.SetParent(quests.DailyPage.transform);
                 quests.ListPanel[1].transform.SetParent(quests.AccruePage.transform);
+                foreach (Component part in new Component[] { quests.DailyResetText, quests.DailyColonText, quests.DailyBGImage, quests.DailyProgressImage,
+                    quests.DailyProgressSlider, quests.DailyProgressText, quests.DailyRewardButton, quests.DailyRewardImage, quests.TotalRewardText,
+                    quests.DailyProgressObject.transform })
+                {
+                    part.transform.SetParent(quests.DailyPage.transform);
+                }
             });
         }
 
@@ -470,10 +476,11 @@ namespace QuizTayo.Player
             popup.LevelUpPopup = Popup<CharacterModePopup>("ModeLevelUp", popup.transform);
             popup.SellPopup = Popup<CharacterModePopup>("ModeSell", popup.transform);
             popup.OtherCharacter_Info = Popup<CharacterInfo>("OtherCharacterInfo", popup.transform);
-            // the equipped character's info and its ability panel are open parts of it; the picked character's info has an ability panel of its own
+            // the equipped character's info and its ability panel are open parts of it; the picked character's info has an ability panel and its rows of its own
             popup.EquipCharacter_Info = Child("EquipCharacter_Info", popup.gameObject).AddComponent<EquipCharacterInfo>();
             popup.EquipCharacter_Info.EquipAbilityLeft = Child("EquipAbilityLeft", popup.EquipCharacter_Info.gameObject).AddComponent<CharacterAbilityObject>();
             popup.OtherCharacter_Info.CharacterAbility_Object = Child("CharacterAbility_Object", popup.OtherCharacter_Info.gameObject).AddComponent<CharacterAbilityObject>();
+            popup.SelectAbilityPanel = Child("SelectAbilityPanel", popup.OtherCharacter_Info.gameObject);
             // the sort choices' arrows have a sprite from the start (SortDropSelect compares it): the first choice sorts ascending
             Host.Post(delegate
             {

@@ -24,7 +24,7 @@ namespace QuizTayo.Tests
         }
 
         // J03, J04: a first Facebook sign-in opens the nickname form, which refuses no gender, then a taken nickname;
-        // a free one goes on to the Lobby as that Facebook user.
+        // a free one goes on to the Lobby as that Facebook user, who is still signed in on the next start.
         [Fact]
         public void FacebookSignInNicknameFormRefusesNoGenderAndATakenNickname()
         {
@@ -52,6 +52,16 @@ namespace QuizTayo.Tests
                 Assert.Equal("female", game.State.Users[UserInfo.userId].Gender);
                 Assert.Equal(UserInfo.socialId, game.State.Users[UserInfo.userId].SocialId);
                 Assert.True(UserInfo.socialLogin);
+
+                // the next start is still signed in to Facebook: no guest warning, the settings offer to sign out
+                game.Restart();
+                game.Until(() => game.Scene == "Lobby", 60, "the Lobby without a touch");
+                game.Wait(1);
+                Assert.DoesNotContain("login.guestLogin", game.Screen());
+                game.Call("PopupManager", "PopupOpen", "Menu_Popup");
+                game.Call("SettingPopup", "SettingPopupOpen");
+                game.Until(() => Game.Active("Setting_Popup"), 10, "the settings");
+                Assert.Contains("FacebookText: SIGN OUT", game.Screen());
             }
         }
     }

@@ -28,6 +28,18 @@ namespace QuizTayo.Tests
         public void PlaysABingoAgainstTheBot()
         {
             QuizServer.State.User me = game.State.Users[UserInfo.userId];
+            // left while the start count shows: the curtain's tween on the room that is gone is dropped, the Lobby's go on
+            game.Call("LobbyActionManager", "MultiJoin", "MultiBingoGame");
+            game.Until(() => game.Scene == "MultiBingoGame", 10, "the bingo waiting room");
+            game.Wait(0.5f);
+            game.Call("MultiBingoRoomManager", "StartButton_WaitingRoom");
+            game.Until(() => Shows("CountText: 2"), 20, "the start count");
+            game.LeaveGame("MultiBingoRoomManager");
+            game.Call("PopupManager", "PopupOpen", "Menu_Popup");
+            game.Until(() => PopupManager.Instance.Buttons[3].localScale == UnityEngine.Vector3.one * 1.3f, 2, "the menu button grown");
+            Assert.DoesNotContain("Exception", game.Output());
+            game.Call("PopupManager", "HomeButtonClick");
+
             game.Call("LobbyActionManager", "MultiJoin", "MultiBingoGame");
             game.Until(() => game.Scene == "MultiBingoGame", 10, "the bingo waiting room");
             game.Wait(0.5f);

@@ -1,4 +1,5 @@
-// Stand-in for DOTween's DOTween class (the plug-in is not available here): keeps the playing tweens and moves them every frame.
+// Stand-in for DOTween's DOTween class (the plug-in is not available here): keeps the playing tweens and moves them every frame,
+// killing one whose target is gone or fails.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -44,7 +45,17 @@ namespace DG.Tweening
                     tween.Kill();
                     continue;
                 }
-                tween.Advance(deltaTime);
+                // Safe mode: a tween whose getter or setter fails (its target gone) is killed, and the others move on.
+                try
+                {
+                    tween.Advance(deltaTime);
+                }
+                catch (System.Exception e)
+                {
+                    Debug.LogWarning("DOTween: a tween's target failed and the tween was killed: " + e.Message);
+                    tween.Kill();
+                    continue;
+                }
                 if (tween.isComplete)
                 {
                     tween.Kill();

@@ -1,7 +1,9 @@
 // Stand-in for Stan's Assets' SPFacebook (the plug-in is not available here): init at once, sign-in as a fake user fixed for this machine,
-// an invite is sent to the friends named, else to that user's friends (made for this machine too).
+// an invite is sent to the friends named, else to that user's friends (made for this machine too). The sign-in is kept across
+// starts in a file beside the app's saved data, as the SDK keeps it between launches.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 using UnityEngine;
@@ -21,7 +23,12 @@ public class SPFacebook : SA.Common.Pattern.Singleton<SPFacebook>
 
     public string AccessToken { get; private set; }
 
-    // Init completes once; the SDK is then initialised for the rest of the run.
+    private static string SessionFile
+    {
+        get { return Path.Combine(Application.persistentDataPath, "SPFacebook.session"); }
+    }
+
+    // Init completes once, with the sign-in of an earlier start; the SDK is then initialised for the rest of the run.
     public void Init()
     {
         if (IsInited)
@@ -29,6 +36,13 @@ public class SPFacebook : SA.Common.Pattern.Singleton<SPFacebook>
             return;
         }
         IsInited = true;
+        if (File.Exists(SessionFile))
+        {
+            string[] session = File.ReadAllLines(SessionFile);
+            UserId = session[0];
+            AccessToken = session[1];
+            IsLoggedIn = true;
+        }
         if (OnInitCompleteAction != null)
         {
             OnInitCompleteAction();
@@ -41,6 +55,8 @@ public class SPFacebook : SA.Common.Pattern.Singleton<SPFacebook>
         UserId = "10" + (BitConverter.ToUInt64(hash, 0) % 10000000000000UL).ToString("D13");
         AccessToken = "EAAStandIn" + Convert.ToHexString(hash, 8, 16);
         IsLoggedIn = true;
+        Directory.CreateDirectory(Application.persistentDataPath);
+        File.WriteAllLines(SessionFile, new[] { UserId, AccessToken });
         Debug.Log("SPFacebook.Login: signed in as " + UserId);
         Host.Post(() =>
         {
@@ -56,6 +72,16 @@ public class SPFacebook : SA.Common.Pattern.Singleton<SPFacebook>
         IsLoggedIn = false;
         UserId = null;
         AccessToken = null;
+        File.Delete(SessionFile);
+    }
+
+    // The SDK's object lives as long as the program (DontDestroyOnLoad): its end drops the handlers with it.
+    private void OnDestroy()
+    {
+        OnInitCompleteAction = null;
+        OnAuthCompleteAction = null;
+        OnFocusChangedAction = null;
+        OnAppRequestCompleteAction = null;
     }
 
     public void SendInvite(string title, string message, List<object> filters = null, string data = "", string[] to = null)
