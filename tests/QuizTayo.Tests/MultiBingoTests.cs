@@ -29,10 +29,7 @@ namespace QuizTayo.Tests
         {
             QuizServer.State.User me = game.State.Users[UserInfo.userId];
             // left while the start count shows: the curtain's tween on the room that is gone is dropped, the Lobby's go on
-            game.Call("LobbyActionManager", "MultiJoin", "MultiBingoGame");
-            game.Until(() => game.Scene == "MultiBingoGame", 10, "the bingo waiting room");
-            game.Wait(0.5f);
-            game.Call("MultiBingoRoomManager", "StartButton_WaitingRoom");
+            EnterAndStart();
             game.Until(() => Shows("CountText: 2"), 20, "the start count");
             game.LeaveGame("MultiBingoRoomManager");
             game.Call("PopupManager", "PopupOpen", "Menu_Popup");
@@ -160,12 +157,17 @@ namespace QuizTayo.Tests
             game.LeaveGame("MultiBingoRoomManager");
         }
 
-        void EnterAndMatch()
+        void EnterAndStart()
         {
             game.Call("LobbyActionManager", "MultiJoin", "MultiBingoGame");
             game.Until(() => game.Scene == "MultiBingoGame", 10, "the bingo waiting room");
             game.Wait(0.5f);
             game.Call("MultiBingoRoomManager", "StartButton_WaitingRoom");
+        }
+
+        void EnterAndMatch()
+        {
+            EnterAndStart();
             game.Until(() => Shows("UserNickname_R: QuizBot"), 15, "the bot in the waiting room");
             game.Until(() => Shows("BingoText_L:"), 20, "the board");
         }

@@ -52,7 +52,7 @@ public class SPFacebook : SA.Common.Pattern.Singleton<SPFacebook>
     public void Login()
     {
         byte[] hash = SHA256.HashData(Encoding.UTF8.GetBytes("facebook:" + SystemInfo.deviceUniqueIdentifier));
-        UserId = "10" + (BitConverter.ToUInt64(hash, 0) % 10000000000000UL).ToString("D13");
+        UserId = MadeId(hash);
         AccessToken = "EAAStandIn" + Convert.ToHexString(hash, 8, 16);
         IsLoggedIn = true;
         Directory.CreateDirectory(Application.persistentDataPath);
@@ -103,9 +103,14 @@ public class SPFacebook : SA.Common.Pattern.Singleton<SPFacebook>
         string[] friends = new string[3];
         for (int i = 0; i < friends.Length; i++)
         {
-            byte[] hash = SHA256.HashData(Encoding.UTF8.GetBytes("facebook friend " + i + ":" + SystemInfo.deviceUniqueIdentifier));
-            friends[i] = "10" + (BitConverter.ToUInt64(hash, 0) % 10000000000000UL).ToString("D13");
+            friends[i] = MadeId(SHA256.HashData(Encoding.UTF8.GetBytes("facebook friend " + i + ":" + SystemInfo.deviceUniqueIdentifier)));
         }
         return friends;
+    }
+
+    // A Facebook user id (15 digits) made from a hash.
+    private static string MadeId(byte[] hash)
+    {
+        return "10" + (BitConverter.ToUInt64(hash, 0) % 10000000000000UL).ToString("D13");
     }
 }
