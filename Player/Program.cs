@@ -203,8 +203,13 @@ namespace QuizTayo.Player
                 {
                     at++;
                 }
-                while (at < line.Length && line[at] != ' ')
+                bool quoted = false;
+                while (at < line.Length && (quoted || line[at] != ' '))
                 {
+                    if (line[at] == '"')
+                    {
+                        quoted = !quoted;
+                    }
                     at++;
                 }
             }
