@@ -82,6 +82,7 @@ public class AchievementPrefab : InfinityBaseItem
 				gaugeSlider.image.sprite = Achievement_Popup.GaugeNotFullSprite;
 			}
 
+			gaugeText.enabled = true;
 			gaugeText.text = "<color=#FFD40C>" + Helper.FormatComma<float> (gaugeSlider.value, 0) + "</color> / " + Helper.FormatComma<float> (gaugeSlider.maxValue, 0);
 
 		}
