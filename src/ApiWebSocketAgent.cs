@@ -68,7 +68,10 @@ public class ApiWebSocketAgent : Singleton<ApiWebSocketAgent>
 	/// </summary>
 	public void Send(REQ_Socket_BaseMessage msg, System.Action<string> action)
 	{
-		string requestCode = SystemInfo.deviceUniqueIdentifier + DateTime.Now.ToString("yyyyMMddHHmmss.ffff");
+		string baseRequestCode = SystemInfo.deviceUniqueIdentifier + DateTime.Now.ToString("yyyyMMddHHmmss.ffff");
+		string requestCode = baseRequestCode;
+		for( int i = 1; SendDictionary.ContainsKey(requestCode); i++ )
+			requestCode = baseRequestCode + "_" + i;
 		msg.requestCode = requestCode;
 		msg.requestDate = DateTime.Now.ToString("yyyyMMddHHmmss");
 		
