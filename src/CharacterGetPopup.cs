@@ -226,17 +226,22 @@ public class CharacterGetPopup : MonoBehaviour
                             StartCoroutine("ResourceDelay");
                         }
                     }
-                }
-                else if (res.result.Equals("NOT_ENOUGH_USERGEM"))
-                {
-                    // usergem 보유수치가 가격보다 낮을시 (서버)
-                    Character_Popup.Popup.CustomPopupOpen(ScriptLocalization.Get("common.notEnoughGem"), false);
-                    GetFreeButton.SetButton(true);
-                    GetButton.SetButton(true);
+                    else if (res.result.Equals("NOT_ENOUGH_USERGEM"))
+                    {
+                        // usergem 보유수치가 가격보다 낮을시 (서버)
+                        Character_Popup.Popup.CustomPopupOpen(ScriptLocalization.Get("common.notEnoughGem"), false);
+                        GetFreeButton.SetButton(true);
+                        GetButton.SetButton(true);
+                    }
+                    else
+                    {
+                        Character_Popup.Popup.CustomPopupOpen(ScriptLocalization.Get("character." + res.result), false);
+                        GetFreeButton.SetButton(true);
+                        GetButton.SetButton(true);
+                    }
                 }
                 else
                 {
-                    Character_Popup.Popup.CustomPopupOpen(ScriptLocalization.Get("character." + res.result), false);
                     GetFreeButton.SetButton(true);
                     GetButton.SetButton(true);
                 }

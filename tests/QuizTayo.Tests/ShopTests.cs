@@ -198,7 +198,7 @@ namespace QuizTayo.Tests
                 .OrderBy(r => r.index).Select(r => r.CharacterNameText.text).ToArray();
         }
 
-        // J36: the free character, then one for gems; a second free one within 24 hours is not offered.
+        // J36: the free character, then one for gems; a second free one within 24 hours is not offered; the server refuses one without gems.
         [Fact]
         public void GetNewCharacters()
         {
@@ -221,6 +221,12 @@ namespace QuizTayo.Tests
             game.Call("CharacterGetPopup", "GetButtonClick", "false");
             game.Until(() => Me.Characters.Count == before + 2, 10, "the character bought with gems");
             Assert.Equal(100 - HttpApi.DrawGemPrice, Me.Gem);
+
+            // gems spent elsewhere meanwhile: the server's refusal is shown
+            SetGoods(0, 1000, 100);
+            game.Call("CharacterGetPopup", "GetButtonClick", "false");
+            game.Until(() => game.Screen().Contains("CustomText: common.notEnoughGem"), 10, "the refusal");
+            Assert.Equal(before + 2, Me.Characters.Count);
         }
     }
 }
