@@ -43,7 +43,7 @@ public class CharacterListPrefab : MonoBehaviour {
 		EquipCharacter_Info = Character_Popup.EquipCharacter_Info;
 		Character_Info.ListPrefab = this;
 		if(!Character_Popup.SelectMode.Equals("None")) {
-			Character_Popup.ContentList[index].isSelect = false;
+			Character_Popup.ContentList[index].isSelect = Character_Popup.SelectList.Contains(Character_Info.characterId);
 		}
 		
 		this.name = Character_Info.characterId.ToString();
