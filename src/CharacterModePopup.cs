@@ -100,11 +100,11 @@ public class CharacterModePopup : MonoBehaviour {
 				expMinusValue -= value;
 				EquipCharacter_Info.EquipExpSlider.value -= value;
 				
-				if (EquipCharacter_Info.EquipExpSlider.value.Equals(0) && expMinusValue > 0 && ShowLevel > 1)
+				if (EquipCharacter_Info.EquipExpSlider.value.Equals(0) && expMinusValue > 0)
 				{
-					ShowLevel--;
-					if(ShowLevel > 0)
+					if(ShowLevel > 1)
 					{
+						ShowLevel--;
 						EquipCharacter_Info.EquipExpSlider.maxValue = Character_Popup.ExpMax_List[ShowLevel].characterExpMax;
 						EquipCharacter_Info.EquipExpSlider.value = EquipCharacter_Info.EquipExpSlider.maxValue;
 					}
@@ -239,11 +239,11 @@ public class CharacterModePopup : MonoBehaviour {
 			expMinusValue -= value;
 			EquipCharacter_Info.EquipExpSlider.value -= value;
 			
-			if (EquipCharacter_Info.EquipExpSlider.value.Equals(0) && expMinusValue > 0 && ShowLevel > 1)
+			if (EquipCharacter_Info.EquipExpSlider.value.Equals(0) && expMinusValue > 0)
 			{
-				ShowLevel--;
-				if(ShowLevel > 0)
+				if(ShowLevel > 1)
 				{
+					ShowLevel--;
 					EquipCharacter_Info.EquipCharLevelText.text = ShowLevel.ToString();
 					EquipCharacter_Info.EquipExpSlider.maxValue = Character_Popup.ExpMax_List[ShowLevel].characterExpMax;
 					EquipCharacter_Info.EquipExpSlider.value = EquipCharacter_Info.EquipExpSlider.maxValue;
