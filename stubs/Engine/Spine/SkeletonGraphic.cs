@@ -20,6 +20,12 @@ namespace Spine.Unity
             animationState.SetAnimation(0, animationName, loop);
         }
 
+        // Rebuilds the graphic from skeletonDataAsset: a fresh animation state.
+        public void Initialize(bool overwrite)
+        {
+            animationState = new AnimationState();
+        }
+
         public void Clear()
         {
             animationState = new AnimationState();

@@ -477,6 +477,7 @@ namespace Com.Selreria.Game.Support
         public static void CharSkeletonGraphicLoad(SkeletonGraphic skeletonGraphic, string characterName)
         {
             skeletonGraphic.skeletonDataAsset = ResourceLoad<SkeletonDataAsset>(CharacterSpinePath + characterName);
+            skeletonGraphic.Initialize(true);
             skeletonGraphic.AnimationState.SetAnimation(0, CHARACTER_ANIMATION.idle.ToString(), true);
             skeletonGraphic.enabled = true;
         }
