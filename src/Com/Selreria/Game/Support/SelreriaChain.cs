@@ -230,7 +230,7 @@ namespace Com.Selreria.Game.Support
             Transform[] ts = obj.GetComponentsInChildren<Transform>();
             foreach (Transform t in ts)
             {
-                if (t.gameObject.name == obj.name)
+                if (t == null || t.gameObject.name == obj.name)
                 {
                     continue;
                 }
