@@ -98,7 +98,7 @@ public class EquipCharacterInfo : MonoBehaviour
             }
         }
 
-        LevelUpButton.SetButton((EquipCharacter.characterName.Equals("male") || EquipCharacter.characterName.Equals("female"))? false : true);
+        LevelUpButton.SetButton((EquipCharacter.characterName == "male" || EquipCharacter.characterName == "female")? false : true);
     }
 
     public void CharacterClick()
