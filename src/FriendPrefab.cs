@@ -221,6 +221,7 @@ public class FriendPrefab : InfinityBaseItem {
         while (checkTimer > 0)
         {
             checkTimer -= Time.deltaTime;
+            friend.remainTime = (long)checkTimer;
 
             if (!sec.Equals((int)checkTimer % 60))
             {
