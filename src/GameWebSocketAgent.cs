@@ -22,6 +22,7 @@ public class GameWebSocketAgent : SA.Common.Pattern.Singleton<GameWebSocketAgent
     public bool IS_Connection = false;
 
     Dictionary<string, Action<string>> SendDictionary;
+    private DateTime LastRequestTime = DateTime.MinValue;
 
     public GameWebSocketAgent(MasterAgent _master)
     {
@@ -62,7 +63,12 @@ public class GameWebSocketAgent : SA.Common.Pattern.Singleton<GameWebSocketAgent
 
     public void Send(REQ_Socket_BaseMessage msg, Action<string> action)
     {
-        string requestCode = UnityEngine.SystemInfo.deviceUniqueIdentifier + System.DateTime.Now.ToString("yyyyMMddHHmmss.ffff");
+        DateTime now = System.DateTime.Now;
+        DateTime requestTime = new DateTime(now.Ticks - now.Ticks % 1000, now.Kind);
+        if (requestTime <= LastRequestTime)
+            requestTime = LastRequestTime.AddTicks(1000);
+        LastRequestTime = requestTime;
+        string requestCode = UnityEngine.SystemInfo.deviceUniqueIdentifier + requestTime.ToString("yyyyMMddHHmmss.ffff");
         msg.requestCode = requestCode;
         msg.requestDate = System.DateTime.Now.ToString("yyyyMMddHHmmss");
 
