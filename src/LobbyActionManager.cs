@@ -178,7 +178,7 @@ public class LobbyActionManager : MonoBehaviour {
 			}
 		} else {
 			Singleton<SPFacebook>.Instance.Init ();
-			FacebookButtonClick ();
+			StartCoroutine (Helper.WaitFacebookInit (FacebookButtonClick));
 		}
 	}
 
@@ -639,7 +639,7 @@ public class LobbyActionManager : MonoBehaviour {
 				}
 			} else {
 				Singleton<SPFacebook>.Instance.Init ();
-				QuizLabButton ();
+				StartCoroutine (Helper.WaitFacebookInit (QuizLabButton));
 			}
 		} else {
 			Popup.PopupOpen (QuizLabNoticePopup, true);

@@ -12,6 +12,7 @@ using Newtonsoft.Json.Serialization;
 using DG.Tweening;
 using I2.Loc;
 using Spine.Unity;
+using SA.Common.Pattern;
 using Com.Selreria.Game.Common;
 using Com.Selreria.Game.MessageSet;
 
@@ -344,6 +345,16 @@ namespace Com.Selreria.Game.Support
             {
                 chatObject.SetActive(false);
             }
+        }
+
+        // 페이스북 초기화가 끝나면 onInited 를 부른다.
+        public static IEnumerator WaitFacebookInit(System.Action onInited)
+        {
+            while (!Singleton<SPFacebook>.Instance.IsInited)
+            {
+                yield return null;
+            }
+            onInited();
         }
 
         // 타이머의 콜론 깜빡임
