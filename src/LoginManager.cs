@@ -96,6 +96,7 @@ public class LoginManager : MonoBehaviour
                 }
                 else
                 {
+                    this.isNickname = false;
                     this.NickOkButton.SetButton(false);
                 }
             }
@@ -271,7 +272,7 @@ public class LoginManager : MonoBehaviour
         else
         {
             Singleton<SPFacebook>.Instance.Init();
-            this.SigninButtonClick();
+            StartCoroutine(Helper.WaitFacebookInit(this.SigninButtonClick));
         }
     }
 
@@ -666,6 +667,11 @@ public class LoginManager : MonoBehaviour
         this.Master.audioAgent.stopAudio();
     }
     #endregion
+
+    void OnDestroy()
+    {
+        SPFacebook.OnInitCompleteAction -= OnInit;
+    }
 
     public void QuitButtonClick()
     {

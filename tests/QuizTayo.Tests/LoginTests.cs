@@ -23,7 +23,7 @@ namespace QuizTayo.Tests
             }
         }
 
-        // J03, J04: a first Facebook sign-in opens the nickname form, which refuses no gender, then a taken nickname;
+        // J03, J04: a first Facebook sign-in opens the nickname form, which refuses no gender, an emptied nickname, then a taken one;
         // a free one goes on to the Lobby as that Facebook user, who is still signed in on the next start.
         [Fact]
         public void FacebookSignInNicknameFormRefusesNoGenderAndATakenNickname()
@@ -38,7 +38,14 @@ namespace QuizTayo.Tests
                 game.Call("LoginManager", "NickOkButtonClick");
                 Assert.Contains("login.notGender", game.Screen());
 
+                // a nickname typed and cleared again is not sent when the gender is picked
+                game.Type("NicknameInputField", "Juan");
+                game.Type("NicknameInputField", "");
                 game.Call("LoginManager", "GenderSelect", "2");
+                game.Call("LoginManager", "NickOkButtonClick");
+                game.Wait(1);
+                Assert.Contains("login.notNickName", game.Screen());
+
                 game.Type("NicknameInputField", "Juan");
                 game.Call("LoginManager", "NickOkButtonClick");
                 game.Wait(1);
