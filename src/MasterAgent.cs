@@ -633,7 +633,7 @@ public class MasterAgent : MonoBehaviour {
             if(res.StatusCode.Equals(423)) {
                 Debug.Log("=========================>  GOTO STAGE SERVER <=========================");
                 Global.TargetServer = Global.TargetServerType.STAGE;
-                HttpSend(url, HTTPMethods.Post, msg, HttpRequestCallback);
+                HttpSend(url, httpMethods, msg, HttpRequestCallback);
             }
             else {
                 if(this.isHttpError == false) {
@@ -911,6 +911,7 @@ public class MasterAgent : MonoBehaviour {
     public void VitaminCheckCoroutineStop() {
         if(this.vitaminCheckCoroutine != null) {
             StopCoroutine(this.vitaminCheckCoroutine);
+            this.vitaminCheckCoroutine = null;
         }
     }
     
@@ -965,6 +966,7 @@ public class MasterAgent : MonoBehaviour {
             VitaminChargeCheck();
         }
         else {
+            this.vitaminCheckCoroutine = null;
             if(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name.Equals("Lobby")) {
                 PopupManager.Instance.Lobby.VitaminTimerObject.SetActive(false);
             }
@@ -982,7 +984,7 @@ public class MasterAgent : MonoBehaviour {
                 UserInfo.userVitaminMax = res.userVitaminMax;
 
                 // 전체의 시간 계산
-                this.vitaminRemainTime = (this.remainVitamin * 60) - res.vitaminRemainTime + 2 - res.vitaminRemainTime;
+                this.vitaminRemainTime = (this.remainVitamin * 60) - res.vitaminRemainTime + 2;
 
                 // 시간감소 능력 연산
                 if(UserInfo.userCharacter.abilityList != null) {
@@ -1004,6 +1006,7 @@ public class MasterAgent : MonoBehaviour {
                     this.vitaminCheckCoroutine = StartCoroutine(VitaminTimerCheck());
                 }
                 else {
+                    this.vitaminCheckCoroutine = null;
                     if(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name.Equals("Lobby")) {
                         PopupManager.Instance.Lobby.VitaminTimerObject.SetActive(false);
                     }

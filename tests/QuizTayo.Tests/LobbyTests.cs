@@ -134,7 +134,7 @@ namespace QuizTayo.Tests
             Me.Api.Send(Sockets.Push("QNSS0", new { userId = Me.Id, notificationType = type, description = description }));
         }
 
-        // J54: the timer counts down to the next vitamin, and the refill check adds it.
+        // J54: the timer counts down to the next vitamin, and the refill check adds it and counts down to the one after.
         [Fact]
         public void VitaminRegenerates()
         {
@@ -148,6 +148,21 @@ namespace QuizTayo.Tests
             Assert.Contains("VitaminText: 29/30", game.Screen());
             game.Until(() => game.Screen().Contains("VitaminText: 30/30"), 10, "the refilled vitamin");
             Assert.False(Lobby.VitaminTimerObject.activeSelf);
+
+            // two short, with the server a minute into the next period when it refills one: the next comes in two minutes
+            lock (game.State.Sync)
+            {
+                Me.Vitamin = State.VitaminMax - 2;
+                Me.VitaminSince = State.Now() - (State.VitaminSeconds - 3) * 1000L;
+            }
+            game.Call("PopupManager", "HomeButtonClick");
+            game.Until(() => game.Screen().Contains("VitaminText: 28/30"), 5, "the two short");
+            lock (game.State.Sync)
+            {
+                Me.VitaminSince -= 60 * 1000L;
+            }
+            game.Until(() => game.Screen().Contains("VitaminText: 29/30"), 10, "one refilled vitamin");
+            Assert.Contains("VitaminTimerText: 2   0", game.Screen());
         }
 
         // J54: with no vitamin left, a game's entry offers the vitamin shop.
