@@ -169,6 +169,8 @@ public class MessagePopup : MonoBehaviour
                 }
                 verticleScroll[TapPage].totalNumberItem = MessageList.Count;
 
+                SendNotListText.enabled = verticleScroll[TapPage].totalNumberItem < 1;
+
                 if (verticleScroll[TapPage].gameObject.activeInHierarchy == false)
                 {
                     verticleScroll[TapPage].scrollRect.verticalNormalizedPosition = 1;
@@ -214,6 +216,8 @@ public class MessagePopup : MonoBehaviour
                     MessageList.Add(content);
                 }
                 verticleScroll[TapPage].totalNumberItem = MessageList.Count;
+
+                SystemNotListText.enabled = verticleScroll[TapPage].totalNumberItem < 1;
 
                 if (verticleScroll[TapPage].gameObject.activeInHierarchy == false)
                 {

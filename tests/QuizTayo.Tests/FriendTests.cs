@@ -181,7 +181,7 @@ namespace QuizTayo.Tests
             Assert.Contains("NicknameText: Jose", Screen());
         }
 
-        // J41: the inbox, a message opened and answered; the sent and system lists; a system message deleted.
+        // J41: the inbox and the empty sent list, a message opened and answered; the sent and system lists; a system message deleted.
         [Fact]
         public void MessagesListedOpenedRepliedAndDeleted()
         {
@@ -189,9 +189,15 @@ namespace QuizTayo.Tests
             {
                 Me.Notes.Add(new State.Note { Id = game.State.NextId(), From = Juan, To = Me.Id, Title = "", Content = "How are you?", Date = State.Now() });
                 Me.SystemNotes.Add(new State.Note { Id = game.State.NextId(), Title = "Maintenance", Content = "Back soon.", Date = State.Now() });
+                Me.SentNotes.Clear();
             }
             Open("Message_Popup");
             Assert.Contains("ContentText: How are you?", Screen());
+            game.Call("MessagePopup", "ListTap", "1");
+            game.Wait(1);
+            Assert.Contains("SendNotListText: message.notSendList", Screen());
+            game.Call("MessagePopup", "ListTap", "0");
+            game.Wait(1);
 
             game.Call("MessagePrefab@How are you?", "PrefabClick");
             game.Wait(1);
