@@ -46,7 +46,8 @@ public class MessageReceivePopup : MonoBehaviour
 
         Level_Prefab.SetLevel(friend.userGrade, friend.iconCount);
 
-        Helper.CharacterChange(UserImage, CharacterImageRect, friend.userCharacter.characterName);
+        if (friend.userCharacter != null)
+            Helper.CharacterChange(UserImage, CharacterImageRect, friend.userCharacter.characterName);
         UserImage.enabled = UserImage.sprite != null;
     }
 
