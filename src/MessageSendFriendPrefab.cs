@@ -21,7 +21,7 @@ public class MessageSendFriendPrefab : MonoBehaviour
 
     public void PrefabInit()
     {
-        SelectFriendObject.SetActive(messageSendFindPopup.friend.Equals(friend));
+        SelectFriendObject.SetActive(object.Equals(messageSendFindPopup.friend, friend));
         Helper.CharacterLoad(characterImage, friend.userCharacter.characterName);
         characterImage.enabled = characterImage.sprite != null;
         if (friend.userCharacter.characterName.Equals("male") || friend.userCharacter.characterName.Equals("female"))
