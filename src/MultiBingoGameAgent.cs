@@ -1175,7 +1175,7 @@ public class MultiBingoGameAgent : GameAgent
 
     public void GameStateChage(GAME_STATE state)
     {
-        GameInfo.GameState = GAME_STATE.END;
+        GameInfo.GameState = state;
 
         if (state == GAME_STATE.END || state == GAME_STATE.WAIT)
         {
