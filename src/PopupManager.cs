@@ -164,7 +164,7 @@ public class PopupManager : MonoBehaviour
             }
         }
 
-        if (!isCharacterClosed && isClose && Master.PopupStack.Count > 0 && Master.PopupStack.Peek().name.Equals(Popup.name))
+        if (!isCharacterClosed && isClose && Master.PopupStack.Count > 0 && Master.PopupStack.Peek().name.Equals(Popup.name) && !Popup.name.StartsWith("Custom_Popup"))
         {
             if (!Popup.name.Equals("Quest_Popup"))
             {
