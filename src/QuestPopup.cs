@@ -391,7 +391,7 @@ public class QuestPopup : MonoBehaviour
 
 	public IEnumerator ResetTimerCheck()
 	{
-		DateTime dtDateTime = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 0, 0, 0, 0, DateTimeKind.Utc);
+		DateTime dtDateTime = DateTime.SpecifyKind(DateTime.UtcNow.AddHours(9.0).Date, DateTimeKind.Utc);
 		dtDateTime = dtDateTime.AddDays(1.0);
 		TimeSpan ts = dtDateTime - DateTime.UtcNow.AddHours(9.0);
 		float lastTime = (float)ts.TotalSeconds;
