@@ -444,7 +444,7 @@ public class QuizManager : MonoBehaviour
         if (button != null)
         {
             button.GetComponent<Image>().sprite = YellowButtonSprite;
-            tag = button.transform.FindChild("Answer_Text").GetComponent<Text>().text;
+            tag = button.transform.FindChild("Answer_Text").GetComponent<Text>().text == QuizList[TakeCount - 1].AnswerList[0] ? "O" : "X";
         }
         else
         {
