@@ -180,17 +180,17 @@ public class RankingListPopup : MonoBehaviour
                                 {
                                     number = Instantiate(LatestRank_Popup.numberPrefab);
                                     SelreriaChain.SetParent(number.gameObject, LatestRank_Popup.numberContent, false);
-                                    number.NumberImage.sprite = LatestRank_Popup.numberSprites[0];
-                                    number.layout.preferredWidth = LatestRank_Popup.numberSprites[0].rect.width * 0.15019763f;
-                                    number.layout.preferredHeight = LatestRank_Popup.numberSprites[0].rect.height * 0.15019763f;
+                                    number.NumberImage.sprite = LatestRank_Popup.numberSprites[1];
+                                    number.layout.preferredWidth = LatestRank_Popup.numberSprites[1].rect.width * 0.15019763f;
+                                    number.layout.preferredHeight = LatestRank_Popup.numberSprites[1].rect.height * 0.15019763f;
                                 }
                                 if (res.beforeRank / 10 > 0)
                                 {
                                     number = Instantiate(LatestRank_Popup.numberPrefab);
                                     SelreriaChain.SetParent(number.gameObject, LatestRank_Popup.numberContent, false);
-                                    number.NumberImage.sprite = LatestRank_Popup.numberSprites[res.beforeRank / 10];
-                                    number.layout.preferredHeight = LatestRank_Popup.numberSprites[res.beforeRank / 10].rect.height * 0.15019763f;
-                                    number.layout.preferredWidth = LatestRank_Popup.numberSprites[res.beforeRank / 10].rect.width * 0.15019763f;
+                                    number.NumberImage.sprite = LatestRank_Popup.numberSprites[(res.beforeRank / 10) % 10];
+                                    number.layout.preferredHeight = LatestRank_Popup.numberSprites[(res.beforeRank / 10) % 10].rect.height * 0.15019763f;
+                                    number.layout.preferredWidth = LatestRank_Popup.numberSprites[(res.beforeRank / 10) % 10].rect.width * 0.15019763f;
                                 }
 
                                 number = Instantiate(LatestRank_Popup.numberPrefab);
@@ -367,11 +367,7 @@ public class RankingListPopup : MonoBehaviour
         {
             lastTime -= Time.deltaTime;
 
-            if (min.Equals(((int)lastTime / 60) % 60))
-            {
-                yield return 0;
-            }
-            else
+            if (!min.Equals(((int)lastTime / 60) % 60))
             {
                 min = ((int)lastTime / 60) % 60;
                 hour = (int)lastTime / 3600;

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Com.Selreria.Game.Common;
+using Newtonsoft.Json.Linq;
 using QuizServer;
 using State = QuizServer.State;
 using UnityEngine;
@@ -80,7 +81,8 @@ namespace QuizTayo.Tests
             PlayUntilWrong(0, "RankingGame", "RankingRoomManager");
         }
 
-        // J25: the weekly period ends while the list is open: the list asks again and shows my rank and reward in it, once.
+        // J25: the weekly period ends while the list is open: the list asks again and shows my rank and reward in it, once;
+        // a rank of 100 in three digits.
         [Fact]
         public void ClosedPeriodShowsMyLastRankOnce()
         {
@@ -99,6 +101,17 @@ namespace QuizTayo.Tests
             game.Call("LobbyActionManager", "RankingListShow", "0");
             game.Until(() => game.Screen().Contains("UserNicknameText: Juan"), 10, "the list again");
             Assert.False(Game.Active("LatestRank_Popup"));
+
+            // a hundredth place shows its three digits
+            lock (game.State.Sync)
+            {
+                Me.ClosedRanks["Weekly"] = JObject.FromObject(new { beforeRank = 100, beforeRewardType = "Gold", beforeRewardVale = 100 });
+            }
+            game.Call("PopupManager", "HomeButtonClick");
+            game.Call("LobbyActionManager", "RankingListShow", "0");
+            game.Until(() => Game.Active("LatestRank_Popup"), 15, "my hundredth rank");
+            LatestRankPopup latest = UnityEngine.Object.FindObjectOfType<LatestRankPopup>();
+            Assert.Equal(new[] { 1, 0, 0 }, latest.numberContent.GetComponentsInChildren<NumberPrefab>(true).Select(n => Array.IndexOf(latest.numberSprites, n.NumberImage.sprite)));
         }
 
         // J27: the event game, the same way.
