@@ -191,6 +191,8 @@ public class RankingListPrefab : InfinityBaseItem
 			QuizText.text = "<color=#00F6FF>-</color>";
 			SecondText.text = "<color=#00F6FF>-</color>";
 
+			RewardObject.SetActive(true);
+			RewardWebImage.enabled = false;
 			RewardImage.enabled = false;
 			RewardText.text = "-";
 		}
