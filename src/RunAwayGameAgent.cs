@@ -162,6 +162,8 @@ public class RunAwayGameAgent : GameAgent
 				case "Vitamin":
 					tempBonusPrefab = Instantiate(IsLeft ? RunAwayRoom_Manager.VitaminL : RunAwayRoom_Manager.VitaminR);
 					break;
+				default:
+					continue;
 				}
 				tempBonusPrefab.gameObject.SetParent(RunAwayRoom_Manager.StepTransforms[masterAgent.RunAway_StepList[i].step]);
 				tempBonusPrefab.ValueText.text = "+" + Helper.FormatComma(masterAgent.RunAway_StepList[i].rewardValue);
@@ -503,8 +505,11 @@ public class RunAwayGameAgent : GameAgent
 		{
 			if (code == 200 && res.userId == UserInfo.userId)
 			{
-				isNotTurnShow = true;
-				GameState = GAME_STATE.RUNNOTTURN;
+				if (GameState != GAME_STATE.RUNNOTTURN)
+				{
+					isNotTurnShow = true;
+					GameState = GAME_STATE.RUNNOTTURN;
+				}
 				PopupManager.Instance.PopupClose(QuizPanel);
 			}
 			else
@@ -738,11 +743,11 @@ public class RunAwayGameAgent : GameAgent
 						}
 
 					}
-					masterAgent.audioAgent.stopAudio();
-					StartCoroutine(ShowResultPopup());
-					StartMoveToLoginScene();
-					isResultLoad = true;
 				}
+				masterAgent.audioAgent.stopAudio();
+				StartCoroutine(ShowResultPopup());
+				StartMoveToLoginScene();
+				isResultLoad = true;
 			}
 		});
 	}
