@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Plays jobs: starts the server stand-in, runs the Player once per touch script (standard input when none is named,
-# so `Player/run.sh J01.txt J02.txt` is a first and a second start against one server), then stops the server.
+# so `Player/run.sh first.txt second.txt` is a first and a second start against one server), then stops the server.
 # QUIZTAYO_PORT picks the port (default 5080), QUIZTAYO_DATA the PlayerPrefs folder (default ./.quiztayo).
 set -e
 ROOT="$(cd "$(dirname "$0")/.." && pwd)"

@@ -160,7 +160,7 @@ namespace QuizServer
             return Reply(null, serverStatus, fields);
         }
 
-        // The client's handshake (gaps/server.md §7.2): the access token comes as the Origin header, the site URL as the
+        // The client's handshake: the access token comes as the Origin header, the site URL as the
         // sub-protocol. The token may also come as ?token=, and ?userId= (in the URLs this server hands out) is the last resort.
         private static async Task<Connection> Accept(HttpContext context, State state, bool requireUser)
         {

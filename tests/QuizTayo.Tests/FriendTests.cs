@@ -9,7 +9,7 @@ using Xunit;
 
 namespace QuizTayo.Tests
 {
-    // J38 to J43, J47: friends, messages, gifts and profiles.
+    // Friends, messages, gifts and profiles.
     public class FriendTests : IClassFixture<SignedInGame>
     {
         const long Juan = 11, Maria = 12, Jose = 13, Ana = 14, Bot = 99;
@@ -73,7 +73,7 @@ namespace QuizTayo.Tests
             return game.Screen();
         }
 
-        // J38: the friend list; a gift to one, then to all; a second "all" is refused; a friend deleted.
+        // The friend list; a gift to one, then to all; a second "all" is refused; a friend deleted.
         [Fact]
         public void FriendListSendsGiftsAndDeletes()
         {
@@ -115,7 +115,7 @@ namespace QuizTayo.Tests
             Assert.DoesNotContain(Juan, Me.Friends);
         }
 
-        // J39: the recommended friends, a nickname nobody has, a nickname found, a request sent; a second one is refused.
+        // The recommended friends, a nickname nobody has, a nickname found, a request sent; a second one is refused.
         [Fact]
         public void FindFriendByNicknameAndRequest()
         {
@@ -145,7 +145,7 @@ namespace QuizTayo.Tests
             Assert.Contains("CustomText: friend.alreadyAFriend", Screen());
         }
 
-        // J40: a request received approved, another rejected, one sent cancelled.
+        // A request received approved, another rejected, one sent cancelled.
         [Fact]
         public void RequestsApprovedRejectedAndCancelled()
         {
@@ -181,7 +181,7 @@ namespace QuizTayo.Tests
             Assert.Contains("NicknameText: Jose", Screen());
         }
 
-        // J41: the inbox and the empty sent list, a message opened and answered; the sent and system lists; a system message deleted.
+        // The inbox and the empty sent list, a message opened and answered; the sent and system lists; a system message deleted.
         [Fact]
         public void MessagesListedOpenedRepliedAndDeleted()
         {
@@ -229,7 +229,7 @@ namespace QuizTayo.Tests
             Assert.DoesNotContain(Me.SystemNotes, n => n.Title == "Maintenance");
         }
 
-        // J42: the send button stays off until a friend and a text are given; the message is sent; slang is refused.
+        // The send button stays off until a friend and a text are given; the message is sent; slang is refused.
         [Fact]
         public void MessageWrittenAndSent()
         {
@@ -260,7 +260,7 @@ namespace QuizTayo.Tests
             Assert.Contains(User(Maria).Notes, n => n.From == Me.Id && n.Content == "Hello Maria");
         }
 
-        // J43: the gift list; one gift received; the rest received at once (RecevieAllPopup).
+        // The gift list; one gift received; the rest received at once (RecevieAllPopup).
         [Fact]
         public void GiftsReceivedOneThenAll()
         {
@@ -300,7 +300,7 @@ namespace QuizTayo.Tests
             Assert.Contains("NotListText: gift.notGiftList", screen);
         }
 
-        // J47: another user's profile from the friend list: abilities, a message, the friend removed and asked again.
+        // Another user's profile from the friend list: abilities, a message, the friend removed and asked again.
         [Fact]
         public void ProfileShowsAbilitiesAndActs()
         {
@@ -334,7 +334,7 @@ namespace QuizTayo.Tests
             game.Click("OkButton");
         }
 
-        // J47: my own profile, as the Lobby's avatar opens it: my name and goods, no friend buttons.
+        // My own profile, as the Lobby's avatar opens it: my name and goods, no friend buttons.
         [Fact]
         public void MyProfileShowsMyGoods()
         {

@@ -50,7 +50,7 @@ namespace QuizTayo.Tests
             Assert.False(Host.QuitRequested);
         }
 
-        // J05: the HUD shows what the server holds; the bottom menu opens and closes its popups on the stack; Home clears them.
+        // The HUD shows what the server holds; the bottom menu opens and closes its popups on the stack; Home clears them.
         [Fact]
         public void HudAndBottomMenu()
         {
@@ -83,7 +83,7 @@ namespace QuizTayo.Tests
             Assert.Empty(Master.PopupStack);
         }
 
-        // J05: leaving a game returns to the Lobby where LobbyActionManager.Start routes it: the weekly ranking list again.
+        // Leaving a game returns to the Lobby where LobbyActionManager.Start routes it: the weekly ranking list again.
         [Fact]
         public void ReturnFromAGameReopensItsList()
         {
@@ -99,7 +99,7 @@ namespace QuizTayo.Tests
             game.Until(() => Top == "RankingList_Popup" && Game.Active("RankingList_Popup"), 5, "the ranking list again");
         }
 
-        // J53: the server's notices: the ticker shows a maintenance notice; message, friend and gift pushes light their badges.
+        // The server's notices: the ticker shows a maintenance notice; message, friend and gift pushes light their badges.
         [Fact]
         public void ServerPushes()
         {
@@ -134,7 +134,7 @@ namespace QuizTayo.Tests
             Me.Api.Send(Sockets.Push("QNSS0", new { userId = Me.Id, notificationType = type, description = description }));
         }
 
-        // J54: the timer counts down to the next vitamin, and the refill check adds it and counts down to the one after.
+        // The timer counts down to the next vitamin, and the refill check adds it and counts down to the one after.
         [Fact]
         public void VitaminRegenerates()
         {
@@ -165,7 +165,7 @@ namespace QuizTayo.Tests
             Assert.Contains("VitaminTimerText: 2   0", game.Screen());
         }
 
-        // J54: with no vitamin left, a game's entry offers the vitamin shop.
+        // With no vitamin left, a game's entry offers the vitamin shop.
         [Fact]
         public void NoVitaminOffersTheShop()
         {
@@ -186,7 +186,7 @@ namespace QuizTayo.Tests
             }
         }
 
-        // J57: the back key closes the top popup; with none open it asks to quit; No stays, Yes ends the program.
+        // The back key closes the top popup; with none open it asks to quit; No stays, Yes ends the program.
         [Fact]
         public void BackKey()
         {
@@ -213,7 +213,7 @@ namespace QuizTayo.Tests
             ForgetQuit();
         }
 
-        // J58: maintenance (503) shows its end date and quits; an old app (426) is sent to the update page and quits.
+        // Maintenance (503) shows its end date and quits; an old app (426) is sent to the update page and quits.
         [Fact]
         public void MaintenanceAndUpdate()
         {
@@ -236,7 +236,7 @@ namespace QuizTayo.Tests
             ForgetQuit();
         }
 
-        // J58: the home button and back a little later: the Lobby asks again for the resources, which changed meanwhile.
+        // The home button and back a little later: the Lobby asks again for the resources, which changed meanwhile.
         [Fact]
         public void BackFromTheBackground()
         {
@@ -250,7 +250,7 @@ namespace QuizTayo.Tests
             game.Until(() => game.Screen().Contains(gold), 5, "the renewed gold");
         }
 
-        // J58: the same user signs in on another device: this one is told it is signed in elsewhere, and quits.
+        // The same user signs in on another device: this one is told it is signed in elsewhere, and quits.
         [Fact]
         public void SignedInElsewhere()
         {
@@ -267,7 +267,7 @@ namespace QuizTayo.Tests
             game.Restart();     // the next start signs in again
         }
 
-        // J58: the server drops the API socket: the disconnect popup, then back to Login (which signs in again).
+        // The server drops the API socket: the disconnect popup, then back to Login (which signs in again).
         [Fact]
         public void SocketLoss()
         {

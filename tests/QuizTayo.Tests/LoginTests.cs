@@ -5,7 +5,7 @@ namespace QuizTayo.Tests
 {
     public class LoginTests
     {
-        // J02, J04 then J01: a first start as a guest picks a gender and reaches the Lobby with the user's goods;
+        // A first start as a guest picks a gender and reaches the Lobby with the user's goods;
         // the next start signs in by itself with the stored token.
         [Fact]
         public void GuestFirstStartThenTheStoredTokenSignsIn()
@@ -23,7 +23,7 @@ namespace QuizTayo.Tests
             }
         }
 
-        // J03, J04: a first Facebook sign-in opens the nickname form, which refuses no gender, an emptied nickname, then a taken one;
+        // A first Facebook sign-in opens the nickname form, which refuses no gender, an emptied nickname, then a taken one;
         // a free one goes on to the Lobby as that Facebook user, who is still signed in on the next start.
         [Fact]
         public void FacebookSignInNicknameFormRefusesNoGenderAndATakenNickname()

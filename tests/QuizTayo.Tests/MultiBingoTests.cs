@@ -23,7 +23,7 @@ namespace QuizTayo.Tests
             return game.Screen().Contains(text);
         }
 
-        // J15 to J17: enter, match the bot, pick cells and answer their quizzes (a lost cell is retried for gold), the result, a rematch, leave.
+        // Enter, match the bot, pick cells and answer their quizzes (a lost cell is retried for gold), the result, a rematch, leave.
         [Fact]
         public void PlaysABingoAgainstTheBot()
         {
@@ -60,7 +60,7 @@ namespace QuizTayo.Tests
             game.Until(() => Game.Active("RoomManager/ResultPopup"), 5, "the result");
             Assert.Equal(1, me.BingoTotal);
 
-            // J17: the bot takes the rematch; a new board comes
+            // The bot takes the rematch; a new board comes
             game.Call("MultiBingoRoomManager", "RequestRematch");
             game.Until(() => !Game.Active("RoomManager/ResultPopup") && GameInfo.IS_Playing, 10, "the rematch");
             // the rematch countdown, left running, would send the player to Login in the middle of the new game
@@ -69,7 +69,7 @@ namespace QuizTayo.Tests
             game.LeaveGame("MultiBingoRoomManager");
         }
 
-        // J16: a lost cell may be tried again for gold; short of gold the server refuses and the game says so; a cell only
+        // A lost cell may be tried again for gold; short of gold the server refuses and the game says so; a cell only
         // the bot lost is not mine to pay for.
         [Fact]
         public void RetryIsRefusedWithoutGold()
@@ -124,7 +124,7 @@ namespace QuizTayo.Tests
             }
         }
 
-        // J16: with a bingo line made, each right answer runs the line's stars round its cells, and the answered cell opens again.
+        // With a bingo line made, each right answer runs the line's stars round its cells, and the answered cell opens again.
         [Fact]
         public void RightAnswersAfterABingoLine()
         {

@@ -92,7 +92,7 @@ namespace QuizTayo.Tests
             game.Wait(1);
         }
 
-        // J10: the first entry shows the 1vs1 tutorial; its pages go on, skipping it enters the waiting room.
+        // The first entry shows the 1vs1 tutorial; its pages go on, skipping it enters the waiting room.
         [Fact]
         public void FirstEntryShowsTheTutorial()
         {
@@ -118,7 +118,7 @@ namespace QuizTayo.Tests
             Leave();
         }
 
-        // J11: no opponent comes (the server seats no bot): cancel after the cancel button shows; then the game's own 60 s time-out.
+        // No opponent comes (the server seats no bot): cancel after the cancel button shows; then the game's own 60 s time-out.
         [Fact]
         public void MatchingIsCancelledOrTimesOut()
         {
@@ -143,7 +143,7 @@ namespace QuizTayo.Tests
             Leave();
         }
 
-        // J18: a phrase and an emoticon go to the room and show as my bubbles; the opponent's show on its side.
+        // A phrase and an emoticon go to the room and show as my bubbles; the opponent's show on its side.
         [Fact]
         public void ChatsInTheRoom()
         {
@@ -166,7 +166,7 @@ namespace QuizTayo.Tests
             game.LeaveGame("OneVsOneRoomManager");
         }
 
-        // J24: the run-away "your turn" push in the waiting room opens its popup; Go leaves for the Lobby.
+        // The run-away "your turn" push in the waiting room opens its popup; Go leaves for the Lobby.
         [Fact]
         public void YourTurnPushInTheWaitingRoom()
         {
@@ -182,7 +182,7 @@ namespace QuizTayo.Tests
             game.Wait(1);
         }
 
-        // J19: the invite list shows my friends; inviting one on line holds a room for us; the friend comes and the game starts.
+        // The invite list shows my friends; inviting one on line holds a room for us; the friend comes and the game starts.
         [Fact]
         public void InvitesAFriend()
         {
@@ -201,7 +201,7 @@ namespace QuizTayo.Tests
             game.LeaveGame("OneVsOneRoomManager");
         }
 
-        // J20, J14: a friend's invite reaches me in the Lobby; Go joins the friend's room and the game starts; the friend
+        // A friend's invite reaches me in the Lobby; Go joins the friend's room and the game starts; the friend
         // leaves during the game: I win it and can leave.
         [Fact]
         public void AcceptsAnInvite()
@@ -238,7 +238,7 @@ namespace QuizTayo.Tests
             socket.SendAsync(new ArraySegment<byte>(bytes), WebSocketMessageType.Text, true, CancellationToken.None).Wait();
         }
 
-        // J10 to J14: enter, match the bot, pick a category, answer ten quizzes of the two categories picked, the result and
+        // Enter, match the bot, pick a category, answer ten quizzes of the two categories picked, the result and
         // gold, a rematch, back to the waiting room, leave.
         [Fact]
         public void PlaysAGameAgainstTheBot()

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace QuizTayo.Tests
 {
-    // J44 to J46, J51, J55: quests, achievements and rewards.
+    // Quests, achievements and rewards.
     public class QuestTests : IClassFixture<SignedInGame>
     {
 
@@ -30,7 +30,7 @@ namespace QuizTayo.Tests
             game.Wait(1);
         }
 
-        // J44: the daily list (the stages the map lists are not stages played); a finished quest claimed; the daily total
+        // The daily list (the stages the map lists are not stages played); a finished quest claimed; the daily total
         // claimed; the quest alarm's shortcut; the accumulated list; a quest already claimed elsewhere is refused.
         [Fact]
         public void QuestsClaimedAndAlarmShortcut()
@@ -94,7 +94,7 @@ namespace QuizTayo.Tests
             game.Click("OkButton");
         }
 
-        // J45: the achievement list; a finished one claimed.
+        // The achievement list; a finished one claimed.
         [Fact]
         public void AchievementClaimed()
         {
@@ -119,7 +119,7 @@ namespace QuizTayo.Tests
             Assert.Equal(vitamin + 3, Me.Vitamin);
         }
 
-        // J46: a video watched (the ad stand-in) and a page visited, each claimed; a claim past its count is refused.
+        // A video watched (the ad stand-in) and a page visited, each claimed; a claim past its count is refused.
         [Fact]
         public void FreeRewardsClaimedAndRefused()
         {
@@ -165,7 +165,7 @@ namespace QuizTayo.Tests
             game.Click("OkButton");
         }
 
-        // J51: a guest is asked to sign in to Facebook first (linking the account); then the friends invited give a gem each,
+        // A guest is asked to sign in to Facebook first (linking the account); then the friends invited give a gem each,
         // once: inviting them again gives nothing.
         [Fact]
         public void FacebookInviteRewardedOnce()
@@ -193,7 +193,7 @@ namespace QuizTayo.Tests
             game.Call("LobbyActionManager", "FacebookSignOut", "false");   // ends that session (the other tests start signed out of Facebook)
         }
 
-        // J55: "later" gives nothing and is remembered; "OK" opens the store page and gives the reward once.
+        // "later" gives nothing and is remembered; "OK" opens the store page and gives the reward once.
         [Fact]
         public void AppReviewRewarded()
         {

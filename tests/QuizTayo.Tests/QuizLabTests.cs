@@ -43,7 +43,7 @@ namespace QuizTayo.Tests
             game.Until(() => Game.Active("MainPanel"), 10, "the Quiz Lab's main panel");
         }
 
-        // J28: below its level the menu covers the Quiz Lab button and shows the level it opens at.
+        // Below its level the menu covers the Quiz Lab button and shows the level it opens at.
         [Fact]
         public void QuizLabIsClosedBelowItsLevel()
         {
@@ -58,7 +58,7 @@ namespace QuizTayo.Tests
             game.Until(() => Game.Active("Menu_Popup") && !Game.Active("QuizLabButton_OFF"), 10, "the open Quiz Lab button");
         }
 
-        // J28: the Quiz Lab opens with the user's counts.
+        // The Quiz Lab opens with the user's counts.
         [Fact]
         public void QuizLabOpens()
         {
@@ -69,7 +69,7 @@ namespace QuizTayo.Tests
             Assert.Contains("LanguageDropText: Tagalog", screen);
         }
 
-        // J29: a category, the quiz and its four answers, OK: the server holds the suggestion.
+        // A category, the quiz and its four answers, OK: the server holds the suggestion.
         [Fact]
         public void SuggestAQuiz()
         {
@@ -94,7 +94,7 @@ namespace QuizTayo.Tests
             Assert.Equal(new[] { "5", "6", "11", "9" }, suggestion.Examples);
         }
 
-        // J29: a quiz the server's word filter refuses shows its popup and nothing is kept.
+        // A quiz the server's word filter refuses shows its popup and nothing is kept.
         [Fact]
         public void ASlangQuizIsRefused()
         {
@@ -114,7 +114,7 @@ namespace QuizTayo.Tests
             Assert.Equal(before, game.State.Suggestions.Count);
         }
 
-        // J30: in the EvaluateQuiz scene: answer, like and send; answer, report a problem and send; skip; the quiz another
+        // In the EvaluateQuiz scene: answer, like and send; answer, report a problem and send; skip; the quiz another
         // player suggested comes next; stop, back to the lab.
         [Fact]
         public void EvaluateQuizzes()

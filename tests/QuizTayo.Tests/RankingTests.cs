@@ -74,14 +74,14 @@ namespace QuizTayo.Tests
             game.Until(() => game.Scene == "Lobby" && game.Screen().Contains("RankingList_Popup"), 15, "the list again");
         }
 
-        // J25 + J26: the weekly list (my rank, the plays left), the weekly game to the first wrong answer, retry, back.
+        // The weekly list (my rank, the plays left), the weekly game to the first wrong answer, retry, back.
         [Fact]
         public void WeeklyRankingGame()
         {
             PlayUntilWrong(0, "RankingGame", "RankingRoomManager");
         }
 
-        // J25: the weekly period ends while the list is open: the list asks again and shows my rank and reward in it, once;
+        // The weekly period ends while the list is open: the list asks again and shows my rank and reward in it, once;
         // a rank of 100 in three digits.
         [Fact]
         public void ClosedPeriodShowsMyLastRankOnce()
@@ -114,7 +114,7 @@ namespace QuizTayo.Tests
             Assert.Equal(new[] { 1, 0, 0 }, latest.numberContent.GetComponentsInChildren<NumberPrefab>(true).Select(n => Array.IndexOf(latest.numberSprites, n.NumberImage.sprite)));
         }
 
-        // J27: the event game, the same way.
+        // The event game, the same way.
         [Fact]
         public void EventGame()
         {

@@ -109,7 +109,7 @@ namespace QuizTayo.Tests
             game.Wait(1);
         }
 
-        // J21: the list of my rooms; a new game makes a room on my turn; the room opens on the board.
+        // The list of my rooms; a new game makes a room on my turn; the room opens on the board.
         [Fact]
         public void LobbyListNewGameAndResume()
         {
@@ -136,7 +136,7 @@ namespace QuizTayo.Tests
             GiveUp();
         }
 
-        // J21 refusals: no vitamin for a new game; every room slot taken.
+        // Refusals: no vitamin for a new game; every room slot taken.
         [Fact]
         public void NewGameRefusals()
         {
@@ -166,7 +166,7 @@ namespace QuizTayo.Tests
             game.Until(() => game.Screen().Contains("CustomText: runaway.Max_Room"), 10, "the full list");
         }
 
-        // J22: a right answer moves me on and the next step waits for me; a wrong one ends my turn.
+        // A right answer moves me on and the next step waits for me; a wrong one ends my turn.
         [Fact]
         public void MyTurnRightMovesOnWrongEndsTurn()
         {
@@ -188,7 +188,7 @@ namespace QuizTayo.Tests
             GiveUp();
         }
 
-        // J22: closing the quiz panel or letting the time run out ends my turn too; on the opponent's turn no step opens.
+        // Closing the quiz panel or letting the time run out ends my turn too; on the opponent's turn no step opens.
         [Fact]
         public void ClosingOrTimeOutEndsTurnAndOpponentsTurnIsShown()
         {
@@ -230,7 +230,7 @@ namespace QuizTayo.Tests
             GiveUp();
         }
 
-        // J23: the last step's right answer wins: the result, then the Lobby, where the room is listed as a result.
+        // The last step's right answer wins: the result, then the Lobby, where the room is listed as a result.
         [Fact]
         public void ReachingTheGoalShowsTheResult()
         {
@@ -259,7 +259,7 @@ namespace QuizTayo.Tests
             game.Until(() => game.Screen().Contains("ResultPrefab(Clone)"), 10, "the finished room");
         }
 
-        // J24: the server's "your turn" push while in the Lobby opens its popup.
+        // The server's "your turn" push while in the Lobby opens its popup.
         [Fact]
         public void YourTurnPushInTheLobby()
         {

@@ -61,7 +61,7 @@ namespace QuizTayo.Tests
             Game.ClickOnTop(button);
         }
 
-        // J48: the switches and the language are saved to the server on close and read back on the next open; the back key saves too; the support mail.
+        // The switches and the language are saved to the server on close and read back on the next open; the back key saves too; the support mail.
         [Fact]
         public void LobbySettingsAreSavedAndReadBack()
         {
@@ -96,7 +96,7 @@ namespace QuizTayo.Tests
             Assert.Contains("[OpenURL] mailto:support@quizhelp.example?subject=", game.Output());
         }
 
-        // J48: the Google sign-in from the settings, then the sign-out.
+        // The Google sign-in from the settings, then the sign-out.
         [Fact]
         public void GoogleSignInAndOut()
         {
@@ -110,7 +110,7 @@ namespace QuizTayo.Tests
             Assert.False(UserInfo.playLogin);
         }
 
-        // J49: the game room's settings popup: BGM off is saved, the switches it does not show are kept.
+        // The game room's settings popup: BGM off is saved, the switches it does not show are kept.
         [Fact]
         public void GameSettingsInAGameRoom()
         {
@@ -140,7 +140,7 @@ namespace QuizTayo.Tests
             game.Until(() => game.Scene == "Lobby", 20, "the Lobby");
         }
 
-        // J50, J48: a guest links to Facebook with a new nickname (the Login scene signs in again as that account), then signs out;
+        // A guest links to Facebook with a new nickname (the Login scene signs in again as that account), then signs out;
         // the Login scene's Facebook sign-in brings that account back.
         [Fact]
         public void GuestLinksToFacebookAndSignsOut()
@@ -168,7 +168,7 @@ namespace QuizTayo.Tests
             game.Call("LobbyActionManager", "FacebookSignOut", "false");   // ends that session (the other tests start signed out of Facebook)
         }
 
-        // J50 refusals: a nickname taken or rude, the Facebook popup cancelled, and a Facebook id that another account holds.
+        // Refusals: a nickname taken or rude, the Facebook popup cancelled, and a Facebook id that another account holds.
         [Fact]
         public void FacebookLinkRefusals()
         {
@@ -210,7 +210,7 @@ namespace QuizTayo.Tests
             }
         }
 
-        // J52: with a server that reports a new user's tutorial as not done, the friend tutorial shows once (skip ends it),
+        // With a server that reports a new user's tutorial as not done, the friend tutorial shows once (skip ends it),
         // not on the next open; the tutorial list replays it to its end.
         [Fact]
         public void TutorialShownOnceAndReplayedFromTheList()
@@ -251,7 +251,7 @@ namespace QuizTayo.Tests
             }
         }
 
-        // J56: the GameTayo popup signs in at its own server (the server address setting points it here) and shows the id it got.
+        // The GameTayo popup signs in at its own server (the server address setting points it here) and shows the id it got.
         [Fact]
         public void GameTayoShowsItsId()
         {
@@ -262,7 +262,7 @@ namespace QuizTayo.Tests
             Assert.Contains("[OpenURL] https://m.me/examplequizpage?ref=GT" + UserInfo.userId, game.Output());
         }
 
-        // J59, J61: the game's log lines reach the server's logger and its screens log analytics events;
+        // The game's log lines reach the server's logger and its screens log analytics events;
         // the push token the sign-in asked for reached the server.
         [Fact]
         public void LogsReachTheLogger()
@@ -274,7 +274,7 @@ namespace QuizTayo.Tests
             Assert.False(string.IsNullOrEmpty(Me.DeviceId));
         }
 
-        // J60: the first Lobby entry of the day runs the Naver notice (the phone path; the day is stored); the lobby ad is shown
+        // The first Lobby entry of the day runs the Naver notice (the phone path; the day is stored); the lobby ad is shown
         // at once, and the next one, not loaded yet, as soon as it is.
         [Fact]
         public void NoticesAndAds()

@@ -50,7 +50,7 @@ namespace QuizTayo.Tests
             game.Until(() => game.Screen().Contains("CustomText: " + text), 10, "the popup " + text);
         }
 
-        // J32: the gold tab's first pack for gems, confirmed: the server and the Lobby show the new balance.
+        // The gold tab's first pack for gems, confirmed: the server and the Lobby show the new balance.
         [Fact]
         public void BuyGoldWithGems()
         {
@@ -66,7 +66,7 @@ namespace QuizTayo.Tests
             Assert.Equal(1500, Me.Gold);
         }
 
-        // J32: too few gems, too few quiz points, and the in-app gem pack and limited offer (the store answers unpaid): refused.
+        // Too few gems, too few quiz points, and the in-app gem pack and limited offer (the store answers unpaid): refused.
         [Fact]
         public void PurchasesThatCannotBePaidAreRefused()
         {
@@ -120,7 +120,7 @@ namespace QuizTayo.Tests
             game.Until(() => game.Screen().Contains("OwnedText:"), 10, "the character list");
         }
 
-        // J33: a character from the list, its info, equip: the server holds it as equipped.
+        // A character from the list, its info, equip: the server holds it as equipped.
         [Fact]
         public void EquipACharacter()
         {
@@ -133,7 +133,7 @@ namespace QuizTayo.Tests
             game.Until(() => Me.Equip == ryan.Id.ToString(), 10, "Ryan equipped");
         }
 
-        // J35: sell mode, a character picked, sell: it is gone and its gold is the user's.
+        // Sell mode, a character picked, sell: it is gone and its gold is the user's.
         [Fact]
         public void SellACharacter()
         {
@@ -148,7 +148,7 @@ namespace QuizTayo.Tests
             Assert.Equal(1000 + dino.Level * 50, Me.Gold);
         }
 
-        // J34: level-up mode, a character fed to the equipped one: the equipped one gains its experience.
+        // Level-up mode, a character fed to the equipped one: the equipped one gains its experience.
         [Fact]
         public void LevelUpTheEquippedCharacter()
         {
@@ -169,7 +169,7 @@ namespace QuizTayo.Tests
             Assert.Equal(900, Me.Gold);
         }
 
-        // J33: the sort by name: the list (after the equipped character) in order, then the same choice again in reverse.
+        // The sort by name: the list (after the equipped character) in order, then the same choice again in reverse.
         [Fact]
         public void SortTheCharactersByName()
         {
@@ -198,7 +198,7 @@ namespace QuizTayo.Tests
                 .OrderBy(r => r.index).Select(r => r.CharacterNameText.text).ToArray();
         }
 
-        // J36: the free character, then one for gems; a second free one within 24 hours is not offered; the server refuses one without gems.
+        // The free character, then one for gems; a second free one within 24 hours is not offered; the server refuses one without gems.
         [Fact]
         public void GetNewCharacters()
         {

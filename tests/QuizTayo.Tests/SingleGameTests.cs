@@ -1,4 +1,4 @@
-// J06 to J09: the single game, from the stage map through the ten quizzes to the result, on one signed-in guest.
+// The single game, from the stage map through the ten quizzes to the result, on one signed-in guest.
 using System;
 using System.Linq;
 using Com.Selreria.Game.Common;
@@ -24,7 +24,7 @@ namespace QuizTayo.Tests
             get { return game.State.Users[UserInfo.userId]; }
         }
 
-        // J06: the map shows the five chapters of ten stages, the first chapter's stars and only the rankers at or below and
+        // The map shows the five chapters of ten stages, the first chapter's stars and only the rankers at or below and
         // above my level; a chapter's ad gives its reward once; past the first chapter the review is asked for, until given.
         [Fact]
         public void StageMapShowsTheStagesAndTheChapterAdRewards()
@@ -63,7 +63,7 @@ namespace QuizTayo.Tests
             game.Until(() => Me.ReviewDone && !ReviewAsked(), 5, "the review prompt to close");
         }
 
-        // J07: the stage's detail, the X2 item bought with gold; entering without it (the popup closed and opened again)
+        // The stage's detail, the X2 item bought with gold; entering without it (the popup closed and opened again)
         // gives the gold back; entering with it spends it; entering spends a vitamin and opens the game.
         [Fact]
         public void EnteringAStageWithTheX2ItemSpendsGoldAndAVitamin()
@@ -96,7 +96,7 @@ namespace QuizTayo.Tests
             Assert.Equal(1, GameInfo.stageNumber);
         }
 
-        // J07 refusal: with no vitamins left the stage is not entered and the popup offers the vitamin shop.
+        // Refusal: with no vitamins left the stage is not entered and the popup offers the vitamin shop.
         [Fact]
         public void EnteringWithNoVitaminsIsRefused()
         {
@@ -118,7 +118,7 @@ namespace QuizTayo.Tests
             }
         }
 
-        // J08: a right answer shows O and, when it has played, the next quiz; a quiz left unanswered times out with X.
+        // A right answer shows O and, when it has played, the next quiz; a quiz left unanswered times out with X.
         [Fact]
         public void AnswerShowsOThenTheNextQuizAndAnUnansweredQuizTimesOut()
         {
@@ -135,7 +135,7 @@ namespace QuizTayo.Tests
             WaitForQuiz(3);
         }
 
-        // J09: ten right answers to ten different quizzes: three stars, the points and the stage's rank list with me in it;
+        // Ten right answers to ten different quizzes: three stars, the points and the stage's rank list with me in it;
         // the players I passed and I in the ranking push, which is sent;
         // a retry spends a vitamin and starts again; after the next result the next stage's detail opens from the map.
         [Fact]
@@ -169,7 +169,7 @@ namespace QuizTayo.Tests
             game.Call("SingleSelectPopup", "CloseClick");
         }
 
-        // J09 retries without vitamins: the ad retry is free (and counted); a plain retry is refused with the shop popup.
+        // Retries without vitamins: the ad retry is free (and counted); a plain retry is refused with the shop popup.
         [Fact]
         public void AdRetryIsFreeAndAPlainRetryWithoutVitaminsIsRefused()
         {
@@ -199,7 +199,7 @@ namespace QuizTayo.Tests
             }
         }
 
-        // J31: the report button during a quiz: the server keeps the report of that quiz and the popup says so.
+        // The report button during a quiz: the server keeps the report of that quiz and the popup says so.
         [Fact]
         public void ReportingAQuizIsKeptAndConfirmed()
         {

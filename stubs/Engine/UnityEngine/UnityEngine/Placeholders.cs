@@ -10,7 +10,7 @@ namespace UnityEngine
     internal static class Placeholders
     {
         const int MaxDepth = 4;          // placeholders this deep get no placeholders of their own
-        const int ArrayLength = 10;      // enough for the fixed indices the scripts use (gaps/jobs.md §5)
+        const int ArrayLength = 10;      // enough for the fixed indices the scripts use
 
         // Arrays whose length the scripts rely on otherwise: indexed past 9, or looped beside data of a fixed size.
         static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>
