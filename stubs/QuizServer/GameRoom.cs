@@ -413,11 +413,10 @@ namespace QuizServer
                 SendAll(Sockets.Push("QOCS0", new { roomId = RoomId, waitTime = 10 }));
                 foreach (Seat bot in Seats.Where(s => s.IsBot))
                 {
-                    Seat b = bot;
                     After(2, () =>
                     {
-                        b.Category = Quizzes.Categories[state.Random.Next(5)];
-                        SendAll(Sockets.Push("QCCS0", new { roomId = RoomId, userId = b.UserId, category = b.Category }));
+                        bot.Category = Quizzes.Categories[state.Random.Next(Quizzes.Categories.Length)];
+                        SendAll(Sockets.Push("QCCS0", new { roomId = RoomId, userId = bot.UserId, category = bot.Category }));
                     });
                 }
                 After(CategoryWait, NextQuestion);
@@ -426,7 +425,7 @@ namespace QuizServer
             {
                 for (int i = 1; i <= 9; i++)
                 {
-                    cells[i] = Quizzes.Categories[state.Random.Next(5)];
+                    cells[i] = Quizzes.Categories[state.Random.Next(Quizzes.Categories.Length)];
                     owner[i] = 0;
                     lockedBy[i] = 0;
                     failed[i] = new HashSet<long>();
@@ -440,8 +439,7 @@ namespace QuizServer
                 }));
                 foreach (Seat bot in Seats.Where(s => s.IsBot))
                 {
-                    Seat b = bot;
-                    After(6 + Think(), () => BotPick(b));
+                    After(6 + Think(), () => BotPick(bot));
                 }
                 After(BingoPlayTime + 6, FinishBingo);
             }
@@ -470,8 +468,7 @@ namespace QuizServer
             double hold = quizNo == 1 ? 4 : 1;         // the client shows the first quiz after its curtain, the others after 1 s
             foreach (Seat bot in Seats.Where(s => s.IsBot))
             {
-                Seat b = bot;
-                After(hold + Think(), () => VsScore(b, state.Random.NextDouble() < 0.6 ? current.answer : current.answer % 4 + 1, null));
+                After(hold + Think(), () => VsScore(bot, state.Random.NextDouble() < 0.6 ? current.answer : current.answer % 4 + 1, null));
             }
             After(hold + VsPlayTime + 2, () =>
             {
@@ -517,8 +514,6 @@ namespace QuizServer
         {
             playing = false;
             current = null;
-            Seat a = Seats[0];
-            Seat b = Seats.Count > 1 ? Seats[1] : null;
             JArray results = new JArray();
             foreach (Seat seat in Seats)
             {

@@ -24,7 +24,7 @@ namespace QuizServer
 
         private static string StageCategory(int chapter, int stage)
         {
-            return Quizzes.Categories[(chapter + stage) % 5];
+            return Quizzes.Categories[(chapter + stage) % Quizzes.Categories.Length];
         }
 
         // the first stage not cleared yet (every stage up to it is open)
@@ -48,7 +48,7 @@ namespace QuizServer
         private List<(State.User user, long score, float time)> StageRanking(State.User me, int chapter, int stage)
         {
             List<(State.User, long, float)> list = state.Users.Values.Where(u => !u.IsBot && u != me && u.SocialId == null)
-                .Select(u => (u, (long)((u.Id * 37 + chapter * 11 + stage * 7) % 15 * 100 + 300), 60f)).ToList();
+                .Select(u => (u, (u.Id * 37 + chapter * 11 + stage * 7) % 15 * 100 + 300, 60f)).ToList();
             State.Stage mine;
             if (me.Stages.TryGetValue(chapter + "-" + stage, out mine) && mine.Score > 0)
             {

@@ -105,7 +105,7 @@ namespace QuizServer
                 List<long> ids = (c.Body["list"] as JArray ?? new JArray()).Select(t => (long)t).ToList();
                 State.Character target = c.Me.Equipped();
                 List<State.Character> food = c.Me.Characters.Where(ch => ids.Contains(ch.Id) && ch != target).ToList();
-                long price = food.Sum(f => 100L);
+                long price = food.Count * 100L;
                 string result = "OK";
                 if (target == null || food.Count == 0)
                 {
@@ -657,7 +657,7 @@ namespace QuizServer
         private static string Category(string value)
         {
             int index;
-            return int.TryParse(value, out index) && index >= 0 && index < 5 ? Quizzes.Categories[index] : value;
+            return int.TryParse(value, out index) && index >= 0 && index < Quizzes.Categories.Length ? Quizzes.Categories[index] : value;
         }
     }
 }

@@ -312,7 +312,7 @@ namespace QuizServer
             public int BingoTotal;
             public int BingoWin;
             public int BingoDraw;
-            public long[] CategoryCounts = new long[5];
+            public long[] CategoryCounts = new long[Quizzes.Categories.Length];
             public int SingleClears;
             public int QuizSuggested;
             public int QuizEvaluated;
