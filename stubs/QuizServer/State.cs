@@ -55,7 +55,7 @@ namespace QuizServer
             AddPlayer(12, "Maria", "female", 7, "Singer-Ryan");
             AddPlayer(13, "Jose", "male", 21, "Dino-Ryan");
             AddPlayer(14, "Ana", "female", 3, null);
-            User bot = AddPlayer(99, "QuizBot", "male", 10, "Doctor-Ryan");
+            User bot = AddPlayer(GameRoom.BotId, "QuizBot", "male", 10, "Doctor-Ryan");
             bot.IsBot = true;
         }
 

@@ -12,7 +12,7 @@ namespace QuizTayo.Tests
     // Friends, messages, gifts and profiles.
     public class FriendTests : IClassFixture<SignedInGame>
     {
-        const long Juan = 11, Maria = 12, Jose = 13, Ana = 14, Bot = 99;
+        const long Juan = 11, Maria = 12, Jose = 13, Ana = 14, Bot = QuizServer.GameRoom.BotId;
 
 
         readonly Game game;
@@ -40,8 +40,7 @@ namespace QuizTayo.Tests
             {
                 foreach (State.User other in game.State.Users.Values.Where(u => u != Me))
                 {
-                    bool friend = ids.Contains(other.Id);
-                    SetFriend(other, friend);
+                    SetFriend(other, ids.Contains(other.Id));
                     other.RequestsSent.Remove(Me.Id);
                     Me.RequestsSent.Remove(other.Id);
                 }

@@ -16,9 +16,9 @@ namespace QuizTayo.Tests
     {
         readonly Game game;
 
-        public LobbyTests(SignedInGame lobby)
+        public LobbyTests(SignedInGame signedIn)
         {
-            game = lobby.Game;
+            game = signedIn.Game;
             // a test that ended at the Login scene: the stored token signs in again
             game.Home(60);
         }

@@ -13,9 +13,9 @@ namespace QuizTayo.Tests
     {
         readonly Game game;
 
-        public RankingTests(SignedInGame ranking)
+        public RankingTests(SignedInGame signedIn)
         {
-            game = ranking.Game;
+            game = signedIn.Game;
             if (game.Scene != "Lobby")
             {
                 game.Call(game.Scene == "EventGame" ? "EventRoomManager" : "RankingRoomManager", "ExitButton", "Canvas");   // after a failed test

@@ -13,9 +13,9 @@ namespace QuizTayo.Tests
         readonly Game game;
         string roomId;      // the room last entered
 
-        public RunAwayTests(SignedInGame runAway)
+        public RunAwayTests(SignedInGame signedIn)
         {
-            game = runAway.Game;
+            game = signedIn.Game;
             if (game.Scene == "RunAwayGame")
             {
                 game.Call("RunAwayRoomManager", "GoToLobby");   // after a failed test
@@ -149,7 +149,7 @@ namespace QuizTayo.Tests
             game.Until(() => game.Screen().Contains("CustomText: common.notEnoughVitaminGoBuy"), 10, "the vitamin offer");
             lock (game.State.Sync)
             {
-                Me.Vitamin = 30;
+                Me.Vitamin = State.VitaminMax;
             }
             game.Call("PopupManager", "HomeButtonClick");
             game.Wait(1);
@@ -239,17 +239,17 @@ namespace QuizTayo.Tests
             lock (game.State.Sync)
             {
                 State.RunAwayRoom room = ServerRoom;
-                room.Steps[room.IndexOf(Me.Id)] = 29;
+                room.Steps[room.IndexOf(Me.Id)] = HttpApi.RunAwaySteps - 1;
                 room.Steps[1 - room.IndexOf(Me.Id)] = 0;
                 room.Turn = room.IndexOf(Me.Id);
             }
             long gold = Me.Gold;
             EnterMyRoom();
-            Assert.Equal(29, Room.roomIn.userStep);
+            Assert.Equal(HttpApi.RunAwaySteps - 1, Room.roomIn.userStep);
             PickNextStep();
             Answer(true);
             game.Until(() => Room.ResultPopup.activeInHierarchy, 20, "the result");
-            Assert.Contains("Step_L: 30", game.Screen());
+            Assert.Contains("Step_L: " + HttpApi.RunAwaySteps, game.Screen());
             Assert.Equal(Me.Id, ServerRoom.Winner);
             Assert.True(Me.Gold > gold);
 

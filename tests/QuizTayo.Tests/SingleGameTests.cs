@@ -36,11 +36,11 @@ namespace QuizTayo.Tests
             string screen = game.Screen();
             Assert.Contains("stageNameText: Chapter 1", screen);
             int stars = 0;
-            for (int stage = 1; stage <= 10; stage++)
+            for (int stage = 1; stage <= QuizServer.State.StagesPerChapter; stage++)
             {
                 stars += Me.StageOf(1, stage).Stars;
             }
-            Assert.Contains("stageStarText: " + stars + "/30", screen);
+            Assert.Contains("stageStarText: " + stars + "/" + 3 * QuizServer.State.StagesPerChapter, screen);
             Assert.Contains("StageText: 1 - 1", screen);
             Assert.Contains("StageText: 5 - 10", screen);
             SingleListPopup map = UnityEngine.Object.FindObjectOfType<SingleListPopup>();
@@ -71,10 +71,10 @@ namespace QuizTayo.Tests
             long gold = Me.Gold;
             int vitamins = Me.Vitamin;
             SelectFirstStage();
-            Assert.Contains("ItemPriceText: 100", game.Screen());
+            Assert.Contains("ItemPriceText: " + HttpApi.ItemPrice, game.Screen());
             game.Call("SingleSelectPopup", "ItemClick");
             game.Until(() => Game.Active("ItemCheckObject"), 5, "the X2 item");
-            Assert.Equal(gold - 100, Me.Gold);
+            Assert.Equal(gold - HttpApi.ItemPrice, Me.Gold);
             game.Call("SingleSelectPopup", "CloseClick");
             SelectFirstStage();
             Assert.False(Game.Active("ItemCheckObject"));
@@ -87,7 +87,7 @@ namespace QuizTayo.Tests
             SelectFirstStage();
             game.Call("SingleSelectPopup", "ItemClick");
             game.Until(() => Game.Active("ItemCheckObject"), 5, "the X2 item");
-            Assert.Equal(gold - 100, Me.Gold);
+            Assert.Equal(gold - HttpApi.ItemPrice, Me.Gold);
             game.Call("SingleSelectPopup", "StartClick");
             WaitForQuiz(1);
             Assert.Equal(vitamins - 2, Me.Vitamin);
@@ -123,8 +123,7 @@ namespace QuizTayo.Tests
         public void AnswerShowsOThenTheNextQuizAndAnUnansweredQuizTimesOut()
         {
             EnterFirstStage();
-            string quiz = game.Screen();
-            Assert.Contains("QuizText: " + GameInfo.quiz, quiz);
+            Assert.Contains("QuizText: " + GameInfo.quiz, game.Screen());
             Answer(true);
             game.Until(() => Game.Active("O_Object"), 5, "the O");
             WaitForQuiz(2);
@@ -142,7 +141,7 @@ namespace QuizTayo.Tests
         public void ResultShowsStarsAndRanksThenRetryAndNextStage()
         {
             EnterFirstStage();
-            Assert.Equal(10, PlayToResult(true));
+            Assert.Equal(HttpApi.SingleQuestions, PlayToResult(true));
             string screen = game.Screen();
             Assert.Contains("COMPLETED", screen);
             Assert.Contains("UserName: " + UserInfo.userNickname, screen);
@@ -278,7 +277,7 @@ namespace QuizTayo.Tests
         int PlayToResult(bool right)
         {
             System.Collections.Generic.HashSet<long> quizzes = new System.Collections.Generic.HashSet<long>();
-            for (int quiz = 1; quiz <= 10; quiz++)
+            for (int quiz = 1; quiz <= HttpApi.SingleQuestions; quiz++)
             {
                 WaitForQuiz(quiz);
                 quizzes.Add(GameInfo.quizId);
