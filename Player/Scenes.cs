@@ -63,7 +63,7 @@ namespace QuizTayo.Player
             LobbyManager lobby = new GameObject("LobbyManager").AddComponent<LobbyManager>();
             LobbyActionManager action = new GameObject("LobbyActionManager").AddComponent<LobbyActionManager>();
             new GameObject("PopupManager").AddComponent<PopupManager>();
-            new GameObject("TutorialManager").AddComponent<TutorialManager>();
+            TutorialManager tutorials = new GameObject("TutorialManager").AddComponent<TutorialManager>();
             SingleList(action);
             Roots("Canvas", "UI", "View");
             QuizLab(action);
@@ -81,7 +81,7 @@ namespace QuizTayo.Player
                 action.RankingList_Popup.WeeklyMyRankingPrefab = Child("WeeklyMyRankingPrefab", action.RankingList_Popup.WeeklyPagePanel).AddComponent<RankingListPrefab>();
                 action.RankingList_Popup.EventMyRankingPrefab = Child("EventMyRankingPrefab", action.RankingList_Popup.EventPagePanel).AddComponent<RankingListPrefab>();
             });
-            Tutorials(GameObject.Find("TutorialManager").GetComponent<TutorialManager>());
+            Tutorials(tutorials);
 
             GameObject popups = new GameObject("Popups");
             GameObject top = new GameObject("Top");
@@ -172,7 +172,7 @@ namespace QuizTayo.Player
             send.SendButton = sendButton.AddComponent<ButtonPress>();   // its own: a placeholder would share one ButtonPress among all popups
             send.SendButton.button = sendClick;                         // as its Awake sets it (the popup's OnEnable uses it first)
             Popup<MessageReceivePopup>("MessageReceive_Popup", canvas);     // opened in the message popup's place
-            Popup<ProfilePopup>("Profile_Popup", canvas);   // the Lobby's own (PopupManager names it): my avatar opens it, H.ProfileShow finds it
+            Popup<ProfilePopup>("Profile_Popup", canvas);   // the Lobby's own (PopupManager names it): my avatar opens it, Helper.ProfileShow finds it
             // after the scene is built: the lists are placeholders, wired once all roots exist; each tab's list lies in its page
             Host.Post(delegate
             {

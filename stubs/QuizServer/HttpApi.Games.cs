@@ -47,14 +47,14 @@ namespace QuizServer
         // the other players' scores on a stage (made up from their ids) and mine
         private List<(State.User user, long score, float time)> StageRanking(State.User me, int chapter, int stage)
         {
-            List<(State.User, long, float)> list = state.Users.Values.Where(u => !u.IsBot && u != me && u.SocialId == null)
+            List<(State.User user, long score, float time)> list = state.Users.Values.Where(u => !u.IsBot && u != me && u.SocialId == null)
                 .Select(u => (u, (u.Id * 37 + chapter * 11 + stage * 7) % 15 * 100 + 300, 60f)).ToList();
             State.Stage mine;
             if (me.Stages.TryGetValue(chapter + "-" + stage, out mine) && mine.Score > 0)
             {
                 list.Add((me, mine.Score, mine.UsedTime));
             }
-            return list.OrderByDescending(x => x.Item2).ToList();
+            return list.OrderByDescending(r => r.score).ToList();
         }
 
         private JObject FirstQuiz(State.User user, string mode, string category, int chapter = 0, int stage = 0)
@@ -120,7 +120,7 @@ namespace QuizServer
                 c.Me.Gem += gem;
                 return With(Goods(c.Me), new { result = gem > 0 ? "OK" : "ALREADY_REWARD", recevieGem = gem, recevieGold = 0, recevieVitamin = 0, recevieQuizPoint = 0 });
             });
-            // stage detail, enter and x2 item (the client's SingleSelectPopup is missing, so these URLs are this server's choice)
+            // stage detail, enter and x2 item (the URLs SingleSelectPopup calls)
             Get("singleGame/select/{uid}/{chapter}/{stage}", c =>
             {
                 State.Stage s = c.Me.StageOf(c.Int("chapter"), c.Int("stage"));

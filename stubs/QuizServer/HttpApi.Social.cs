@@ -635,7 +635,7 @@ namespace QuizServer
                 state.Reports.Add(c.Me.Id + " " + quizId + " " + c.Text("report"));
                 return new { result = "OK" };
             });
-            // the in-game "report quiz" button (REQ_QuizReport {quizId}); its URL is not in the client's code
+            // the in-game "report quiz" button (REQ_QuizReport {quizId}), as Helper.RequestQuizReport posts it
             Post("quiz/report", c =>
             {
                 state.Reports.Add(c.Me.Id + " " + c.Text("quizId") + " REPORT");

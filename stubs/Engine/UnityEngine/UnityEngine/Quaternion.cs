@@ -1,4 +1,4 @@
-// Stand-in for Unity's Quaternion (engine not available here); it keeps the Euler angles it was made from.
+// Stand-in for Unity's Quaternion (engine not available here): x, y, z, w, made from and read back as Euler angles.
 using System;
 
 namespace UnityEngine
