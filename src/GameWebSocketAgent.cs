@@ -22,7 +22,6 @@ public class GameWebSocketAgent : SA.Common.Pattern.Singleton<GameWebSocketAgent
     public bool IS_Connection = false;
 
     Dictionary<string, Action<string>> SendDictionary;
-    private DateTime LastRequestTime = DateTime.MinValue;
 
     public GameWebSocketAgent(MasterAgent _master)
     {
@@ -63,12 +62,10 @@ public class GameWebSocketAgent : SA.Common.Pattern.Singleton<GameWebSocketAgent
 
     public void Send(REQ_Socket_BaseMessage msg, Action<string> action)
     {
-        DateTime now = System.DateTime.Now;
-        DateTime requestTime = new DateTime(now.Ticks - now.Ticks % 1000, now.Kind);
-        if (requestTime <= LastRequestTime)
-            requestTime = LastRequestTime.AddTicks(1000);
-        LastRequestTime = requestTime;
-        string requestCode = UnityEngine.SystemInfo.deviceUniqueIdentifier + requestTime.ToString("yyyyMMddHHmmss.ffff");
+        string baseRequestCode = UnityEngine.SystemInfo.deviceUniqueIdentifier + System.DateTime.Now.ToString("yyyyMMddHHmmss.ffff");
+        string requestCode = baseRequestCode;
+        for (int i = 1; SendDictionary.ContainsKey(requestCode); i++)
+            requestCode = baseRequestCode + "_" + i;
         msg.requestCode = requestCode;
         msg.requestDate = System.DateTime.Now.ToString("yyyyMMddHHmmss");
 
