@@ -139,14 +139,14 @@ namespace Com.Selreria.Game.Action {
                         }
 
                     }
-                    GameInfo.retryVitamin = res.retryVitamin;
-                    rPopup.RetryVitamin.text = "-" + res.retryVitamin.ToString();
-                    multiBingoGameAgent.SetPopupBingo();
-                    masterAgent.audioAgent.stopAudio();
-                    masterAgent.StartCoroutine(ShowResultPopup());
+                }
+                GameInfo.retryVitamin = res.retryVitamin;
+                rPopup.RetryVitamin.text = "-" + res.retryVitamin.ToString();
+                multiBingoGameAgent.SetPopupBingo();
+                masterAgent.audioAgent.stopAudio();
+                masterAgent.StartCoroutine(ShowResultPopup());
                    
 
-                }
                 
 
                 multiBingoGameAgent.StartMoveToLoginScene();
