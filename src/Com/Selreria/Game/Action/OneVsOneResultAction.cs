@@ -144,13 +144,13 @@ namespace Com.Selreria.Game.Action
                                 break;
                         }
                     }
-
-                    GameInfo.retryVitamin = res.retryVitamin;
-                    popup.RetryVitamin.text = string.Format("-{0}",res.retryVitamin);
-
-                    masterAgent.audioAgent.stopAudio();
-                    masterAgent.StartCoroutine(ShowResultPopup());
                 }
+
+                GameInfo.retryVitamin = res.retryVitamin;
+                popup.RetryVitamin.text = string.Format("-{0}",res.retryVitamin);
+
+                masterAgent.audioAgent.stopAudio();
+                masterAgent.StartCoroutine(ShowResultPopup());
                 oneVsOneGameAgent.StartMoveToLoginScene();
             }
         }
