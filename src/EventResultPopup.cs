@@ -79,7 +79,9 @@ public class EventResultPopup : MonoBehaviour
             {
                 if (res.result == "OK")
                 {
-                    eventGameAgent.RequestEventGameStart();
+                    eventGameAgent.StartCoroutine("GameStart");
+                    eventGameAgent.GameSetPanel.SetActive(false);
+                    RetryBtn.interactable = true;
                 }
                 else if (res.result== "NotEnoughCount")
                 {

@@ -114,11 +114,22 @@ namespace QuizTayo.Tests
             Assert.Equal(new[] { 1, 0, 0 }, latest.numberContent.GetComponentsInChildren<NumberPrefab>(true).Select(n => Array.IndexOf(latest.numberSprites, n.NumberImage.sprite)));
         }
 
-        // The event game, the same way.
+        // The event game, the same way; then a wrong first answer and the result popup's own retry button.
         [Fact]
         public void EventGame()
         {
             PlayUntilWrong(1, "EventGame", "EventRoomManager");
+
+            game.Call("RankingListPopup", "RankingStartButtonClick");
+            game.Until(() => game.Scene == "EventGame" && Playing, 20, "the first quiz, after the count-down");
+            Answer("EventRoomManager", false);
+            game.Until(() => game.Screen().Contains("QuizPointText: 0<"), 10, "the result: no quiz");
+            EventResultPopup result = UnityEngine.Object.FindObjectOfType<EventResultPopup>();
+            game.Call("EventResultPopup", "RequestRetry");
+            game.Until(() => !game.Screen().Contains("ResultPopup") && Playing, 20, "a new game");
+            Assert.True(result.RetryBtn.interactable);
+            game.Call("EventRoomManager", "ExitButton", "Canvas");
+            game.Until(() => game.Scene == "Lobby", 15, "the Lobby");
         }
     }
 }
