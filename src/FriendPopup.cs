@@ -109,9 +109,9 @@ public class FriendPopup : MonoBehaviour
                     Master.HttpGetSend<Com.Selreria.Game.MessageSet.RES_FriendFind>("friend/find/" + Com.Selreria.Game.Common.UserInfo.userId + "/" + nickname, (Com.Selreria.Game.MessageSet.RES_FriendFind res, int code)
                             =>
                     {
+                        SearchingStop();
                         if (code.Equals(200))
                             {
-                            SearchingStop();
                             SelreriaChain.Clear(ListPanel[1]);
 
                             if (res.friends.Count > 0)
