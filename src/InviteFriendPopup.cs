@@ -92,6 +92,13 @@ public class InviteFriendPopup : MonoBehaviour
                     case "OK":
                         MasterAgent.Instance.VitaminCheck();
 
+                        // 초기화
+                        NoFriendText.gameObject.SetActive(false);
+                        foreach (GameObject obj in FriendItemList)
+                        {
+                            obj.SetActive(false);
+                        }
+
                         if (res.inviteList.Count <= 0)
                         {
                             NoFriendText.gameObject.SetActive(true);
@@ -111,12 +118,6 @@ public class InviteFriendPopup : MonoBehaviour
                             ShadowObject.SetActive(false);
                         }
 
-                        // 초기화
-                        foreach (GameObject obj in FriendItemList)
-                        {
-                            obj.SetActive(false);
-                        }
-
                         // 리스트 표시
                         for (int i = 0; i < res.inviteList.Count; i++)
                         {
@@ -125,6 +126,8 @@ public class InviteFriendPopup : MonoBehaviour
                                 GameObject item = Instantiate(FriendItem);
                                 item.localScale(Vector3.one);
                                 item.SetParent(ListTransform);
+                                System.Array.Resize(ref FriendItemList, i + 1);
+                                FriendItemList[i] = item;
                                 item.GetComponent<FriendItem>().SetFriendItem(res.inviteList[i]);
                             }
                             else

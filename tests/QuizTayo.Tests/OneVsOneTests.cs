@@ -182,14 +182,45 @@ namespace QuizTayo.Tests
             game.Wait(1);
         }
 
-        // The invite list shows my friends; inviting one on line holds a room for us; the friend comes and the game starts.
+        // The invite list shows my friends, each once, however often it is opened; inviting one on line holds a room
+        // for us; the friend comes and the game starts.
         [Fact]
         public void InvitesAFriend()
         {
             EnterWaitingRoom();
             QuizServer.State.User friend = game.State.Users[Me.Friends.First()];
+            List<long> friends = Me.Friends.ToList();
+            lock (game.State.Sync)
+            {
+                for (long id = 2001; id <= 2010; id++)      // more friends than the list's rows
+                {
+                    game.State.Users[id] = new QuizServer.State.User { Id = id, Nickname = "Pal" + id };
+                    Me.Friends.Add(id);
+                }
+            }
+            for (int i = 0; i < 2; i++)
+            {
+                game.Call("WaitRoomProfile", "InviteButtonAct");
+                game.Wait(1);
+                game.Call("InviteFriendPopup", "ClosePopup");
+            }
+            Assert.Equal(12, UnityEngine.Object.FindObjectsOfType<FriendItem>().Length);
+            lock (game.State.Sync)
+            {
+                Me.Friends.Clear();
+            }
+            game.Call("WaitRoomProfile", "InviteButtonAct");
+            game.Until(() => Game.Active("NoFriendText"), 10, "no friend to invite");
+            Assert.Empty(UnityEngine.Object.FindObjectsOfType<FriendItem>());
+            game.Call("InviteFriendPopup", "ClosePopup");
+            lock (game.State.Sync)
+            {
+                friends.ForEach(id => Me.Friends.Add(id));
+            }
+
             game.Call("WaitRoomProfile", "InviteButtonAct");
             game.Until(() => Shows("UserNickname: " + friend.Nickname), 10, "the invite list");
+            Assert.False(Game.Active("NoFriendText"));
             Assert.Contains("OnlineText: Online", game.Screen());
             // the row's invite button (the waiting room has one of that name too)
             UnityEngine.Object.FindObjectsOfType(typeof(FriendItem)).Cast<FriendItem>().Single(r => r.UserId == friend.Id).InviteButton_ON.onClick.Invoke();
