@@ -51,6 +51,10 @@ public class QuestAlarm : MonoBehaviour
                 Init_QuestAlarm(MasterAgent.Instance.QuestQueue.Dequeue());
             });
         }
+        else
+        {
+            SelreriaChain.rectTransform(gameObject).DOAnchorPos(hideVector, 1.0f);
+        }
     }
 
     public void QuestClick()

@@ -72,9 +72,12 @@ namespace QuizTayo.Tests
             // the refreshed list queues the unclaimed quests and the alarm shows the first: its shortcut opens the stage map
             game.Until(() => Game.Active("Quest_Alarm"), 5, "the quest alarm");
             Assert.Contains("titleText: Play single stages", game.Screen());
+            QuestAlarm alarm = UnityEngine.Object.FindObjectOfType<QuestAlarm>();
             game.Call("QuestAlarm", "QuestClick");
             game.Wait(0.5f);
             Assert.True(Game.Active("SingleList_Popup"));
+            // the last alarm moves back out of sight
+            game.Until(() => alarm.GetComponent<RectTransform>().anchoredPosition == new Vector2(-330, -315), 2, "the alarm hidden");
 
             game.Call("PopupManager", "HomeButtonClick");
             Open("Quest_Popup");
