@@ -384,9 +384,9 @@ public class CharacterPopup : MonoBehaviour {
 
 		Master.HttpPostSend<RES_CharacterLevelUp>("character/levelup", reqBody,
 			delegate (RES_CharacterLevelUp res, int code) {
-				ContentList = new List<UserCharacter>();
 				if (code.Equals(200)) {
 					if (res.result.Equals("OK")) {
+						ContentList = new List<UserCharacter>();
 						Popup.TouchBlockEnable();
 
 						LvUpBeforeCharacter = EquipCharacter;
@@ -554,10 +554,10 @@ public class CharacterPopup : MonoBehaviour {
 
 		Master.HttpPostSend<RES_CharacterSell>("character/sell", reqBody,
 			delegate (RES_CharacterSell res, int code) {
-				ContentList = new List<UserCharacter>();
 				if (code.Equals(200)) {
 
 				if (res.result.Equals("OK")) {
+					ContentList = new List<UserCharacter>();
 					InitDefaultChar(string.IsNullOrEmpty(res.equipCharacter) || res.equipCharacter.Equals("male") || res.equipCharacter.Equals("female"));
 
 					afterResource[0] = res.userGem;

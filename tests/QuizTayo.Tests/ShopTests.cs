@@ -133,7 +133,7 @@ namespace QuizTayo.Tests
             game.Until(() => Me.Equip == ryan.Id.ToString(), 10, "Ryan equipped");
         }
 
-        // Sell mode, a character picked, sell: it is gone and its gold is the user's.
+        // Sell mode, a character picked; a sale the server refuses leaves the list as it was; sell: it is gone and its gold is the user's.
         [Fact]
         public void SellACharacter()
         {
@@ -143,12 +143,26 @@ namespace QuizTayo.Tests
             game.Call("CharacterPopup", "ModeInit", "Sell");
             game.Until(() => UnityEngine.Object.FindObjectsOfType<CharacterListPrefab>().Any(r => r.name == dino.Id.ToString()), 10, "the row to sell");
             Row(dino.Id).CharacterSelect();
+            // sold elsewhere first: the server refuses; the list's rows still take a touch
+            lock (game.State.Sync)
+            {
+                Me.Characters.Remove(dino);
+            }
+            game.Call("CharacterPopup", "CharacterSell");
+            Popup("character.NOT_SELECT");
+            game.Click("OkButton");
+            Row(dino.Id).CharacterSelect();
+            Row(dino.Id).CharacterSelect();
+            lock (game.State.Sync)
+            {
+                Me.Characters.Add(dino);
+            }
             game.Call("CharacterPopup", "CharacterSell");
             game.Until(() => !Me.Characters.Contains(dino), 10, "the character sold");
             Assert.Equal(1000 + dino.Level * 50, Me.Gold);
         }
 
-        // Level-up mode, a character fed to the equipped one: the equipped one gains its experience.
+        // Level-up mode, a character fed to the equipped one (refused first, short of gold): the equipped one gains its experience.
         [Fact]
         public void LevelUpTheEquippedCharacter()
         {
@@ -163,6 +177,14 @@ namespace QuizTayo.Tests
             game.Call("CharacterPopup", "ModeInit", "Levelup");
             game.Until(() => UnityEngine.Object.FindObjectsOfType<CharacterListPrefab>().Any(r => r.name == food.Id.ToString()), 10, "the row to feed");
             Row(food.Id).CharacterSelect();
+            // the gold spent elsewhere first: the server refuses; the list's rows still take a touch
+            SetGoods(50, 50, 100);
+            game.Call("CharacterPopup", "LevelUp");
+            Popup("common.notEnoughGold");
+            game.Click("OkButton");
+            Row(food.Id).CharacterSelect();
+            Row(food.Id).CharacterSelect();
+            SetGoods(50, 1000, 100);
             game.Call("CharacterPopup", "LevelUp");
             game.Until(() => !Me.Characters.Contains(food), 10, "the character fed");
             Assert.Equal(50, target.Exp);
