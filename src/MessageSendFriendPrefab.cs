@@ -22,31 +22,34 @@ public class MessageSendFriendPrefab : MonoBehaviour
     public void PrefabInit()
     {
         SelectFriendObject.SetActive(object.Equals(messageSendFindPopup.friend, friend));
-        Helper.CharacterLoad(characterImage, friend.userCharacter.characterName);
-        characterImage.enabled = characterImage.sprite != null;
-        if (friend.userCharacter.characterName.Equals("male") || friend.userCharacter.characterName.Equals("female"))
+        if (friend.userCharacter != null)
         {
-            CharacterImageRect.localScale = Vector2.one * 0.3f;
-            CharacterImageRect.anchoredPosition = new Vector2(13, -68);
-        }
-        else
-        {
-            CharacterImageRect.localScale = Vector2.one * 0.37f;
-            if (friend.userCharacter.characterName.Equals("Ryan"))
+            Helper.CharacterLoad(characterImage, friend.userCharacter.characterName);
+            characterImage.enabled = characterImage.sprite != null;
+            if (friend.userCharacter.characterName.Equals("male") || friend.userCharacter.characterName.Equals("female"))
             {
-                CharacterImageRect.anchoredPosition = new Vector2(7, -82);
+                CharacterImageRect.localScale = Vector2.one * 0.3f;
+                CharacterImageRect.anchoredPosition = new Vector2(13, -68);
             }
-            else if (friend.userCharacter.characterName.Equals("Dino-Ryan"))
+            else
             {
-                CharacterImageRect.anchoredPosition = new Vector2(13, -74);
-            }
-            else if (friend.userCharacter.characterName.Equals("Doctor-Ryan"))
-            {
-                CharacterImageRect.anchoredPosition = new Vector2(2, -82);
-            }
-            else if (friend.userCharacter.characterName.Equals("Singer-Ryan"))
-            {
-                CharacterImageRect.anchoredPosition = new Vector2(19, -82);
+                CharacterImageRect.localScale = Vector2.one * 0.37f;
+                if (friend.userCharacter.characterName.Equals("Ryan"))
+                {
+                    CharacterImageRect.anchoredPosition = new Vector2(7, -82);
+                }
+                else if (friend.userCharacter.characterName.Equals("Dino-Ryan"))
+                {
+                    CharacterImageRect.anchoredPosition = new Vector2(13, -74);
+                }
+                else if (friend.userCharacter.characterName.Equals("Doctor-Ryan"))
+                {
+                    CharacterImageRect.anchoredPosition = new Vector2(2, -82);
+                }
+                else if (friend.userCharacter.characterName.Equals("Singer-Ryan"))
+                {
+                    CharacterImageRect.anchoredPosition = new Vector2(19, -82);
+                }
             }
         }
 
