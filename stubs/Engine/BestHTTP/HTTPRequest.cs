@@ -51,6 +51,7 @@ namespace BestHTTP
         public HTTPRequest Send()
         {
             HttpRequestMessage message = BuildMessage();
+            int generation = Host.Generation;
             Task.Run(async () =>
             {
                 HTTPResponse response = null;
@@ -71,7 +72,13 @@ namespace BestHTTP
                 }
                 if (callback != null)
                 {
-                    Host.Post(() => callback(this, response));
+                    Host.Post(() =>
+                    {
+                        if (generation == Host.Generation)
+                        {
+                            callback(this, response);
+                        }
+                    });
                 }
             });
             return this;

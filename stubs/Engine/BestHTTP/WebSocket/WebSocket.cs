@@ -22,6 +22,7 @@ namespace BestHTTP.WebSocket
         private readonly ClientWebSocket socket = new ClientWebSocket();
         private readonly CancellationTokenSource cancel = new CancellationTokenSource();
         private readonly object sendGate = new object();
+        private readonly int generation = Host.Generation;
         private Task sendChain;
         private bool closeRequested;
 
@@ -183,9 +184,15 @@ namespace BestHTTP.WebSocket
             Post(() => OnClosed?.Invoke(this, code, reason));
         }
 
-        private static void Post(Action action)
+        private void Post(Action action)
         {
-            Host.Post(action);
+            Host.Post(() =>
+            {
+                if (generation == Host.Generation)
+                {
+                    action();
+                }
+            });
         }
     }
 }

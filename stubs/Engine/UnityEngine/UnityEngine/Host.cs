@@ -128,6 +128,9 @@ namespace UnityEngine
 
         public static bool QuitRequested { get; internal set; }
 
+        // Counts Resets: a socket or request of a run before one drops what it posts late (the program it served is gone).
+        public static int Generation { get; private set; }
+
         // Tests: destroys every object, clears pending work, keeps registered scenes.
         public static void Reset()
         {
@@ -155,6 +158,7 @@ namespace UnityEngine
             lastStep = -1;
             fixedAccumulator = 0f;
             QuitRequested = false;
+            Generation++;
         }
 
         // Live root objects of the scene (and those kept by DontDestroyOnLoad).
