@@ -72,13 +72,7 @@ namespace BestHTTP
                 }
                 if (callback != null)
                 {
-                    Host.Post(() =>
-                    {
-                        if (generation == Host.Generation)
-                        {
-                            callback(this, response);
-                        }
-                    });
+                    Host.Post(() => callback(this, response), generation);
                 }
             });
             return this;

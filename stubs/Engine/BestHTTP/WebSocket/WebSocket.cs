@@ -186,13 +186,7 @@ namespace BestHTTP.WebSocket
 
         private void Post(Action action)
         {
-            Host.Post(() =>
-            {
-                if (generation == Host.Generation)
-                {
-                    action();
-                }
-            });
+            Host.Post(action, generation);
         }
     }
 }

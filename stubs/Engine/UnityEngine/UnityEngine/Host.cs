@@ -123,6 +123,18 @@ namespace UnityEngine
             posted.Enqueue(action);
         }
 
+        // The same, for a socket or request started at the given Generation: dropped if a Reset came since.
+        public static void Post(Action action, int generation)
+        {
+            posted.Enqueue(() =>
+            {
+                if (generation == Generation)
+                {
+                    action();
+                }
+            });
+        }
+
         // Raised once per Step on the loop's thread.
         public static event Action Frame;
 
